@@ -1,0 +1,51 @@
+using System;
+using System.ComponentModel;
+using Newtonsoft.Json;
+
+namespace Dementia
+{
+    public class Chat : INotifyPropertyChanged
+    {
+        public Chat()
+        {
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public string Id { get; set; }
+
+        [JsonProperty(PropertyName = "Message")]
+        public string Message { get; set; }
+
+        [JsonProperty(PropertyName = "FromId")]
+        public string FromId { get; set; }
+
+        [JsonProperty(PropertyName = "From")]
+        public string From { get; set; }
+
+        [JsonProperty(PropertyName = "ToId")]
+        public string ToId { get; set; }
+
+        [JsonProperty(PropertyName = "To")]
+        public string To { get; set; }
+
+        [JsonProperty(PropertyName = "Sent")]
+        public DateTime Sent { get; set; }
+
+        [JsonProperty(PropertyName = "Status")]
+        public int Status { get; set; }
+
+        /// <summary>
+        /// True when the two ids are sender and recipient in either order. Uses exact string
+        /// equality, so null arguments match a message whose ids are null.
+        /// </summary>
+        public bool IsConvo(string pId1Str, string pId2Str)
+        {
+            if (FromId == pId1Str && ToId == pId2Str) return true;
+            if (ToId == pId1Str && FromId == pId2Str) return true;
+
+            return false;
+        }
+    }
+
+}

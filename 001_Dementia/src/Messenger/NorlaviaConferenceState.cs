@@ -1,0 +1,11 @@
+namespace Dementia.Messenger
+{
+    //-------------------------------------------------------------------------
+    public enum NorlaviaConferenceState
+    {
+        Joined,
+        Disconnected,
+        Failure
+    }
+    //-------------------------------------------------------------------------
+}

@@ -1,0 +1,12 @@
+namespace Dementia.Messenger
+{
+    //-------------------------------------------------------------------------
+    public enum NorlaviaVideoState
+    {
+        Started,
+        Stopped,
+        Paused,
+        Resumed
+    }
+    //-------------------------------------------------------------------------
+}

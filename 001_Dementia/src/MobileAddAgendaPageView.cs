@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace Dementia
+{
+	/// <summary>
+	/// Placeholder view with no content; it sets nothing beyond the ContentView defaults.
+	/// </summary>
+	class MobileAddAgendaPageView : ContentView
+	{
+		public MobileAddAgendaPageView ()
+		{
+		}
+	}
+}

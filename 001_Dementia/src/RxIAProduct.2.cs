@@ -1,0 +1,10 @@
+using XLabs.Forms.Controls;
+using XLabs.Platform.Device;
+using Xamarin.Forms;
+
+namespace Dementia
+{
+    #region RxIAProduct
+
+    #endregion
+}

@@ -1,0 +1,12 @@
+namespace Dementia
+{
+	/// <summary>
+	/// None is 0, the default for an unset field.
+	/// </summary>
+	public enum XMLProgressBarType
+	{
+		None,
+		Bar,
+		Dots
+	}
+}
