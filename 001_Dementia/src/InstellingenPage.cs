@@ -94,7 +94,7 @@ namespace Dementia
 		}
 		private async void Back(object o)
 		{
-			Screensaver.ScreensaverPage.Touch ();
+			ScreensaverPage.Touch ();
 			// Without internet nothing is saved and the page stays open, so the user's edits
 			// remain in the views.
 			if (ModelSettings.HasInternet) {
@@ -139,7 +139,7 @@ namespace Dementia
 		{
 			// The screensaver is blocked while the help page is pushed and unblocked after the
 			// push completes.
-			Screensaver.ScreensaverPage.Block ();
+			ScreensaverPage.Block ();
 			string lTitle = Strings.InstellingenHelp;
 			// Appending the current time of day in seconds gives a different query string on each
 			// open, so the web view fetches the help page again. For example, 09:00:00 gives
@@ -161,11 +161,11 @@ namespace Dementia
 			RxKioskWebViewPage lPage = new RxKioskWebViewPage (lTitle, lUrl + lNoCache);
 			lPage._Header.HideShowHelp (false);
 			await Navigation.PushAsync (lPage);
-			Screensaver.ScreensaverPage.Unblock ();
+			ScreensaverPage.Unblock ();
 		}
 		public void OnConnectPatient(bool pSuccess)
 		{
-			Screensaver.ScreensaverPage.Touch ();
+			ScreensaverPage.Touch ();
 
 			if (OnKoppelingEvent != null) {
 				OnKoppelingEvent (pSuccess);
@@ -321,7 +321,7 @@ namespace Dementia
 				header = grid;
 			}
 			TabCommand = new Command ((object o) => {
-				Screensaver.ScreensaverPage.Touch ();
+				ScreensaverPage.Touch ();
 				// CommandParameter is given as an int, and the cast turns it back into the tab.
 				mTabSelected = (TTab)o;
 				SelectTab (mTabSelected);
@@ -399,7 +399,7 @@ namespace Dementia
 					HorizontalOptions = LayoutOptions.EndAndExpand,
 					VerticalOptions = LayoutOptions.Center,
 					Command = new Command(async (object o) => {
-						Screensaver.ScreensaverPage.Touch();
+						ScreensaverPage.Touch();
 						if (ModelSettings.HasInternet) {
 							bool fDirty = false;
 							bool fKoppelen = false;

@@ -7,7 +7,6 @@ using Plugin.Connectivity;
 
 using XLabs.Forms.Controls;
 
-using Dementia.Constants;
 using Dementia;
 using Dementia.Droid;
 using Plugin.Settings;

@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using System.Threading.Tasks;
 using ServiceStack.Text;
 using Dementia.Messenger;
-using Norlavia.NorlaViaCamera;
 using System.Diagnostics;
 using System.Collections.Generic;
 using System.Timers;

@@ -18,23 +18,6 @@ using Android.App;
 
 namespace Dementia
 {
-    public class IAProductViewModel : RxContentViewModel
-    {
-        public RxIAProduct Product { get; set; }
-
-        public IAProductViewModel()
-        {
-            Product = null;
-        }
-
-        public IAProductViewModel(RxIAProduct pProduct)
-        {
-            Product = pProduct;
-            base._Context = Product._ProductId;
-            base._ContextName = Product._Title;
-        }
-    }
-
     public class CustomRegioCell : ViewCell
     {
         private Frame _Box;

@@ -1,8 +1,11 @@
 using Xamarin.Forms;
 using XLabs.Forms.Controls;
+using XLabs.Platform.Device;
 
 namespace Dementia
 {
+    #region RxIAProduct
+
     public class RxIAProduct                                
     {
         /// <summary>
@@ -26,4 +29,6 @@ namespace Dementia
 
         public string _Price;
     }
+
+    #endregion
 }

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 
 using XLabs.Forms.Controls;
 
-using Dementia.Constants;
 
 namespace Dementia
 {

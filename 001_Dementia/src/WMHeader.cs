@@ -3,7 +3,6 @@ using Xamarin.Forms;
 
 using XLabs.Forms.Behaviors;
 
-using Dementia.Constants;
 
 namespace Dementia
 {

@@ -14,6 +14,7 @@ using Acr.UserDialogs;
 
 using XLabs.Ioc;
 using XLabs.Platform.Device;
+using IDevice = XLabs.Platform.Device.IDevice;
 using XLabs.Platform.Services;
 using XLabs.Platform.Services.Email;
 using XLabs.Platform.Services.Media;

@@ -1,6 +1,5 @@
 using System;
 using Norlavia;
-using Norlavia.NorlaViaCamera;
 using Dementia.Droid;
 using Android.App;
 using Android.Content;
