@@ -4,20 +4,13 @@ using System.Windows.Input;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Xamarin.Forms;
-using XLabs.Forms;
-using XLabs.Forms.Themes;
 using XLabs.Forms.Controls;
-using XLabs.Forms.Mvvm;
 using XLabs.Enums;
 using XLabs.Ioc;
-using XLabs.Platform;
 using XLabs.Platform.Services;
 using XLabs.Platform.Device;
 using Xamarin.InAppBilling;
-using XLabs.Proxy;
-using XLabs.Forms.Services;
 using XLabs.Platform.Services.Media;
-using XLabs.Platform.Services.Geolocation;
 
 
 namespace Dementia

@@ -5,8 +5,6 @@ using Acr.UserDialogs;
 using Xamarin.Forms;
 using Splat;
 
-using Plugin.Media.Abstractions;
-using Plugin.Media;
 
 using Plugin.Connectivity;
 

@@ -8,24 +8,19 @@ using Xamarin.Forms;
 using XLabs;
 using XLabs.Ioc;
 using XLabs.Enums;
-using XLabs.Platform;
 using XLabs.Platform.Mvvm;
 using XLabs.Platform.Device;
 using XLabs.Platform.Services;
-using XLabs.Platform.Services.IO;
 using XLabs.Platform.Services.Media;
 using XLabs.Serialization;
-using XLabs.Serialization.Json;
 
 using Acr.UserDialogs;
-using XLabs.Forms;
 using System.Security.Claims;
 using Plugin.Connectivity.Abstractions;
 using Plugin.Connectivity;
 using Android.Content;
 using Android.Locations;
 using Microsoft.WindowsAzure.MobileServices;
-using GroupShareIAPPayForProduct.InAppDelegate;
 using Android.Net;
 
 

@@ -7,7 +7,6 @@ using System.Runtime.CompilerServices;
 using Acr.UserDialogs;
 using Xamarin.Forms;
 
-using Media.Plugin;
 using Media.Plugin.Abstractions;
 
 namespace Dementia

@@ -7,7 +7,6 @@ using XLabs.Forms.Controls;
 
 using Dementia;
 using Dementia.Droid;
-using Plugin.Settings;
 
 
 namespace Dementia

@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using XLabs.Forms.Controls;
 using Acr.UserDialogs;
 using System.Collections.Generic;
-using Media.Plugin;
 using ExifLib;
 using System.Threading.Tasks;
 using System.Linq;

@@ -1,9 +1,6 @@
 using System;
 using System.Linq;
 using System.Linq.Expressions;
-#if __ANDROID__
-using AndroidHUD;
-#endif
 using Acr.UserDialogs;
 using Plugin.Connectivity;
 using Xamarin.Forms;

@@ -5,7 +5,6 @@ using Xamarin.Forms;
 
 using Acr.UserDialogs;
 
-using MonoDroid.Dependencies;
 using XLabs.Enums;
 
 namespace Dementia

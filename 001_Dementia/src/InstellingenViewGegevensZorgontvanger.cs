@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using XLabs.Forms.Controls;
-using NativeMediaPlugin;
 using Acr.UserDialogs;
 using Media.Plugin.Abstractions;
 using Xamarin.Forms;

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Acr.UserDialogs;
-using Common;
-using Mitatec.NotificationHub;
 using Xamarin.Forms;
 using XLabs.Forms.Controls;
 

@@ -8,7 +8,6 @@ namespace Dementia {
   using System.IO;
   using System.Reactive.Linq;
   using XLabs;
-  using XLabs.Forms;
   using XLabs.Ioc;
   using Settings = Refractored.Xam.Settings.CrossSettings;
   using Dementia.Interface;

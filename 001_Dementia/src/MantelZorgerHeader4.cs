@@ -9,7 +9,6 @@ using XLabs.Forms.Controls;
 
 using Dementia;
 using Dementia.Droid;
-using Plugin.Settings;
 
 
 namespace Dementia

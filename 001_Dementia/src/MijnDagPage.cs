@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
-using Plugin.Media.Abstractions;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 

@@ -3,7 +3,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
-using XLabs.Platform;
 using XLabs.Enums;
 using System.Threading.Tasks;
 using Acr.UserDialogs;

@@ -6,13 +6,11 @@ using Android.OS;
 
 using Acr.UserDialogs;
 
-using Media.Plugin;
 using Media.Plugin.Abstractions;
 
 using Plugin.Connectivity;
 
 using XLabs.Forms.Controls;
-using XLabs.Forms.Mvvm;
 using XLabs.Ioc;
 using XLabs.Platform.Device;
 

@@ -4,11 +4,9 @@ using Plugin.Connectivity;
 
 using Acr.UserDialogs;
 
-using Media.Plugin;
 using Media.Plugin.Abstractions;
 
 using XLabs.Forms.Controls;
-using XLabs.Forms.Mvvm;
 using XLabs.Ioc;
 using XLabs.Platform.Device;
 

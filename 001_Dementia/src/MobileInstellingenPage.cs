@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Windows.Input;
 using XLabs;
 using XLabs.Ioc;
-using XLabs.Forms;
 using Splat;
 using Xamarin.Forms;
 using Newtonsoft.Json;

@@ -7,7 +7,6 @@ using System.Net;
 
 using Xamarin.Forms;
 
-using Media.Plugin;
 using Media.Plugin.Abstractions;
 
 using Acr.UserDialogs;

@@ -5,7 +5,6 @@ using Xamarin.Forms;
 
 using XLabs.Enums;
 using XLabs.Forms.Controls;
-using XLabs.Forms;
 
 using Acr.UserDialogs;
 using Xamarin;

@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 using System.Threading.Tasks;
-using ServiceStack.Text;
 using Dementia.Messenger;
 using System.Diagnostics;
 using System.Collections.Generic;

@@ -12,7 +12,6 @@ using ExifLib;
 using Xamarin;
 using XLabs.Forms.Controls;
 using XLabs;
-using XLabs.Forms.Services;
 using XLabs.Ioc;
 using XLabs.Platform.Device;
 using XLabs.Serialization;

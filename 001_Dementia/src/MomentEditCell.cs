@@ -1,8 +1,6 @@
 using Acr.UserDialogs;
 using ExifLib;
 using Plugin.Connectivity;
-using Plugin.Media;
-using Plugin.Media.Abstractions;
 using System;
 using Xamarin.Forms;
 using XLabs;

@@ -7,7 +7,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Acr.UserDialogs;
 
-using XLabs.Platform;
 
 using System.Timers;
 using System.IO;

@@ -9,7 +9,6 @@ using XLabs.Platform.Device;
 using XLabs.Platform.Services;
 using XLabs.Platform.Services.Media;
 using XLabs.Forms.Controls;
-using XLabs.Forms.Services;
 
 #if __ANDROID__
 using Android.OS;

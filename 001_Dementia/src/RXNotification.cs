@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin;
 using XLabs.Enums;
-using XLabs.Forms.Behaviors;
 using XLabs.Forms.Controls;
 using XLabs.Platform.Device;
 using XLabs.Platform.Services;

@@ -6,12 +6,9 @@ using XLabs.Enums;
 using XLabs.Ioc;
 using XLabs.Platform.Device;
 using XLabs.Platform.Services;
-using XLabs.Platform.Services.IO;
 using XLabs.Serialization;
 using XLabs.Forms.Controls;
-using XLabs.Forms.Mvvm;
 using System.Net.Http;
-using XLabs.Platform;
 using Microsoft.WindowsAzure.MobileServices;
 using System.Security.Cryptography.X509Certificates;
 

@@ -7,7 +7,6 @@ using XLabs.Platform.Device;
 using XLabs.Ioc;
 using XLabs.Forms.Controls;
 using XLabs.Enums;
-using XLabs.Platform.Services.IO;
 using Acr.UserDialogs;
 using Media.Plugin.Abstractions;
 using Newtonsoft.Json;

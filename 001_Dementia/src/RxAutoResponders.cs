@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using Dementia;
 using Plugin.Connectivity;
 using Xamarin.Forms;
-using XLabs.Forms.Behaviors;
 using XLabs.Forms.Controls;
 using Microsoft.WindowsAzure.MobileServices;
 using XLabs.Platform.Services;
 using XLabs.Platform.Services.Media;
 using XLabs.Serialization;
 using Acr.UserDialogs;
-using Media.Plugin;
 using Plugin.Connectivity.Abstractions;
 using Xamarin.InAppBilling;
 

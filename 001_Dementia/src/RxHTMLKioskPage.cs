@@ -3,7 +3,6 @@ namespace Dementia
 	using System;
 	using System.Collections.Generic;
 	using Xamarin.Forms;
-	using Storage;
 
 	/// ---------------------------------------------------------------------------------------------
 	///

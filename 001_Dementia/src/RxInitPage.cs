@@ -11,7 +11,6 @@ using Xamarin.Forms;
 using XLabs.Serialization.ServiceStack;
 using System.Net.Http;
 using Newtonsoft.Json;
-using Registerbuss;
 
 namespace Dementia
 {

@@ -8,7 +8,6 @@ namespace Dementia {
   using Refractored.Xam.Settings.Abstractions;
   using Plugin.Connectivity;
   using Settings = Refractored.Xam.Settings.CrossSettings;
-  using XLabs.Forms;
 
   /// <summary>
   /// Category heading sized to the same width as its group.

@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using System;
 using Xamarin.Forms;
 using System.Collections.Generic;
-using XLabs.Serialization.JsonNET;
 
 using XLabs;
 using XLabs.Forms.Controls;

@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using Acr.UserDialogs;
 using XLabs.Forms.Controls;
 using System.Net.Http;
-using XLabs.Serialization.JsonNET;
 
 namespace Dementia
 {

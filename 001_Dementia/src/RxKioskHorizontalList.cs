@@ -11,7 +11,6 @@ namespace Dementia {
   using Refractored.Xam.Settings.Abstractions;
   using Plugin.Connectivity;
   using Settings = Refractored.Xam.Settings.CrossSettings;
-  using XLabs.Forms;
 
   /// <summary>
   /// Carousel where each category fills one screen-width page; the page width grows by one screen

@@ -10,7 +10,6 @@ namespace Dementia {
   using Refractored.Xam.Settings.Abstractions;
   using Plugin.Connectivity;
   using Settings = Refractored.Xam.Settings.CrossSettings;
-  using XLabs.Forms;
 
   /// <summary>
   /// Vertical scrolling page of heading-and-group pairs stacked top to bottom, each centred across

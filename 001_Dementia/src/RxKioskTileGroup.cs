@@ -10,7 +10,6 @@ namespace Dementia {
   using Refractored.Xam.Settings.Abstractions;
   using Plugin.Connectivity;
   using Settings = Refractored.Xam.Settings.CrossSettings;
-  using XLabs.Forms;
 
   /// <summary>
   /// One category drawn as a coloured frame holding its tiles in rows; tiles are created at once

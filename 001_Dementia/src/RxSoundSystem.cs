@@ -1,4 +1,3 @@
-using Plugin.Media.Abstractions;
 
 using Xamarin.Forms;
 

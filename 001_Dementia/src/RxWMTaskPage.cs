@@ -8,7 +8,6 @@ using Media.Plugin.Abstractions;
 using Plugin.Connectivity;
 using XLabs.Ioc;
 using XLabs.Platform.Services.Media;
-using XLabs.Forms;
 using XLabs.Serialization;
 using Dementia;
 using Newtonsoft.Json;

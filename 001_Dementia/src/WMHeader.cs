@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 
-using XLabs.Forms.Behaviors;
 
 
 namespace Dementia

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 
 using Acr.UserDialogs;
 
-using XLabs.Forms.Services;
 using XLabs.Ioc;
 
 namespace Dementia

@@ -9,8 +9,6 @@ using Xamarin;
 using Xamarin.Forms;
 using XLabs.Ioc;
 using XLabs.Forms.Controls;
-using XLabs.Forms.Behaviors;
-using XLabs.Forms.Mvvm;
 
 namespace Dementia
 {
