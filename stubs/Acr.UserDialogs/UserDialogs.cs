@@ -41,6 +41,7 @@ namespace Acr.UserDialogs
 		void ShowLoading(string title = null, MaskType? maskType = null);
 		void HideLoading();
 		void ShowError(string message, int timeoutMillis = 2000);
+		void ShowSuccess(string message, int timeoutMillis = 2000);
 	}
 
 	public class UserDialogs : IUserDialogs
@@ -111,6 +112,11 @@ namespace Acr.UserDialogs
 		public void ShowError(string message, int timeoutMillis = 2000)
 		{
 			Print("error", message);
+		}
+
+		public void ShowSuccess(string message, int timeoutMillis = 2000)
+		{
+			Print("success", message);
 		}
 	}
 }
