@@ -9,6 +9,13 @@ namespace Dementia
         public const string FontnameThick = "DIN-Medium";
         public const string FontnameThin = "DIN-Regular";
         public const string FontnameItalic = "DINOT-Italic";
+        public const string FontFamilyMediumName = FontnameThick;
+        public const string Din_Medium = FontnameThick;
+        public const string DIN_Medium = FontnameThick;
+        public const string FontDin = FontnameThick;
+        public const string FontFamilyRegularName = FontnameThin;
+        public const string Din_Regular = FontnameThin;
+        public const string FontName = FontnameThin;
 
         private static int _FontsizeXXL;
         private static int _FontsizeXL;

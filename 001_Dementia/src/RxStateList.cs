@@ -14,6 +14,8 @@ namespace Dementia
 	/// </summary>
 	public class RxStateList {
 
+		public enum StateType { Function }
+
         public bool _DebugOnOff;
 		public static bool	mShowDebugFlag = true;
 

@@ -11,6 +11,13 @@ namespace Dementia
         Twee_wekelijks_herhalen = 3,
         Maandelijks_herhalen = 4,
         Jaarlijks_herhalen = 5,
-        COUNT = 6
+        COUNT = 6,
+        // Names AddAgendaPage and MobileAddAgendaPage use for the same values
+        None = Alleen_deze_datum,
+        Single = Alleen_deze_datum,
+        SevenDays = Dagelijks_herhalen,
+        Weekdays = Wekelijks_herhalen,
+        MonthDays = Maandelijks_herhalen,
+        YearDays = Jaarlijks_herhalen
     }
 }
