@@ -80,6 +80,12 @@ namespace Dementia {
         [JsonProperty(PropertyName = "alarmenabled")]
         public bool AlarmEnabled { get; set; }
 
+        /// <summary>
+        /// Stamped ("y-M-d H:m:s #n") on a series each time an instance is split off it.
+        /// </summary>
+        [JsonProperty(PropertyName = "createprevrepeat")]
+        public string CreatePrevRepeatString { get; set; }
+
         public Appointment Clone(DateTime pDate) {
             // Each clone bumps the source's counter and takes the new value as its InstanceID, so
             // clones from one source get 1, 2, 3 and so on, and the source keeps the highest

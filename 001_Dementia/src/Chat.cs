@@ -36,6 +36,20 @@ namespace Dementia
         public int Status { get; set; }
 
         /// <summary>
+        /// Soft delete: the row stays on the server and the count queries leave it out.
+        /// </summary>
+        [JsonProperty(PropertyName = "Deleted")]
+        public bool Deleted { get; set; }
+
+        // Other names the callers use for the fields above; not sent.
+        [JsonIgnore] public string FromStr { get { return From; } set { From = value; } }
+        [JsonIgnore] public string ToStr { get { return To; } set { To = value; } }
+        [JsonIgnore] public string MessageStr { get { return Message; } set { Message = value; } }
+        [JsonIgnore] public string from { get { return From; } }
+        [JsonIgnore] public string text { get { return Message; } }
+        [JsonIgnore] public string to_id { get { return ToId; } }
+
+        /// <summary>
         /// True when the two ids are sender and recipient in either order. Uses exact string
         /// equality, so null arguments match a message whose ids are null.
         /// </summary>

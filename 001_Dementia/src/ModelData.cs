@@ -91,6 +91,14 @@ namespace Dementia
         public static System.Globalization.CultureInfo mCulture = null;
 
         public static System.DateTime mLastLoginRefresh;
+        /// <summary>
+        /// Key of the id of the user whose agenda is loaded.
+        /// </summary>
+        public const string LoginUserKey = "LoginUserKey";
+        /// <summary>
+        /// Counts the instances split off a series in this run.
+        /// </summary>
+        public static int CreatePrevRepeatInstance = 0;
         // Event handlers:
         public delegate void RequestEventHandler(TError pError, String pException);
         // Events:

@@ -37,5 +37,17 @@ namespace Dementia
         [JsonProperty("durationfirstanswer")] public int DurationFirstAnswer { get; set; }
         [JsonProperty("durationlastanswer")] public int DurationLastAnswer { get; set; }
 
+        [JsonProperty("name")] public string Name { get; set; }
+        [JsonProperty("exerciseid")] public string ExerciseId { get; set; }
+        /// <summary>
+        /// DateTime.Ticks of the moment the answer was sent.
+        /// </summary>
+        [JsonProperty("timestamp")] public long Timestamp { get; set; }
+
+        // Other names the callers use for the fields above; not sent twice.
+        [JsonIgnore] public string UsertaskId { get { return WMUsertaskId; } set { WMUsertaskId = value; } }
+        [JsonIgnore] public string QuestionId { get { return WMQuestionId; } set { WMQuestionId = value; } }
+        [JsonIgnore] public string Result { get { return Answer; } set { Answer = value; } }
+
     }
 }

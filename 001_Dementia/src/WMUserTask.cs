@@ -337,6 +337,19 @@ namespace Dementia
       Completed = pCompleted;
     }
 
+    // Other names the answer code uses for the fields above.
+    [JsonIgnoreAttribute]
+    public string ExerciseId { get { return WMTaskId; } }
+    [JsonIgnoreAttribute]
+    public string QuestionId { get { return WMQuestionId; } }
+    [JsonIgnoreAttribute]
+    public string Result { get { return TmpAnswer; } }
+    /// <summary>
+    /// TmpTimeTaskStart in ticks.
+    /// </summary>
+    [JsonIgnoreAttribute]
+    public long Started { get { return TmpTimeTaskStart.Ticks; } }
+
     public bool IsCompleted {
       get { return Completed || _SubTasksCompleted; } //subtaken klaar?
     }
