@@ -19,7 +19,6 @@ using System.Security.Claims;
 using Plugin.Connectivity.Abstractions;
 using Plugin.Connectivity;
 using Android.Content;
-using Android.Locations;
 using Microsoft.WindowsAzure.MobileServices;
 using Android.Net;
 
