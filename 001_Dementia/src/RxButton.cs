@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace Dementia
+{
+    /// <summary>
+    /// A plain Button, drawn by RxButtonRenderer.
+    /// </summary>
+    public class RxButton : Button
+    {
+        public RxButton()
+        {
+        }
+    }
+}
