@@ -1,0 +1,45 @@
+using Dementia;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+// The models the jobs rest on: night mode of the patient's tablet (B-jobs: screensaver, alarms),
+// the user that registration (A) sends, the agenda's repeat rules (D) and the kiosk catalogue.
+public class ModelTests
+{
+    static TimeSpan Around(int pHours)
+    {
+        var t = DateTime.Now.TimeOfDay + TimeSpan.FromHours(pHours);
+        return TimeSpan.FromTicks((t.Ticks + TimeSpan.TicksPerDay) % TimeSpan.TicksPerDay);
+    }
+
+    [Fact]
+    public void NightModeFollowsTheNightTimesAcrossMidnight()
+    {
+        var user = new User { SettingStartNightTime = Around(-1), SettingEndNightTime = Around(1) };
+        Assert.True(user.IsNightModeActive());
+        user.SettingNooitNightTime = true;
+        Assert.False(user.IsNightModeActive());
+        user = new User { SettingStartNightTime = Around(1), SettingEndNightTime = Around(2) };
+        Assert.False(user.IsNightModeActive());
+        // Start after end: the night runs through midnight, so it holds all but that gap.
+        user = new User { SettingStartNightTime = Around(-1), SettingEndNightTime = Around(-2) };
+        Assert.True(user.IsNightModeActive());
+    }
+
+    [Fact]
+    public void RegisterSendsACloneTaggedWithTheUsersChatId()
+    {
+        var user = new User { Firstname = "Els", Name = "de Boer", Role = "PATIENT", Avatar = "local.png" };
+        user.AddUniqueId();
+        var sent = user.CloneForSending();
+        Assert.NotSame(user, sent);
+        Assert.Equal(user.Id, sent.Id);
+        // Push tags and chats address a user by the first 12 characters of the id without dashes.
+        Assert.Equal(user.Id.Replace("-", "").Substring(0, 12).ToLower(), sent.UniqueId);
+        Assert.True(sent.IsPatient);
+        Assert.False(sent.IsMantelzorger);
+        Assert.Equal("Els de Boer", sent.FullName);
+        Assert.Null(sent.Avatar);
+        Assert.Equal("PATIENT", (string)JObject.FromObject(sent)["role"]);
+    }
+}
