@@ -1,0 +1,47 @@
+using Dementia;
+using Xamarin.Forms;
+using Xunit;
+
+// The controls' own rules that the pages rest on: tab strips and radio groups (RxToggleImage),
+// the day/week/logbook carousels (RxCarouselView).
+public class ControlTests
+{
+    [Fact]
+    public void ToggleImageShowsItsStateAndLeavesTheChoiceToItsCommand()
+    {
+        object lParameter = null;
+        var lToggle = new RxToggleImage
+        {
+            NormalImage = "normal.png", SelectedImage = "selected.png",
+            NormalTextColor = Color.Black, SelectedTextColor = Color.White,
+            Command = new Command(o => lParameter = o), CommandParameter = 3
+        };
+        ((IButtonController)lToggle.Children.OfType<Button>().Single()).SendClicked();
+        Assert.Equal(3, lParameter);
+        Assert.False(lToggle.IsSelected);
+
+        lToggle.Select();
+        var lImage = lToggle.Children.OfType<StackLayout>().Single().Children.OfType<Image>().Single();
+        Assert.Equal("selected.png", ((FileImageSource)lImage.Source).File);
+        lToggle.UnSelect();
+        Assert.Equal("normal.png", ((FileImageSource)lImage.Source).File);
+    }
+
+    class PageLog : RxCarouselView
+    {
+        public List<string> mCalls = new List<string>();
+        protected override void OnPageChanged(int pPageIndex) { mCalls.Add("page " + pPageIndex); }
+        protected override void OnScrollEnded(int pPageIndex) { mCalls.Add("end " + pPageIndex); }
+    }
+
+    [Fact]
+    public void CarouselReportsEachNewPageOnceAndTheScrollEndOnTheSelectedPage()
+    {
+        var lCarousel = new PageLog { ViewWidth = 600, Content = new AbsoluteLayout { WidthRequest = 1800 } };
+        lCarousel.SelectedIndex = 2;
+        lCarousel.UpdateSelectedItem("RxCarouselViewRenderer");
+        lCarousel.EndOfScroll();
+        Assert.Equal(new[] { "page 2", "end 2" }, lCarousel.mCalls);
+        Assert.Equal(3, lCarousel.PageCount);
+    }
+}
