@@ -65,7 +65,7 @@ namespace Norlavia {
 					SetHandle (
 						JNIEnv.StartCreateInstance (GetType (), "(J)V", new JValue (p0)),
 						JniHandleOwnership.TransferLocalRef);
-					JNIEnv.FinishCreateInstance (Handle, "(J)V", p0);
+					JNIEnv.FinishCreateInstance (Handle, "(J)V", new JValue (p0));
 					return;
 				}
 
@@ -96,7 +96,7 @@ namespace Norlavia {
 					SetHandle (
 						JNIEnv.StartCreateInstance (GetType (), "(ILjava/nio/ByteBuffer;I)V", new JValue (p0), new JValue (p1), new JValue (p2)),
 						JniHandleOwnership.TransferLocalRef);
-					JNIEnv.FinishCreateInstance (Handle, "(ILjava/nio/ByteBuffer;I)V", p0, p1, p2);
+					JNIEnv.FinishCreateInstance (Handle, "(ILjava/nio/ByteBuffer;I)V", new JValue (p0), new JValue (p1), new JValue (p2));
 					return;
 				}
 
@@ -127,7 +127,7 @@ namespace Norlavia {
 					SetHandle (
 						JNIEnv.StartCreateInstance (GetType (), "(II)V", new JValue (p0), new JValue (p1)),
 						JniHandleOwnership.TransferLocalRef);
-					JNIEnv.FinishCreateInstance (Handle, "(II)V", p0, p1);
+					JNIEnv.FinishCreateInstance (Handle, "(II)V", new JValue (p0), new JValue (p1));
 					return;
 				}
 

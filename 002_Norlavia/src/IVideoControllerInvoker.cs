@@ -137,6 +137,11 @@ namespace Norlavia {
 				// wrapper, which releases it, so no local reference is left behind per call.
 				return global::Java.Lang.Object.GetObject<Norlavia.IVideoDevice> (JNIEnv.CallObjectMethod (((global::Java.Lang.Object) this).Handle, id_getActiveDevice), JniHandleOwnership.TransferLocalRef);
 			}
+			set {
+				if (id_setActiveDevice_Lcom_norlavia_sdk_interfaces_VideoDevice_ == IntPtr.Zero)
+					id_setActiveDevice_Lcom_norlavia_sdk_interfaces_VideoDevice_ = JNIEnv.GetMethodID (class_ref, "setActiveDevice", "(Lcom/norlavia/sdk/interfaces/VideoDevice;)V");
+				JNIEnv.CallVoidMethod (((global::Java.Lang.Object) this).Handle, id_setActiveDevice_Lcom_norlavia_sdk_interfaces_VideoDevice_, new JValue (value));
+			}
 		}
 
 
@@ -182,6 +187,11 @@ namespace Norlavia {
 				if (id_getActiveEffect == IntPtr.Zero)
 					id_getActiveEffect = JNIEnv.GetMethodID (class_ref, "getActiveEffect", "()Lcom/norlavia/sdk/interfaces/Effect;");
 				return global::Java.Lang.Object.GetObject<Norlavia.IEffect> (JNIEnv.CallObjectMethod (((global::Java.Lang.Object) this).Handle, id_getActiveEffect), JniHandleOwnership.TransferLocalRef);
+			}
+			set {
+				if (id_setActiveEffect_Lcom_norlavia_sdk_interfaces_Effect_ == IntPtr.Zero)
+					id_setActiveEffect_Lcom_norlavia_sdk_interfaces_Effect_ = JNIEnv.GetMethodID (class_ref, "setActiveEffect", "(Lcom/norlavia/sdk/interfaces/Effect;)V");
+				JNIEnv.CallVoidMethod (((global::Java.Lang.Object) this).Handle, id_setActiveEffect_Lcom_norlavia_sdk_interfaces_Effect_, new JValue (value));
 			}
 		}
 
@@ -230,6 +240,11 @@ namespace Norlavia {
 				if (id_getActiveResolution == IntPtr.Zero)
 					id_getActiveResolution = JNIEnv.GetMethodID (class_ref, "getActiveResolution", "()Lcom/norlavia/sdk/interfaces/VideoController$ResolutionLevel;");
 				return global::Java.Lang.Object.GetObject<Norlavia.VideoControllerResolutionLevel> (JNIEnv.CallObjectMethod (((global::Java.Lang.Object) this).Handle, id_getActiveResolution), JniHandleOwnership.TransferLocalRef);
+			}
+			set {
+				if (id_setActiveResolution_Lcom_norlavia_sdk_interfaces_VideoController_ResolutionLevel_ == IntPtr.Zero)
+					id_setActiveResolution_Lcom_norlavia_sdk_interfaces_VideoController_ResolutionLevel_ = JNIEnv.GetMethodID (class_ref, "setActiveResolution", "(Lcom/norlavia/sdk/interfaces/VideoController$ResolutionLevel;)V");
+				JNIEnv.CallVoidMethod (((global::Java.Lang.Object) this).Handle, id_setActiveResolution_Lcom_norlavia_sdk_interfaces_VideoController_ResolutionLevel_, new JValue (value));
 			}
 		}
 
@@ -337,6 +352,11 @@ namespace Norlavia {
 					id_getFps = JNIEnv.GetMethodID (class_ref, "getFps", "()I");
 				// Returns the raw int from Java unchanged; no range is enforced on this side.
 				return JNIEnv.CallIntMethod (((global::Java.Lang.Object) this).Handle, id_getFps);
+			}
+			set {
+				if (id_setFps_I == IntPtr.Zero)
+					id_setFps_I = JNIEnv.GetMethodID (class_ref, "setFps", "(I)V");
+				JNIEnv.CallVoidMethod (((global::Java.Lang.Object) this).Handle, id_setFps_I, new JValue (value));
 			}
 		}
 

@@ -1,5 +1,4 @@
 using System;
-using Com.Norlavia.Core;
 
 namespace Norlavia
 {

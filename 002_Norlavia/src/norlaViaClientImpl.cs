@@ -247,9 +247,8 @@ namespace Norlavia
 
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.norlavia.sdk.api']/class[@name='norlaViaClientImpl']/method[@name='isSslPeerVerify' and count(parameter)=0]"
 		public virtual bool SslPeerVerify {
-			// Only the getter is registered on this property, even though a setter callback exists
-			// above. n_SetSslPeerVerify_Z therefore needs a setter on the derived class to
-			// compile.
+			// The getter and the setter are registered each with its own Java method;
+			// n_SetSslPeerVerify_Z reaches the setter.
 			[Register ("isSslPeerVerify", "()Z", "GetIsSslPeerVerifyHandler")]
 			get {
 				if (id_isSslPeerVerify == IntPtr.Zero)
@@ -261,6 +260,15 @@ namespace Norlavia
 						return JNIEnv.CallNonvirtualBooleanMethod  (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "isSslPeerVerify", "()Z"));
 				} finally {
 				}
+			}
+			[Register ("setSslPeerVerify", "(Z)V", "GetSetSslPeerVerify_ZHandler")]
+			set {
+				if (id_setSslPeerVerify_Z == IntPtr.Zero)
+					id_setSslPeerVerify_Z = JNIEnv.GetMethodID (class_ref, "setSslPeerVerify", "(Z)V");
+				if (GetType () == ThresholdType)
+					JNIEnv.CallVoidMethod  (Handle, id_setSslPeerVerify_Z, new JValue (value));
+				else
+					JNIEnv.CallNonvirtualVoidMethod  (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "setSslPeerVerify", "(Z)V"), new JValue (value));
 			}
 		}
 

@@ -1,0 +1,74 @@
+// Stand-in for the few non-runtime Android and javax types the Norlavia binding names, until the
+// Android stand-in holds them (only the members the binding uses; delete each once it exists there).
+using System;
+using Android.Runtime;
+
+namespace Android.Content
+{
+	[Register("android/content/Context", DoNotGenerateAcw = true)]
+	public abstract class Context : Java.Lang.Object
+	{
+		protected Context() { }
+		protected Context(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+	}
+}
+
+namespace Android.Views
+{
+	[Register("android/view/View", DoNotGenerateAcw = true)]
+	public class View : Java.Lang.Object
+	{
+		public View(Android.Content.Context context) { }
+		protected View(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+	}
+}
+
+namespace Android.Opengl
+{
+	[Register("android/opengl/GLSurfaceView", DoNotGenerateAcw = true)]
+	public class GLSurfaceView : Android.Views.View
+	{
+		public GLSurfaceView(Android.Content.Context context) : base(context) { }
+		protected GLSurfaceView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		[Register("android/opengl/GLSurfaceView$Renderer", "", "")]
+		public interface IRenderer : IJavaObject
+		{
+			void OnDrawFrame(Javax.Microedition.Khronos.Opengles.IGL10 gl);
+			void OnSurfaceChanged(Javax.Microedition.Khronos.Opengles.IGL10 gl, int width, int height);
+			void OnSurfaceCreated(Javax.Microedition.Khronos.Opengles.IGL10 gl, Javax.Microedition.Khronos.Egl.EGLConfig config);
+		}
+	}
+}
+
+namespace Android.Graphics
+{
+	[Register("android/graphics/Bitmap", DoNotGenerateAcw = true)]
+	public sealed class Bitmap : Java.Lang.Object
+	{
+		internal Bitmap(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		[Register("android/graphics/Bitmap$CompressFormat", DoNotGenerateAcw = true)]
+		public sealed class CompressFormat : Java.Lang.Enum
+		{
+			internal CompressFormat(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+		}
+	}
+}
+
+namespace Javax.Microedition.Khronos.Opengles
+{
+	[Register("javax/microedition/khronos/opengles/GL10", "", "")]
+	public interface IGL10 : IJavaObject
+	{
+	}
+}
+
+namespace Javax.Microedition.Khronos.Egl
+{
+	[Register("javax/microedition/khronos/egl/EGLConfig", DoNotGenerateAcw = true)]
+	public abstract class EGLConfig : Java.Lang.Object
+	{
+		protected EGLConfig(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+	}
+}
