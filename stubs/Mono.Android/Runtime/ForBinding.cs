@@ -3,26 +3,6 @@
 using System;
 using Android.Runtime;
 
-namespace Android.Content
-{
-	[Register("android/content/Context", DoNotGenerateAcw = true)]
-	public abstract class Context : Java.Lang.Object
-	{
-		protected Context() { }
-		protected Context(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-	}
-}
-
-namespace Android.Views
-{
-	[Register("android/view/View", DoNotGenerateAcw = true)]
-	public class View : Java.Lang.Object
-	{
-		public View(Android.Content.Context context) { }
-		protected View(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-	}
-}
-
 namespace Android.Opengl
 {
 	[Register("android/opengl/GLSurfaceView", DoNotGenerateAcw = true)]
@@ -37,21 +17,6 @@ namespace Android.Opengl
 			void OnDrawFrame(Javax.Microedition.Khronos.Opengles.IGL10 gl);
 			void OnSurfaceChanged(Javax.Microedition.Khronos.Opengles.IGL10 gl, int width, int height);
 			void OnSurfaceCreated(Javax.Microedition.Khronos.Opengles.IGL10 gl, Javax.Microedition.Khronos.Egl.EGLConfig config);
-		}
-	}
-}
-
-namespace Android.Graphics
-{
-	[Register("android/graphics/Bitmap", DoNotGenerateAcw = true)]
-	public sealed class Bitmap : Java.Lang.Object
-	{
-		internal Bitmap(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
-		[Register("android/graphics/Bitmap$CompressFormat", DoNotGenerateAcw = true)]
-		public sealed class CompressFormat : Java.Lang.Enum
-		{
-			internal CompressFormat(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 		}
 	}
 }

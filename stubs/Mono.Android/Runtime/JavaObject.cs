@@ -97,6 +97,7 @@ namespace Java.Lang
 	[Android.Runtime.Register("java/lang/Enum", DoNotGenerateAcw = true)]
 	public abstract class Enum : Object
 	{
+		protected Enum() { }
 		protected Enum(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 	}
 
