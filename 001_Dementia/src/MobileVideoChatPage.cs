@@ -2,6 +2,7 @@ using System;
 using Xamarin.Forms;
 using System.Threading.Tasks;
 using Dementia.Messenger;
+using static Norlavia.NorlaViaCamera;
 using System.Diagnostics;
 using System.Collections.Generic;
 using System.Timers;

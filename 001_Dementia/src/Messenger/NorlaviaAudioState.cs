@@ -4,7 +4,9 @@ namespace Dementia.Messenger
     public enum NorlaviaAudioState
     {
         Started,
-        Stopped
+        Stopped,
+        Enabled,
+        Disabled
     }
     //-------------------------------------------------------------------------
 }

@@ -1,5 +1,6 @@
 using System;
 using Norlavia;
+using static Norlavia.NorlaViaCamera;
 using Dementia.Droid;
 using Android.App;
 using Android.Content;
@@ -8,12 +9,12 @@ using Android.Views;
 using Android.Widget;
 using Android.OS;
 using System.Collections.Generic;
-using Android.Hardware.Camera2;
 using Android.Graphics;
 using Android.Media;
-using Java.Net;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms;
+
+[assembly: ExportRenderer(typeof(Dementia.Messenger.NorlaviaVideoView), typeof(Dementia.Messenger.NorlaviaVideoViewRenderer))]
 
 namespace Dementia.Messenger
 {

@@ -26,6 +26,17 @@ namespace Dementia.Messenger{
 			}
 		}
 
+		/// <summary>
+		/// Without a participant id the view shows the own camera stream.
+		/// </summary>
+		public void Bind(){
+			Bind(null);
+		}
+
+		public void Unbind(){
+			Unbind(null);
+		}
+
 		public void Unbind(string participantId){
 			if (mUnbindHandler != null) {
 				Device.BeginInvokeOnMainThread(() =>
