@@ -3,7 +3,7 @@ using Xamarin.Forms;
 using Xunit;
 
 // The controls' own rules that the pages rest on: tab strips and radio groups (RxToggleImage),
-// the day/week/logbook carousels (RxCarouselView).
+// the registration forms (RxLabelEntry), the day/week/logbook carousels (RxCarouselView).
 public class ControlTests
 {
     [Fact]
@@ -25,6 +25,23 @@ public class ControlTests
         Assert.Equal("selected.png", ((FileImageSource)lImage.Source).File);
         lToggle.UnSelect();
         Assert.Equal("normal.png", ((FileImageSource)lImage.Source).File);
+    }
+
+    [Fact]
+    public void LabelEntryReportsItsValueAndHandsTheFocusToNextWhenDone()
+    {
+        string lReported = null;
+        var lFirst = new RxLabelEntry { OnTextChanged = t => lReported = t };
+        var lSecond = new RxLabelEntry();
+        lFirst.Next = lSecond;
+        bool lFocusAsked = false;
+        lSecond.Entry.FocusChangeRequested += (s, e) => lFocusAsked = e.Focus;
+
+        lFirst.Entry.Text = "Anna";
+        Assert.Equal("Anna", lReported);
+        Assert.Equal("Anna", lFirst.ValueText);
+        lFirst.Entry.SendCompleted();
+        Assert.True(lFocusAsked);
     }
 
     class PageLog : RxCarouselView
