@@ -207,8 +207,10 @@ namespace Backend
 				{
 					return null;
 				}
-				Tables.Set(pRow, pRow.GetValue("__createdAt") != null ? "__createdAt" : "createdAt", DateTime.UtcNow);
-				Tables.Set(pRow, "updatedAt", DateTime.UtcNow);
+				DateTime lNow = DateTime.UtcNow;
+				Tables.Set(pRow, "createdAt", lNow);
+				pRow["__createdAt"] = lNow;
+				Tables.Set(pRow, "updatedAt", lNow);
 				Rows(pTable).Add(pRow);
 				Save(pTable);
 				return (JObject)pRow.DeepClone();
@@ -277,7 +279,7 @@ namespace Backend
 		public static IResult CheckLogin(Store pStore, string pKind, IQueryCollection pQuery)
 		{
 			string lUser = pKind == "kt" ? pQuery["kt"] : pKind == "useridinit" ? pQuery["userid"] : pQuery["user"];
-			JObject lAccount = pStore.All("Account").Where(a => Same(Get(a, "username"), lUser)).OrderBy(a => Get(a, "createdAt") ?? Get(a, "__createdAt")).LastOrDefault();
+			JObject lAccount = pStore.All("Account").Where(a => Same(Get(a, "username"), lUser)).OrderBy(a => Get(a, "createdAt")).LastOrDefault();
 			if (lAccount == null)
 			{
 				return Results.Problem("Unknown user.", statusCode: 401);
