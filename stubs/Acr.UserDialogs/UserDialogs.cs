@@ -47,6 +47,12 @@ namespace Acr.UserDialogs
 	{
 		public static IUserDialogs Instance { get; set; } = new UserDialogs();
 
+		// On Android the dialogs are shown over the top activity; here they are printed.
+		public static void Init(Func<Android.App.Activity> pTopActivity)
+		{
+			Instance = new UserDialogs();
+		}
+
 		/// <summary>The user's next answers, in order: a bool for a confirm, the typed text for a prompt, the chosen button for an action sheet. Empty means cancel.</summary>
 		public static readonly Queue<object> Answers = new Queue<object>();
 

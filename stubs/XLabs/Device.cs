@@ -6,6 +6,7 @@ namespace XLabs.Platform.Device
 		string Id { get; }
 		IDisplay Display { get; }
 		IBattery Battery { get; }
+		string LanguageCode { get; }
 	}
 
 	public interface IDisplay

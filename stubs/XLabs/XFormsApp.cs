@@ -17,6 +17,6 @@ namespace XLabs.Platform.Mvvm
 
 	public interface IXFormsApp<T> : IXFormsApp
 	{
-		T AppContext { get; }
+		T AppContext { get; set; }
 	}
 }
