@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using System.Net.Http; 
 using Xamarin.Forms;
 using Microsoft.WindowsAzure.MobileServices;
-using Microsoft.WindowsAzure.Messaging;
 using ExifLib;
 
 using Xamarin;

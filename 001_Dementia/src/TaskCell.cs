@@ -1,5 +1,4 @@
 using System.Linq.Expressions;
-using Microsoft.WindowsAzure.Messaging;
 using Xamarin.Forms;
 
 namespace Dementia

@@ -8,6 +8,7 @@ using Java.IO;
 using Dementia;
 using Dementia.Droid;
 
+[assembly: Dependency(typeof(AudioService))]
 namespace Dementia.Droid 
 {
     /// <summary>

@@ -10,6 +10,7 @@ using Xamarin.Forms;
 using System.Collections.Generic;
 
 
+[assembly: Dependency(typeof(Dementia.Droid.IAPServiceDroid))]
 namespace Dementia.Droid {
 	/// <summary>
 	/// Android side of IAPService; every call except the restore methods is passed to the shared

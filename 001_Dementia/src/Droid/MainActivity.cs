@@ -26,11 +26,8 @@ using Xamarin.Forms;
 
 using Xamarin.InAppBilling;
 
-using Java.Security;
 using Norlavia;
 using Xamarin;
-using Microsoft.WindowsAzure.Messaging;
-using GCM.Client;
 using ExifLib;
 
 

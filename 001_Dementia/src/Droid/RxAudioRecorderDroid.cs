@@ -8,6 +8,7 @@ using System;
 
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(Dementia.Droid.RxAudioRecorderDroid))]
 namespace Dementia.Droid {
 	public class RxAudioRecorderDroid : RxAudioRecorder {
 

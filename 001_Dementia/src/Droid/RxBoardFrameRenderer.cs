@@ -2,7 +2,6 @@ using System;
 using Android.Content;
 using Android.Graphics;
 using Android.Util;
-using Android.Views.Animations;
 using Dementia.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;

@@ -12,6 +12,7 @@ using System;
 using System.Reflection;
 using System.ComponentModel;
 using System.Timers;
+using Rect = Android.Graphics.Rect;
 
 namespace Dementia.Droid
 {

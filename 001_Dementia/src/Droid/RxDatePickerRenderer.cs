@@ -1,6 +1,5 @@
 using Android.Content;
 using Android.Graphics;
-using Android.Text;
 using Android.Views;
 using Android.Widget;
 using Xamarin.Forms;

@@ -17,8 +17,8 @@ namespace Dementia.Droid
     [BroadcastReceiver(Permission = Gcm.Client.Constants.PERMISSION_GCM_INTENTS)]
     [IntentFilter(new[] { Android.Content.Intent.ActionBootCompleted })]
     [IntentFilter(new[] { Gcm.Client.Constants.INTENT_FROM_GCM_MESSAGE }, Categories = new[] { "com.alvelin.dementia" })]
-    [IntentFilter(new[] { Constants.INTENT_FROM_GCM_REGISTRATION_CALLBACK }, Categories = new[] { "com.alvelin.dementia" })]
-    [IntentFilter(new[] { Constants.INTENT_FROM_GCM_RETRY }, Categories = new[] { "com.alvelin.dementia" })]
+    [IntentFilter(new[] { Gcm.Client.Constants.INTENT_FROM_GCM_REGISTRATION_CALLBACK }, Categories = new[] { "com.alvelin.dementia" })]
+    [IntentFilter(new[] { Gcm.Client.Constants.INTENT_FROM_GCM_RETRY }, Categories = new[] { "com.alvelin.dementia" })]
     public class RxGcmBroadcastReceiver : GcmBroadcastReceiverBase<RxGcmService>
     {
         public static readonly string AzureNotificationHubConnection = Preferences.AzureNotificationHubConnection;

@@ -3,6 +3,7 @@ using Android.Graphics;
 using System.IO;
 using Android.Media;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Dementia.Droid.RxImageResizerDroid))]
 namespace Dementia.Droid
 {
     /// <summary>

@@ -2,15 +2,12 @@ using System;
 using System.ComponentModel;
 using Android.Graphics;
 using Android.OS;
-using Android.Text;
 using Android.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
-using Android.Text.Method;
 using Android.Views;
 using Android.Content.Res;
 using Android.Content;
-using Android.Webkit;
 
 namespace Dementia.Droid
 {

@@ -1,4 +1,3 @@
-using Android.Animation;
 using Android.App;
 using Android.Content;
 using Android.Graphics;

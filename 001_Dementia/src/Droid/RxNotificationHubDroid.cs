@@ -3,6 +3,7 @@ using Xamarin.Forms;
 using Newtonsoft.Json;
 using Dementia;
 
+[assembly: Dependency(typeof(Dementia.Droid.RxNotificationHubDroid))]
 namespace Dementia.Droid
 {
     public class RxNotificationHubDroid : RxINotificationHub

@@ -4,7 +4,6 @@ using Android.Graphics.Drawables;
 using Android.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
-using Xamarin.Forms.Platform.Android.AppCompat;
 using Android.App;
 using XLabs.Forms.Controls;
 

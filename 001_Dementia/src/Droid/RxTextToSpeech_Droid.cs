@@ -7,6 +7,7 @@ using Android.Util;
 using System.Collections.Generic;
 using Java.Util;
 
+[assembly: Dependency(typeof(Dementia.Droid.RxTextToSpeech_Droid))]
 namespace Dementia.Droid
 {
     /// <summary>

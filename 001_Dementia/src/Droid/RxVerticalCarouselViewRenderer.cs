@@ -9,6 +9,7 @@ using XLabs.Forms.Controls;
 using System;
 using System.ComponentModel;
 using System.Timers;
+using Rect = Android.Graphics.Rect;
 
 namespace Dementia.Droid
 {

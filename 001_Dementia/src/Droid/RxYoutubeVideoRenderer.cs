@@ -9,7 +9,6 @@ using Android.Net;
 using Android.Views;
 using Android.Media;
 
-using Android.Webkit;
 using Android.Graphics;
 
 using Java.Lang;
