@@ -44,7 +44,11 @@ namespace Android.Graphics
 		public void Recycle() { Pixels.Dispose(); }
 
 		public enum Config { Argb8888 }
-		public enum CompressFormat { Jpeg, Png }
+		public sealed class CompressFormat : Java.Lang.Enum
+		{
+			public static readonly CompressFormat Jpeg = new CompressFormat(), Png = new CompressFormat();
+			CompressFormat() { }
+		}
 	}
 
 	public struct AndroidBitmapInfo
