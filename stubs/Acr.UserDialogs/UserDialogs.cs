@@ -41,11 +41,18 @@ namespace Acr.UserDialogs
 		void ShowLoading(string title = null, MaskType? maskType = null);
 		void HideLoading();
 		void ShowError(string message, int timeoutMillis = 2000);
+		void ShowSuccess(string message, int timeoutMillis = 2000);
 	}
 
 	public class UserDialogs : IUserDialogs
 	{
 		public static IUserDialogs Instance { get; set; } = new UserDialogs();
+
+		// On Android the dialogs are shown over the top activity; here they are printed.
+		public static void Init(Func<Android.App.Activity> pTopActivity)
+		{
+			Instance = new UserDialogs();
+		}
 
 		/// <summary>The user's next answers, in order: a bool for a confirm, the typed text for a prompt, the chosen button for an action sheet. Empty means cancel.</summary>
 		public static readonly Queue<object> Answers = new Queue<object>();
@@ -111,6 +118,11 @@ namespace Acr.UserDialogs
 		public void ShowError(string message, int timeoutMillis = 2000)
 		{
 			Print("error", message);
+		}
+
+		public void ShowSuccess(string message, int timeoutMillis = 2000)
+		{
+			Print("success", message);
 		}
 	}
 }
