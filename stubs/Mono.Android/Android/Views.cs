@@ -26,6 +26,7 @@ namespace Android.Views
 	public class View : Java.Lang.Object
 	{
 		public View(Context context) { Context = context; }
+		protected View(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
 		public Context Context { get; }
 		public int Id { get; set; }
