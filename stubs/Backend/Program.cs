@@ -1,4 +1,7 @@
 // Stand-in for the app's Azure Mobile Services backend, content web server and push hub.
+// Endpoints: /tables/{Name}[/{id}] (GET ?$filter, POST, PATCH, DELETE), /api/{send,userapi,subscriptionapi,applogapi,Agenda},
+// /content/*, /help/*, /media/{name} (PUT/POST upload answers the URL, GET, DELETE), /push/register, /push/{installationId},
+// /calls/{room}[/join|/leave?user=U].
 using System.Collections.Concurrent;
 using System.Globalization;
 using System.Text;
@@ -286,9 +289,8 @@ namespace Backend
 			}
 			if (pKind == "useridinit")
 			{
-				// A login by user id is for the temporary patients that the server made (userapi createTempPatient).
-				JObject lTempUser = pStore.Find("User", lUser);
-				return (lTempUser != null && Get(lTempUser, "isTempAccount") == "True") ? Results.Text("{}", "application/json") : Results.Problem("Not a temporary account.", statusCode: 401);
+				// A login by user id without password: only the temporary patients (userapi createTempPatient) have an account named by their user id.
+				return Results.Text(ForReading(lAccount).ToString(), "application/json");
 			}
 			string lPassword = pKind == "kt" ? pQuery["zorg"] : pQuery["password"];
 			if (Get(lAccount, "password") != lPassword)
