@@ -25,16 +25,11 @@ namespace Xamarin.Forms.Platform.Android
 			Show(application.MainPage);
 		}
 
-		protected virtual void OnStart()
+		protected override void OnStart()
 		{
 			if (!_Started)
 				_Application?.SendStart();
 			_Started = true;
-		}
-
-		protected override void OnResume()
-		{
-			base.OnResume();
 		}
 
 		void Show(Page page)

@@ -9,7 +9,6 @@ using Java.Lang;
 using Java.Util;
 using System;
 using Android.App;
-using Dementia.Pages;
 
 [assembly: Xamarin.Forms.Dependency(typeof(Localize))]
 

@@ -27,6 +27,7 @@ namespace Android.App
 		public Android.Content.PM.ScreenOrientation RequestedOrientation { get; set; }
 
 		protected virtual void OnCreate(Bundle savedInstanceState) { }
+		protected virtual void OnStart() { }
 		protected virtual void OnResume() { }
 		protected virtual void OnDestroy() { }
 		public virtual void OnBackPressed() { }
