@@ -17,6 +17,11 @@ namespace Xamarin
 			Console.WriteLine("[insights] " + pText);
 		}
 
+		public static void Initialize(string pApiKey, Android.Content.Context pContext, bool pEnsureDatabase = true)
+		{
+			Print("initialized");
+		}
+
 		public static void Report(Exception pException, Severity pSeverity = Severity.Error)
 		{
 			Print(pSeverity + ": " + pException);
