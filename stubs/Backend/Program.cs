@@ -370,10 +370,11 @@ namespace Backend
 				JObject lCarer = pStore.Find("User", lCarerId);
 				if (lCarer == null) return "error=404;";
 				string lId = Guid.NewGuid().ToString();
-				pStore.Insert("User", new JObject { ["id"] = lId, ["role"] = "PATIENT", ["name"] = string.Empty, ["isTempAccount"] = true, ["isProef"] = true,
-					["mantelzorger"] = lCarerId, ["couplingCode"] = lId.Replace("-", string.Empty).Substring(0, 8).ToUpper().Insert(4, "-") });
+				string lUniqueId = lId.Replace("-", string.Empty).Substring(0, 12);
+				pStore.Insert("User", new JObject { ["id"] = lId, ["uniqueId"] = lUniqueId, ["role"] = "PATIENT", ["name"] = string.Empty, ["isTempAccount"] = true, ["isProef"] = true,
+					["mantelzorger"] = lCarerId, ["couplingCode"] = lUniqueId.Substring(0, 8).ToUpper().Insert(4, "-") });
 				pStore.Insert("Account", new JObject { ["username"] = lId, ["userId"] = lId });
-				pStore.Insert("Friendship", new JObject { ["user1Id"] = lCarerId, ["user2Id"] = lId });
+				pStore.Insert("Friendship", new JObject { ["user1Id"] = Tables.Get(lCarer, "uniqueId"), ["user2Id"] = lUniqueId });
 				pStore.Update("User", lCarerId, new JObject { ["patient"] = lId });
 				return "error=0;";
 			}
