@@ -128,6 +128,43 @@ namespace Dementia
             return lChats;
         }
 
+        public Task<List<Chat>> GetChats(string pFromId, string pToId)
+        {
+            return GetChats(string.Empty, pFromId, pToId);
+        }
+
+        /// <summary>
+        /// The number of unread chats from pFromId to pToId.
+        /// </summary>
+        public Task<int> GetUnreadChats(string pFromId, string pToId)
+        {
+            return CountChatsUnread(string.Empty, pFromId, pToId);
+        }
+
+        /// <summary>
+        /// The latest pCount chats between the two ids that are not deleted, oldest first.
+        /// </summary>
+        public async Task<List<Chat>> GetLatestConversation(string pFromId, string pToId, int pCount)
+        {
+            MobileServiceClient lClient = new MobileServiceClient(Constants.ApplicationURL, AzureCustomAuth.Handlers.ZumoAuthHeaderHandler.Current);
+            List<Chat> lChats = await lClient.GetTable<Chat>().Where(lChat => lChat.Deleted == false && ((lChat.FromId == pFromId && lChat.ToId == pToId) || (lChat.FromId == pToId && lChat.ToId == pFromId))).OrderByDescending(lChat => lChat.Sent).Take(pCount).ToListAsync();
+            lChats.Reverse();
+
+            return lChats;
+        }
+
+        /// <summary>
+        /// The latest pCount unread chats from pFromId to pToId that are not deleted, oldest first.
+        /// </summary>
+        public async Task<List<Chat>> GetLatestConversationUnread(string pFromId, string pToId, int pCount)
+        {
+            MobileServiceClient lClient = new MobileServiceClient(Constants.ApplicationURL, AzureCustomAuth.Handlers.ZumoAuthHeaderHandler.Current);
+            List<Chat> lChats = await lClient.GetTable<Chat>().Where(lChat => lChat.Deleted == false && lChat.FromId == pFromId && lChat.ToId == pToId && ChatConstants.StatusMessage == lChat.Status).OrderByDescending(lChat => lChat.Sent).Take(pCount).ToListAsync();
+            lChats.Reverse();
+
+            return lChats;
+        }
+
         public async Task<List<Chat>> GetChatsUnread(string pOriginStr, string pFromId, string pToId, int pSkip, bool pBidirectional = false)
         {
 
