@@ -1,4 +1,7 @@
 // Stand-in for the app's Azure Mobile Services backend, content web server and push hub.
+// Endpoints: /tables/{Name}[/{id}] (GET ?$filter, POST, PATCH, DELETE), /api/{send,userapi,subscriptionapi,applogapi,Agenda},
+// /content/*, /help/*, /media/{name} (PUT/POST upload answers the URL, GET, DELETE), /push/register, /push/{installationId},
+// /calls/{room}[/join|/leave?user=U].
 using System.Collections.Concurrent;
 using System.Globalization;
 using System.Text;
@@ -207,8 +210,10 @@ namespace Backend
 				{
 					return null;
 				}
-				Tables.Set(pRow, pRow.GetValue("__createdAt") != null ? "__createdAt" : "createdAt", DateTime.UtcNow);
-				Tables.Set(pRow, "updatedAt", DateTime.UtcNow);
+				DateTime lNow = DateTime.UtcNow;
+				Tables.Set(pRow, "createdAt", lNow);
+				pRow["__createdAt"] = lNow;
+				Tables.Set(pRow, "updatedAt", lNow);
 				Rows(pTable).Add(pRow);
 				Save(pTable);
 				return (JObject)pRow.DeepClone();
@@ -277,16 +282,15 @@ namespace Backend
 		public static IResult CheckLogin(Store pStore, string pKind, IQueryCollection pQuery)
 		{
 			string lUser = pKind == "kt" ? pQuery["kt"] : pKind == "useridinit" ? pQuery["userid"] : pQuery["user"];
-			JObject lAccount = pStore.All("Account").Where(a => Same(Get(a, "username"), lUser)).OrderBy(a => Get(a, "createdAt") ?? Get(a, "__createdAt")).LastOrDefault();
+			JObject lAccount = pStore.All("Account").Where(a => Same(Get(a, "username"), lUser)).OrderBy(a => Get(a, "createdAt")).LastOrDefault();
 			if (lAccount == null)
 			{
 				return Results.Problem("Unknown user.", statusCode: 401);
 			}
 			if (pKind == "useridinit")
 			{
-				// A login by user id is for the temporary patients that the server made (userapi createTempPatient).
-				JObject lTempUser = pStore.Find("User", lUser);
-				return (lTempUser != null && Get(lTempUser, "isTempAccount") == "True") ? Results.Text("{}", "application/json") : Results.Problem("Not a temporary account.", statusCode: 401);
+				// A login by user id without password: only the temporary patients (userapi createTempPatient) have an account named by their user id.
+				return Results.Text(ForReading(lAccount).ToString(), "application/json");
 			}
 			string lPassword = pKind == "kt" ? pQuery["zorg"] : pQuery["password"];
 			if (Get(lAccount, "password") != lPassword)
