@@ -72,6 +72,43 @@ namespace Dementia
 
         public int MessageCount = 0;
 
+        public User _SelectedUser = null;
+        public List<User> _Patients = new List<User>();
+
+        public static string ApplicationURI
+        {
+            get { return Preferences.AzureMobileServicesUrl; }
+        }
+
+        public TApplicationType ApplicationType
+        {
+            get { return ModelSettings.ApplicationType; }
+            set { ModelSettings.ApplicationType = value; }
+        }
+
+        /// <summary>
+        /// The signed-in user, fresh from the server, and the users coupled to it.
+        /// </summary>
+        public async Task<List<User>> GetUsersFromAzureAsync(bool pForce)
+        {
+            List<User> lUsers = new List<User>();
+            lUsers.Add(await GetCurrentUser());
+            lUsers.AddRange(await FriendService.Instance.FetchFriendListAsync(pForce));
+            return lUsers;
+        }
+
+        /// <summary>
+        /// Selects the user with unique id pUniqueId (null when unknown) and refreshes the
+        /// patients among the known users.
+        /// </summary>
+        public async Task<User> UpdateSelectedUser(string pUniqueId)
+        {
+            _Patients = (await GetUsersFromAzureAsync(true)).Where(u => u.IsPatient).ToList();
+            var client = new MobileServiceClient(Preferences.AzureMobileServicesUrl, new ZumoAuthHeaderHandler());
+            _SelectedUser = (await client.GetTable<User>().Where(u => u.UniqueId == pUniqueId).ToListAsync()).FirstOrDefault();
+            return _SelectedUser;
+        }
+
         // Singleton access
         private AccountService()
 		{

@@ -535,6 +535,12 @@ namespace Dementia
 			}
 		}
 
+		public async Task<bool> HasItems(string pUserId)
+		{
+			MobileServiceClient lClient = new MobileServiceClient(AccountService.ApplicationURI, new ZumoAuthHeaderHandler()) { SerializerSettings = ServiceHelper.JsonSerializerSettings };
+			return (await lClient.GetTable<Appointment>().Where(m => m.UserId == pUserId).Take(1).ToListAsync()).Count > 0;
+		}
+
 		public void Clear()
 		{
 			AgendaList.Clear();

@@ -98,6 +98,19 @@ namespace Dementia
 			Device.StartTimer (TimeSpan.FromMilliseconds (60000.0), OnMinuteTimer);
 		}
 
+		/// <summary>
+		/// The screensaver's idle timer: ResetTimer counts as user activity.
+		/// </summary>
+		public class Screensaver
+		{
+			public void ResetTimer()
+			{
+				ScreensaverPage.Touch();
+			}
+		}
+
+		public static readonly Screensaver myScreensaver = new Screensaver();
+
 		public static App Instance
 		{
 			get { return _Application; }

@@ -268,6 +268,12 @@ namespace Dementia
             return false;
         }
 
+        public async Task<bool> HasItems(string pUserId)
+        {
+            MobileServiceClient mobileDBClient = DependencyService.Get<IAzureAuth>().Client;
+            return (await mobileDBClient.GetTable<Appointmentlog>().Where(l => l.UserId == pUserId).Take(1).ToListAsync()).Count > 0;
+        }
+
         public void Clear()
         {
             _LogList.Clear();

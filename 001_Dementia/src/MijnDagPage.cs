@@ -934,7 +934,7 @@ namespace Dementia
                             // to the welcome page to create or link a patient.
                             if (AccountService.Instance.User.IsPatient)
                             {
-                                MandatoryCouplingView.mAddNewMantelzorgerCommand.Execute(CouplingWarning);
+                                MandatoryCouplingView.mAddContactCommand.Execute(CouplingWarning);
                             }
                             else
                             {

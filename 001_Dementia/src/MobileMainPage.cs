@@ -286,7 +286,7 @@ namespace Dementia
             RxNotificationHub.UnSubscribe("chat", "Mobile-chat");
             RxNotificationHub.UnSubscribe("pong", "Mobile-pong");
             RxNotificationHub.UnSubscribe("ping", "Mobile-ping");
-            RxNotificationHub.UnSubscribe("signoff", "Mobile-ping");
+            RxNotificationHub.UnSubscribe("signoff", "Mobile-pong");
             RxNotificationHub.UnSubscribe("userrefresh", "Mobile-userrefresh");
             RxNotificationHub.UnSubscribe("userlogout", "Mobile-userlogout");
 		}

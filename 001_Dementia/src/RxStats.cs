@@ -36,6 +36,14 @@ namespace Dementia
         /// Empty or null extra parameters are left out, so the f-numbers can have gaps: with only
         /// pParam2 set, just f2 is sent.
         /// </summary>
+        /// <summary>
+        /// Logs the error as the action "Error", with the message and the exception's type.
+        /// </summary>
+        public static void LogError(string pStr, Exception pException)
+        {
+            LogAction("Error", pStr, pException.GetType().Name);
+        }
+
         public static void LogAction(string pStr, string pParam1 = "", string pParam2 = "", string pParam3 = "", string pParam4 = "", string pParam5 = "")
         {
             
