@@ -1008,7 +1008,7 @@ namespace Dementia
                 {
                     // The application type is switched to PATIENT before the role string is taken
                     // from it. The new user's Role depends on this order.
-                    AccountService.Instance.ApplicationType = ApplicationType.PATIENT;
+                    AccountService.Instance.ApplicationType = TApplicationType.PATIENT;
 
                     string role = AccountService.Instance.ApplicationType.ToString();
 
