@@ -8,6 +8,7 @@ using System;
 
 using Xamarin.Forms;
 using System.Collections.Generic;
+using System.Linq;
 
 
 [assembly: Dependency(typeof(Dementia.Droid.IAPServiceDroid))]
@@ -49,13 +50,27 @@ namespace Dementia.Droid {
 		}
 		
 		/// <summary>
-		/// Restore calls do nothing here and never invoke pCallback, so a caller waiting on it gets
-		/// no answer.
+		/// Restores from the store's purchases of the app's products: pCallback runs once per owned
+		/// product, or once with false when the user owns none.
 		/// </summary>
 		public void RestorePurchases(Action<bool> pCallback) {
+			UpdateInventory((pSuccess, pList) => pCallback(RxIAPService.Instance.GetList().Any(p => RxIAPBilling.Instance.GetIAPurchaseById(p._ID) != null)));
 		}
 
 		public void RestoreProducts(Action<bool,RxIAPurchase> pCallback) {
+			UpdateInventory((pSuccess, pList) => {
+				bool lFound = false;
+				foreach (XMLIAProduct lProduct in RxIAPService.Instance.GetList()) {
+					RxIAPurchase lPurchase = RxIAPBilling.Instance.GetIAPurchaseById(lProduct._ID);
+					if (lPurchase != null) {
+						lFound = true;
+						pCallback(true, lPurchase);
+					}
+				}
+				if (!lFound) {
+					pCallback(false, null);
+				}
+			});
 		}
 
 		public bool CanMakePayments(){

@@ -77,18 +77,37 @@ namespace Dementia.Droid
         //------------------------------------
         public void Init()
         {
+            // No key is shipped with the app.
+            _serviceConnection = new InAppBillingServiceConnection((Activity)Xamarin.Forms.Forms.Context, string.Empty);
+            _serviceConnection.OnConnected += () =>
+            {
+                Setup();
+                IsConnected = true;
+                LoadPurchasedItems();
+            };
+            _serviceConnection.Connect();
         }
         //------------------------------------
         public void Exit()
         {
+            if (_serviceConnection != null && IsConnected)
+            {
+                _serviceConnection.Disconnect();
+            }
+            IsConnected = false;
         }
         //------------------------------------
         public void Setup()
         {
+            _serviceConnection.BillingHandler.BuyProductError += _BuyProductError;
         }
         //------------------------------------
         public void HandleActivityResult(int requestCode, Result resultCode, Intent data)
         {
+            if (IsConnected)
+            {
+                _serviceConnection.BillingHandler.HandleActivityResult(requestCode, resultCode, data);
+            }
         }
         //------------------------------------
         //------------------------------------
@@ -295,50 +314,97 @@ namespace Dementia.Droid
         //------------------------------------
         public Product GetProductById(string pId)
         {
-            return null;
+            return _productList.FirstOrDefault(p => p.ProductId == pId);
         }
         //------------------------------------
         public RxIAPurchase GetIAPurchaseById(string pId)
         {
-            return null;
+            return _IAPurchaseList.FirstOrDefault(p => p._ProductId == pId);
         }
         //------------------------------------
         public Purchase GetPurchaseById(string pId)
         {
-            return null;
+            return _purchaseList.Concat(_subscriptionList).FirstOrDefault(p => p.ProductId == pId);
         }
         //------------------------------------
         public async void Load(List<XMLIAProduct> pList,Action pCallback)
         {
             await System.Threading.Tasks.Task.Delay(10);
+            await GetInventory(pList);
+            pCallback();
         }
         //------------------------------------
         public async void LoadProducts(List<XMLIAProduct> pList,Action<bool,List<XMLIAProduct>> pCallback)
         {
             await System.Threading.Tasks.Task.Delay(10);
+            await GetInventory(pList);
+            pCallback(_ProductlistLoaded, _CurrentInventory);
         }
         //------------------------------------
         public async System.Threading.Tasks.Task<bool> UpdateInventory(Action<bool, List<XMLIAProduct>> pCallback)
         {
             await System.Threading.Tasks.Task.Delay(10);
 
+            LoadPurchasedItems();
+            pCallback(_PurchasesLoaded, _CurrentInventory);
             return true;
         }
         //------------------------------------
         private void LoadPurchasedItems()
         {
+            if (!IsConnected)
+                return;
+            _purchaseList = _serviceConnection.BillingHandler.GetPurchases(ItemType.Product).ToList();
+            _subscriptionList = _serviceConnection.BillingHandler.GetPurchases(ItemType.Subscription).ToList();
+            _PurchasesLoaded = true;
+            UpdatePurchasedItems();
         }
         //------------------------------------
         private void UpdatePurchasedItems()
         {
+            _IAPurchaseList.Clear();
+            foreach (Purchase purchase in _purchaseList.Concat(_subscriptionList))
+            {
+                _IAPurchaseList.Add(new RxIAPurchase
+                {
+                    _Platform = RxIAProduct.PlatformType._ANDROID_,
+                    _ProductId = purchase.ProductId,
+                    _TransactionId = purchase.OrderId,
+                    _TransactionDate = new DateTime(purchase.PurchaseTime),
+                    _PurchaseToken = purchase.PurchaseToken,
+                    _PurchaseState = purchase.PurchaseState,
+                    _Quantity = 1
+                });
+            }
         }
         //------------------------------------
         public void PurchaseProduct(RxIAProduct pProduct, Action<bool, RxIAPurchase> pCallback)
         {
+            _OnPurchasedCallback = pCallback;
+            if (!IsConnected)
+            {
+                _InAppBillingProcesingError("Billing service not connected");
+                return;
+            }
+            _serviceConnection.BillingHandler.BuyProduct(pProduct._ProductId, pProduct._Subscription ? ItemType.Subscription : ItemType.Product, string.Empty);
         }
         //------------------------------------
         private async System.Threading.Tasks.Task GetInventory(List<XMLIAProduct> pList)
         {
+            _CurrentProductList = pList.Select(p => p._ID).ToList();
+            if (!IsConnected)
+                return;
+            var products = await _serviceConnection.BillingHandler.QueryInventoryAsync(pList.Where(p => !p._Subscription).Select(p => p._ID).ToList(), ItemType.Product);
+            var subscriptions = await _serviceConnection.BillingHandler.QueryInventoryAsync(pList.Where(p => p._Subscription).Select(p => p._ID).ToList(), ItemType.Subscription);
+            _productList = products.Concat(subscriptions).ToList();
+            // Only the products the store sells are kept, with the store's title and description.
+            _CurrentInventory = pList.Where(p => GetProductById(p._ID) != null).ToList();
+            foreach (XMLIAProduct item in _CurrentInventory)
+            {
+                item._Name = GetProductById(item._ID).Title;
+                item._Desc = GetProductById(item._ID).Description;
+            }
+            _ProductlistLoaded = _CurrentInventory.Count > 0;
         }
     }
 }
