@@ -20,7 +20,7 @@ namespace Norlavia {
 			// IDs are looked up lazily per instance against the concrete class. Zero means the ID
 			// has not been resolved yet.
 			if (id_onConnectivityStateChange_Lcom_norlavia_sdk_interfaces_Messaging_ConnectivityState_Lcom_norlavia_sdk_api_sdk_error_Ljava_lang_String_ == IntPtr.Zero)
-				id_onConnectivityStateChange_Lcom_norlavia_sdk_interfaces_Messaging_ConnectivityState_Lcom_norlavia_sdk_api_sdk_error_Ljava_lang_String_ = JNIEnv.GetMethodID (class_ref, "onConnectivityStateChange", "(Lcom/norlavia/sdk/interfaces/Messaging$ConnectivityState;Lcom/norlavia/sdk/api/sdk/error;Ljava/lang/String;)V");
+				id_onConnectivityStateChange_Lcom_norlavia_sdk_interfaces_Messaging_ConnectivityState_Lcom_norlavia_sdk_api_sdk_error_Ljava_lang_String_ = JNIEnv.GetMethodID (class_ref, "onConnectivityStateChange", "(Lcom/norlavia/sdk/interfaces/Messaging$ConnectivityState;Lcom/norlavia/sdk/api/sdk_error;Ljava/lang/String;)V");
 			// The managed string is copied into a new Java local reference. The finally block
 			// deletes it even when the call throws, so repeated callbacks do not pile up local
 			// references.
