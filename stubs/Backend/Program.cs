@@ -1,4 +1,7 @@
 // Stand-in for the app's Azure Mobile Services backend, content web server and push hub.
+// Endpoints: /tables/{Name}[/{id}] (GET ?$filter, POST, PATCH, DELETE), /api/{send,userapi,subscriptionapi,applogapi,Agenda},
+// /content/*, /help/*, /media/{name} (PUT/POST upload answers the URL, GET, DELETE), /push/register, /push/{installationId},
+// /calls/{room}[/join|/leave?user=U].
 using System.Collections.Concurrent;
 using System.Globalization;
 using System.Text;
@@ -286,9 +289,8 @@ namespace Backend
 			}
 			if (pKind == "useridinit")
 			{
-				// A login by user id is for the temporary patients that the server made (userapi createTempPatient).
-				JObject lTempUser = pStore.Find("User", lUser);
-				return (lTempUser != null && Get(lTempUser, "isTempAccount") == "True") ? Results.Text("{}", "application/json") : Results.Problem("Not a temporary account.", statusCode: 401);
+				// A login by user id without password: only the temporary patients (userapi createTempPatient) have an account named by their user id.
+				return Results.Text(ForReading(lAccount).ToString(), "application/json");
 			}
 			string lPassword = pKind == "kt" ? pQuery["zorg"] : pQuery["password"];
 			if (Get(lAccount, "password") != lPassword)
@@ -368,10 +370,11 @@ namespace Backend
 				JObject lCarer = pStore.Find("User", lCarerId);
 				if (lCarer == null) return "error=404;";
 				string lId = Guid.NewGuid().ToString();
-				pStore.Insert("User", new JObject { ["id"] = lId, ["role"] = "PATIENT", ["name"] = string.Empty, ["isTempAccount"] = true, ["isProef"] = true,
-					["mantelzorger"] = lCarerId, ["couplingCode"] = lId.Replace("-", string.Empty).Substring(0, 8).ToUpper().Insert(4, "-") });
+				string lUniqueId = lId.Replace("-", string.Empty).Substring(0, 12);
+				pStore.Insert("User", new JObject { ["id"] = lId, ["uniqueId"] = lUniqueId, ["role"] = "PATIENT", ["name"] = string.Empty, ["isTempAccount"] = true, ["isProef"] = true,
+					["mantelzorger"] = lCarerId, ["couplingCode"] = lUniqueId.Substring(0, 8).ToUpper().Insert(4, "-") });
 				pStore.Insert("Account", new JObject { ["username"] = lId, ["userId"] = lId });
-				pStore.Insert("Friendship", new JObject { ["user1Id"] = lCarerId, ["user2Id"] = lId });
+				pStore.Insert("Friendship", new JObject { ["user1Id"] = Tables.Get(lCarer, "uniqueId"), ["user2Id"] = lUniqueId });
 				pStore.Update("User", lCarerId, new JObject { ["patient"] = lId });
 				return "error=0;";
 			}
