@@ -1,3 +1,4 @@
+using System.Xml.Serialization;
 using Dementia;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -41,5 +42,22 @@ public class ModelTests
         Assert.Equal("Els de Boer", sent.FullName);
         Assert.Null(sent.Avatar);
         Assert.Equal("PATIENT", (string)JObject.FromObject(sent)["role"]);
+    }
+
+    [Fact]
+    public void KioskXmlOfTheServerGivesCategoriesWithTappableTiles()
+    {
+        KioskContainer kiosk;
+        using (var file = File.OpenRead(Path.Combine(AppContext.BaseDirectory, "content", "kiosk.xml")))
+            kiosk = (KioskContainer)new XmlSerializer(typeof(KioskContainer)).Deserialize(file);
+        Assert.Equal(new[] { "Nieuws", "Lezen" }, kiosk.CategoryList.Select(c => c.Name));
+        var tiles = kiosk.GetTileList("Lezen");
+        Assert.Equal("https://nl.wikipedia.org/", tiles[1].LinkURL);
+        Assert.Empty(kiosk.GetTileList("Sport"));
+        // A tap on the tile must reach the ShowMovie callback that RxKioskHTMLList registers.
+        var frame = new RxHTMLFrame(null, 0, 0, 500, 200);
+        tiles[1].Init(frame, 10, 10, 100, 100);
+        tiles[1].Init(frame, 10, 10, 100, 100);
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(frame.GetStr(), "Native\\('ShowMovie','https://nl.wikipedia.org/'\\)"));
     }
 }
