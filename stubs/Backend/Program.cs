@@ -321,7 +321,8 @@ namespace Backend
 		{
 			try
 			{
-				return Encoding.UTF8.GetString(Convert.FromBase64String(pQuery.GetValueOrDefault(pName, string.Empty)));
+				// useCode by username sends its date encoded into the code value ("code=<b64>%26date%3d..."): the value ends at the '&'.
+				return Encoding.UTF8.GetString(Convert.FromBase64String(pQuery.GetValueOrDefault(pName, string.Empty).Split('&')[0]));
 			}
 			catch (FormatException)
 			{
@@ -405,7 +406,7 @@ namespace Backend
 			string lUsedBy = Tables.Get(lHeld, "usedBy");
 			if (!string.IsNullOrEmpty(lUsedBy) && (lIsCode || lUsedBy != Tables.Get(lUser, "id"))) return "error=406;date=" + lKey + ";";
 			string lValid = Tables.Get(lUser, "validUntil");
-			DateTime lFrom = DateTime.Now;
+			DateTime lFrom = DateTime.UtcNow;
 			if (lValid != null && DateTime.TryParse(lValid, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime lOld) && lOld > lFrom) lFrom = lOld;
 			DateTime lUntil = string.IsNullOrEmpty(lUsedBy) ? lFrom.AddDays(int.Parse(Tables.Get(lHeld, "days") ?? "0")) : lFrom;
 			pStore.Update(lIsCode ? "Subscriptioncode" : "Purchase", Tables.Get(lHeld, "id"), new JObject { ["usedBy"] = Tables.Get(lUser, "id") });
