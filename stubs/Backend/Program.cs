@@ -321,7 +321,8 @@ namespace Backend
 		{
 			try
 			{
-				return Encoding.UTF8.GetString(Convert.FromBase64String(pQuery.GetValueOrDefault(pName, string.Empty)));
+				// useCode by username sends its date encoded into the code value ("code=<b64>%26date%3d..."): the value ends at the '&'.
+				return Encoding.UTF8.GetString(Convert.FromBase64String(pQuery.GetValueOrDefault(pName, string.Empty).Split('&')[0]));
 			}
 			catch (FormatException)
 			{
@@ -370,10 +371,11 @@ namespace Backend
 				JObject lCarer = pStore.Find("User", lCarerId);
 				if (lCarer == null) return "error=404;";
 				string lId = Guid.NewGuid().ToString();
-				pStore.Insert("User", new JObject { ["id"] = lId, ["role"] = "PATIENT", ["name"] = string.Empty, ["isTempAccount"] = true, ["isProef"] = true,
-					["mantelzorger"] = lCarerId, ["couplingCode"] = lId.Replace("-", string.Empty).Substring(0, 8).ToUpper().Insert(4, "-") });
+				string lUniqueId = lId.Replace("-", string.Empty).Substring(0, 12);
+				pStore.Insert("User", new JObject { ["id"] = lId, ["uniqueId"] = lUniqueId, ["role"] = "PATIENT", ["name"] = string.Empty, ["isTempAccount"] = true, ["isProef"] = true,
+					["mantelzorger"] = lCarerId, ["couplingCode"] = lUniqueId.Substring(0, 8).ToUpper().Insert(4, "-") });
 				pStore.Insert("Account", new JObject { ["username"] = lId, ["userId"] = lId });
-				pStore.Insert("Friendship", new JObject { ["user1Id"] = lCarerId, ["user2Id"] = lId });
+				pStore.Insert("Friendship", new JObject { ["user1Id"] = Tables.Get(lCarer, "uniqueId"), ["user2Id"] = lUniqueId });
 				pStore.Update("User", lCarerId, new JObject { ["patient"] = lId });
 				return "error=0;";
 			}
@@ -404,7 +406,7 @@ namespace Backend
 			string lUsedBy = Tables.Get(lHeld, "usedBy");
 			if (!string.IsNullOrEmpty(lUsedBy) && (lIsCode || lUsedBy != Tables.Get(lUser, "id"))) return "error=406;date=" + lKey + ";";
 			string lValid = Tables.Get(lUser, "validUntil");
-			DateTime lFrom = DateTime.Now;
+			DateTime lFrom = DateTime.UtcNow;
 			if (lValid != null && DateTime.TryParse(lValid, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime lOld) && lOld > lFrom) lFrom = lOld;
 			DateTime lUntil = string.IsNullOrEmpty(lUsedBy) ? lFrom.AddDays(int.Parse(Tables.Get(lHeld, "days") ?? "0")) : lFrom;
 			pStore.Update(lIsCode ? "Subscriptioncode" : "Purchase", Tables.Get(lHeld, "id"), new JObject { ["usedBy"] = Tables.Get(lUser, "id") });
