@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Security.Cryptography;
 using Microsoft.WindowsAzure.MobileServices;
-using Microsoft.WindowsAzure.MobileServices.Sync;
 using Dementia.AzureCustomAuth.Handlers;
 using System.Collections.ObjectModel;
 using Xamarin.Forms;
