@@ -158,7 +158,7 @@ namespace Dementia
                 lAnswer.QuestionId = pWMUsertask.QuestionId;
                 // Started is in ticks of 100 ns. For example, 30,000,000 ticks gives 3.0 s.
                 // Started must come from DateTime.Now, not UtcNow.
-                lAnswer.Duration = (float)TimeSpan.FromTicks(DateTime.Now.Ticks - pWMUsertask.Started).TotalSeconds;
+                lAnswer.Duration = (int)TimeSpan.FromTicks(DateTime.Now.Ticks - pWMUsertask.Started).TotalSeconds;
                 lAnswer.UserId = "tester1";
                 lAnswer.Timestamp = DateTime.Now.Ticks;
 
