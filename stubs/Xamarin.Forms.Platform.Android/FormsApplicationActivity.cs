@@ -14,7 +14,7 @@ namespace Xamarin.Forms.Platform.Android
 		protected void LoadApplication(Application application)
 		{
 			_Application = application;
-			application.PageAppearing += (s, page) => Console.WriteLine("Page shown: " + page.GetType().Name + " \"" + page.Title + "\"");
+			application.PageAppearing += (s, page) => { if (!(page is IPageContainer<Page>)) Console.WriteLine("Page shown: " + page.GetType().Name + " \"" + page.Title + "\""); };
 			application.PropertyChanging += (s, e) => { if (e.PropertyName == "MainPage") application.MainPage?.SendDisappearing(); };
 			application.PropertyChanged += (s, e) => { if (e.PropertyName == "MainPage") Show(application.MainPage); };
 			application.ModalPushed += (s, e) => { Below(e.Modal)?.SendDisappearing(); e.Modal.SendAppearing(); };
