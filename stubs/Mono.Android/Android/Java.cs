@@ -63,7 +63,7 @@ namespace Java.Util
 
 		public static Locale[] GetAvailableLocales()
 		{
-			return CultureInfo.GetCultures(CultureTypes.SpecificCultures).Select(c => new Locale(c.TwoLetterISOLanguageName, c.Name.Substring(c.Name.IndexOf('-') + 1))).ToArray();
+			return CultureInfo.GetCultures(CultureTypes.SpecificCultures).Select(c => new Locale(c.TwoLetterISOLanguageName, c.Name.Contains('-') ? c.Name.Substring(c.Name.IndexOf('-') + 1) : "")).ToArray();
 		}
 
 		public override string ToString() { return string.IsNullOrEmpty(_Country) ? _Language : _Language + "_" + _Country; }
