@@ -2,6 +2,7 @@ using System;
 using Android.Graphics;
 using System.IO;
 using Android.Media;
+using Path = System.IO.Path;
 
 [assembly: Xamarin.Forms.Dependency(typeof(Dementia.Droid.RxImageResizerDroid))]
 namespace Dementia.Droid
