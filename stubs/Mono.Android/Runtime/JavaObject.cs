@@ -41,8 +41,11 @@ namespace Java.Lang
 {
 	public partial class Object : Android.Runtime.IJavaObject
 	{
-		/// <summary>A managed peer: the object is its own Java side and gets a handle of its own.</summary>
-		public Object() { Handle = Android.Runtime.JNIEnv.ToJniHandle(this); }
+		IntPtr _Handle;
+		readonly bool _IsPeer;
+
+		/// <summary>A managed peer: the object is its own Java side and gets a handle of its own when Java first needs one.</summary>
+		public Object() { _IsPeer = true; }
 
 		/// <summary>A wrapper of the Java object that handle names.</summary>
 		public Object(IntPtr handle, Android.Runtime.JniHandleOwnership transfer)
@@ -51,7 +54,14 @@ namespace Java.Lang
 				SetHandle(handle, transfer);
 		}
 
-		public IntPtr Handle { get; protected set; }
+		public IntPtr Handle {
+			get {
+				if (_Handle == IntPtr.Zero && _IsPeer)
+					_Handle = Android.Runtime.JNIEnv.NewPeerHandle(this);
+				return _Handle;
+			}
+			protected set { _Handle = value; }
+		}
 
 		protected virtual IntPtr ThresholdClass { get { return Android.Runtime.JNIEnv.FindClass("java/lang/Object"); } }
 
@@ -81,7 +91,7 @@ namespace Java.Lang
 		/// <summary>A wrapper prints what its Java object's toString() gives.</summary>
 		public override string ToString()
 		{
-			object lJava = Handle == IntPtr.Zero ? this : Android.Runtime.JNIEnv.FromJniHandle(Handle);
+			object lJava = _Handle == IntPtr.Zero ? this : Android.Runtime.JNIEnv.FromJniHandle(_Handle);
 			return lJava == this || lJava is Object ? base.ToString() : lJava.ToString();
 		}
 
@@ -89,7 +99,7 @@ namespace Java.Lang
 
 		protected virtual void Dispose(bool disposing)
 		{
-			Android.Runtime.JNIEnv.RemovePeer(Handle, this);
+			Android.Runtime.JNIEnv.RemovePeer(_Handle, this);
 		}
 	}
 
