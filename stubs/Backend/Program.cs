@@ -407,7 +407,7 @@ namespace Backend
 			if (!string.IsNullOrEmpty(lUsedBy) && (lIsCode || lUsedBy != Tables.Get(lUser, "id"))) return "error=406;date=" + lKey + ";";
 			string lValid = Tables.Get(lUser, "validUntil");
 			DateTime lFrom = DateTime.UtcNow;
-			if (lValid != null && DateTime.TryParse(lValid, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime lOld) && lOld > lFrom) lFrom = lOld;
+			if (lValid != null && DateTime.TryParse(lValid, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out DateTime lOld) && lOld > lFrom) lFrom = lOld;
 			DateTime lUntil = string.IsNullOrEmpty(lUsedBy) ? lFrom.AddDays(int.Parse(Tables.Get(lHeld, "days") ?? "0")) : lFrom;
 			pStore.Update(lIsCode ? "Subscriptioncode" : "Purchase", Tables.Get(lHeld, "id"), new JObject { ["usedBy"] = Tables.Get(lUser, "id") });
 			pStore.Update("User", Tables.Get(lUser, "id"), new JObject { ["validUntil"] = lUntil });
