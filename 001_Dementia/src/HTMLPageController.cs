@@ -61,6 +61,14 @@ namespace Dementia
 
             return _ResultIsGood;
         }
+
+        /// <summary>
+        /// The loaded page; empty until a load has succeeded.
+        /// </summary>
+        public string GetStr()
+        {
+            return _ResultIsGood ? _Reader.GetUTF8Str() : string.Empty;
+        }
     }
 
 }

@@ -43,7 +43,31 @@ namespace XLabs.Platform.Services.Email
 
 namespace XLabs.Platform.Services.Media
 {
+	/// <summary>
+	/// Camera and gallery: no picture unless a test hands one in (a file path in Pictures).
+	/// </summary>
 	public class MediaPicker : IMediaPicker
 	{
+		public static readonly System.Collections.Generic.Queue<string> Pictures = new System.Collections.Generic.Queue<string>();
+
+		public bool IsCameraAvailable
+		{
+			get { return true; }
+		}
+
+		public System.Threading.Tasks.Task<MediaFile> TakePhotoAsync(CameraMediaStorageOptions options)
+		{
+			return SelectPhotoAsync(options);
+		}
+
+		public System.Threading.Tasks.Task<MediaFile> SelectPhotoAsync(CameraMediaStorageOptions options)
+		{
+			string lPath;
+			lock (Pictures)
+			{
+				lPath = Pictures.Count > 0 ? Pictures.Dequeue() : null;
+			}
+			return System.Threading.Tasks.Task.FromResult(lPath == null ? null : new MediaFile(lPath, () => System.IO.File.OpenRead(lPath)));
+		}
 	}
 }
