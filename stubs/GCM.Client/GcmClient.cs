@@ -91,7 +91,7 @@ namespace Gcm.Client
 			foreach (var lMessage in JsonDocument.Parse(lJson).RootElement.EnumerateArray())
 			{
 				var lIntent = new Intent(Constants.INTENT_FROM_GCM_MESSAGE);
-				foreach (var lField in lMessage.EnumerateObject())
+				foreach (var lField in lMessage.EnumerateObject().Where(f => f.Value.ValueKind != JsonValueKind.Null))
 					lIntent.PutExtra(lField.Name, lField.Value.ValueKind == JsonValueKind.String ? lField.Value.GetString() : lField.Value.GetRawText());
 				pService.OnMessage(pContext, lIntent);
 			}
