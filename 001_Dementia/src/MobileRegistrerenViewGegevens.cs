@@ -413,11 +413,11 @@ namespace Dementia
 								// different calls.
 								if (AccountService.Instance.User == AccountService.Instance.Patient)
 								{
-									await AccountService.Instance.SetPatientProfileImage (lLink);
+									AccountService.Instance.SetPatientProfileImage (lLink);
 								}
 								else
 								{
-									await AccountService.Instance.SetUserProfileImage (lLink);
+									AccountService.Instance.SetUserProfileImage (lLink);
 								}
 								// Redraws the tapped profile view so the new photo appears. The
 								// view is passed in through CommandParameter below.

@@ -78,6 +78,7 @@ namespace Dementia
             get { return State == "excluded"; }
             set { if(value){ State = "excluded"; } }
         }
+        [JsonIgnore]
         public WMResearch Research{
             get{
                 if(_Research == null){
@@ -92,6 +93,7 @@ namespace Dementia
                 return _Research;
             }
         }
+        [JsonIgnore]
         public string Title{
             get{
                 return Research.Title;

@@ -73,6 +73,7 @@ namespace Dementia
         /// Same lazy lookup as in WMSubscription: the result is cached on first access and falls
         /// back to WMResearch.Default when no local research matches WMResearchId.
         /// </summary>
+        [JsonIgnore]
         public WMResearch Research{
             get{
                 if(_Research == null){
