@@ -86,6 +86,15 @@ namespace Dementia
 			_ContactList.Add(v);
 			mList.Children.Add(v, 0, mList.RowDefinitions.Count - 1);
 		}
+        /// <summary>
+        /// Rebuilds the cards from the friend list that ContactView has just refreshed.
+        /// </summary>
+        public void UpdateViewLayout()
+        {
+            Clear();
+            foreach (User lUser in FriendService.Instance._PatientFriendsList)
+                Add(lUser);
+        }
         public void Run()
         {
         }

@@ -32,7 +32,7 @@ namespace Dementia
         ICommand _MySettingsCmd;
         ICommand _MyCouplingsCmd;
         ICommand _ReceiverSettingsCmd;
-        ICommand _SaveCommand;
+        Command _SaveCommand;
 
         Grid ScreenGrid;
         Grid _MainView;
