@@ -1,3 +1,5 @@
+using Xamarin.Forms;
+
 namespace Dementia {
 	public class MijnLogCommentView : Xamarin.Forms.Grid {
 		private Userlog _Log;

@@ -392,7 +392,7 @@ namespace Dementia
             url = Strings.UitlegMijnDag;
             pageUrl = Preferences.StandardHelpURL + "mijndag.html";
             var helpPage = new MobileWebViewPage(url, pageUrl + param);
-            helpPage._Header.HideShowHelp();
+            helpPage._Header.HideShowHelp(false);
             await Navigation.PushAsync(helpPage);
         }
 
