@@ -20,7 +20,7 @@ namespace Dementia
 
         [JsonProperty("question")] public string Question { get; set; }
         [JsonProperty("answer")] public string Answer { get; set; }
-        [JsonProperty("type")] public string Type { get; set; }
+        [JsonProperty("type")] public string QType { get; set; }
         [JsonProperty("image")] public string Image { get; set; }
         [JsonProperty("answer1")] public string Answer1 { get; set; }
         [JsonProperty("answer2")] public string Answer2 { get; set; }
