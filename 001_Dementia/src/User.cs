@@ -33,6 +33,10 @@ namespace Dementia
 		[JsonProperty("name")] public string Name { get; set; }
 		[JsonProperty("firstname")] public string Firstname { get; set; }
 		[JsonProperty("fullName")] public string FullName { get { return ((Firstname ?? string.Empty) + " " + (Name ?? string.Empty)).Trim(); } }
+		/// <summary>
+		/// The name contact lists sort by.
+		/// </summary>
+		[JsonIgnore] public string DisplayName { get { return FullName; } }
 		[JsonProperty("birthday")] public DateTime Birthday { get; set; }
 		[JsonProperty("gender")] public string Gender { get; set; }
 		[JsonProperty("sex")] public string Sex { get; set; }
