@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Security.Cryptography;
 using Microsoft.WindowsAzure.MobileServices;
-using Microsoft.WindowsAzure.MobileServices.Sync;
 using Dementia.AzureCustomAuth.Handlers;
 using System.Collections.ObjectModel;
 using Xamarin.Forms;
@@ -266,6 +265,12 @@ namespace Dementia
                 return true;
             }
             return false;
+        }
+
+        public async Task<bool> HasItems(string pUserId)
+        {
+            MobileServiceClient mobileDBClient = DependencyService.Get<IAzureAuth>().Client;
+            return (await mobileDBClient.GetTable<Appointmentlog>().Where(l => l.UserId == pUserId).Take(1).ToListAsync()).Count > 0;
         }
 
         public void Clear()
