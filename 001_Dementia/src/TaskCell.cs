@@ -85,7 +85,7 @@ namespace Dementia
       // and description are copied in by hand when the binding context changes.
       mTimeLeft.SetBinding(Label.TextProperty, (TaskViewModel x) => x.TimeLeft, BindingMode.OneWay);
       mTimeLeft.SetBinding(Label.TextColorProperty, (TaskViewModel x) => x.TimeLeftColor, BindingMode.OneWay);
-      vTime.SetBinding(BackgroundColorProperty, (TaskViewModel x) => x.TimeCompleteColor, BindingMode.OneWay);
+      vTime.SetBinding(VisualElement.BackgroundColorProperty, (TaskViewModel x) => x.TimeCompleteColor, BindingMode.OneWay);
 
 
       // On phones the font sizes set above are overridden with smaller ones and the row uses wider
