@@ -99,3 +99,47 @@ public class ModelTests
         Assert.Equal(coming.EndDate, coming.ExpireDate);
     }
 }
+
+// The agenda (job D19) through the server: taking one day out of a series keeps its other days.
+[Collection("ServiceUrl")]
+public class AgendaModelTests : IAsyncLifetime
+{
+    Microsoft.AspNetCore.Builder.WebApplication _Server;
+    string _OldUrl;
+
+    public async Task InitializeAsync()
+    {
+        var (server, url) = await Backend.Server.StartAsync("http://127.0.0.1:0", Path.Combine(Path.GetTempPath(), "backend-" + Guid.NewGuid()));
+        _Server = server;
+        _OldUrl = Environment.GetEnvironmentVariable("DEMENTIA_SERVICE_URL");
+        Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", url);
+    }
+
+    public async Task DisposeAsync()
+    {
+        Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", _OldUrl);
+        await _Server.StopAsync();
+    }
+
+    [Fact]
+    public async Task DeletingOneDayOfASeriesKeepsItsOtherDays()
+    {
+        var patient = new User { Role = "PATIENT" };
+        patient.AddUniqueId();
+        AccountService.Instance.User = patient;
+        AgendaService.Instance.AgendaList.Clear();
+        var day = DateTime.Now.Date.AddDays(1);
+        var series = new ModelAppointment(TAgendaType.Medicijnen, "Pillen", day.AddHours(9), day.AddHours(10)) { RepeatType = TRepeatType.Wekelijks_herhalen, ExpireDate = day.AddDays(21) };
+        Assert.True(await series.SaveToDatabase(false));
+        var second = Assert.Single(ModelData.GetAppointments(day.AddDays(7)));
+        Assert.True(await second.DeleteTemplateInstance(second.StartDate));
+
+        AgendaService.Instance.AgendaList.Clear();
+        await AgendaService.Instance.RefreshList();
+        Assert.Single(ModelData.GetAppointments(day));
+        Assert.Empty(ModelData.GetAppointments(day.AddDays(7)));
+        Assert.Equal(series.TemplateId, Assert.Single(ModelData.GetAppointments(day.AddDays(14))).TemplateId);
+        Assert.Empty(ModelData.GetAppointments(day.AddDays(28)));
+        AgendaService.Instance.AgendaList.Clear();
+    }
+}
