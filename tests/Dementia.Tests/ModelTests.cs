@@ -62,33 +62,6 @@ public class ModelTests
     }
 
     [Fact]
-    public void ASeriesShowsAsInstancesOnItsRepeatDaysUntilItExpires()
-    {
-        AccountService.Instance.User = new User { Role = "PATIENT" };
-        var today = DateTime.Now.Date;
-        var series = new Appointment { Id = "weekly1", TimeStart = today.AddDays(-7).AddHours(10), TimeEnd = today.AddDays(-7).AddHours(11),
-            RepeatType = (int)TRepeatType.Wekelijks_herhalen, ExpireDate = today.AddDays(7) };
-        AgendaService.Instance.AgendaList.Clear();
-        AgendaService.Instance.AgendaList.Add(series);
-        var shown = Assert.Single(ModelData.GetAppointments(today));
-        Assert.True(shown.IsRepeatInstance);
-        Assert.Equal("weekly1", shown.ID);
-        Assert.Equal("weekly1", shown.TemplateId);
-        Assert.True(shown.IsToday);
-        Assert.False(shown.IsFutureDay);
-        Assert.Equal(today.AddHours(10), shown.StartDate);
-        Assert.Empty(ModelData.GetAppointments(today.AddDays(1)));
-        Assert.True(Assert.Single(ModelData.GetAppointments(today.AddDays(7))).IsFutureDay);
-        Assert.Empty(ModelData.GetAppointments(today.AddDays(14)));
-        // An edited copy is no longer the shown instance, but still names the same series.
-        var copy = shown.Clone();
-        copy.Title = "changed";
-        Assert.NotEqual("changed", shown.Title);
-        Assert.Equal("weekly1", copy.ID);
-        AgendaService.Instance.AgendaList.Clear();
-    }
-
-    [Fact]
     public void AnAppointmentIsExpiredOnceItsEndHasPassed()
     {
         var now = DateTime.Now;
@@ -119,6 +92,33 @@ public class AgendaModelTests : IAsyncLifetime
     {
         Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", _OldUrl);
         await _Server.StopAsync();
+    }
+
+    [Fact]
+    public void ASeriesShowsAsInstancesOnItsRepeatDaysUntilItExpires()
+    {
+        AccountService.Instance.User = new User { Role = "PATIENT" };
+        var today = DateTime.Now.Date;
+        var series = new Appointment { Id = "weekly1", TimeStart = today.AddDays(-7).AddHours(10), TimeEnd = today.AddDays(-7).AddHours(11),
+            RepeatType = (int)TRepeatType.Wekelijks_herhalen, ExpireDate = today.AddDays(7) };
+        AgendaService.Instance.AgendaList.Clear();
+        AgendaService.Instance.AgendaList.Add(series);
+        var shown = Assert.Single(ModelData.GetAppointments(today));
+        Assert.True(shown.IsRepeatInstance);
+        Assert.Equal("weekly1", shown.ID);
+        Assert.Equal("weekly1", shown.TemplateId);
+        Assert.True(shown.IsToday);
+        Assert.False(shown.IsFutureDay);
+        Assert.Equal(today.AddHours(10), shown.StartDate);
+        Assert.Empty(ModelData.GetAppointments(today.AddDays(1)));
+        Assert.True(Assert.Single(ModelData.GetAppointments(today.AddDays(7))).IsFutureDay);
+        Assert.Empty(ModelData.GetAppointments(today.AddDays(14)));
+        // An edited copy is no longer the shown instance, but still names the same series.
+        var copy = shown.Clone();
+        copy.Title = "changed";
+        Assert.NotEqual("changed", shown.Title);
+        Assert.Equal("weekly1", copy.ID);
+        AgendaService.Instance.AgendaList.Clear();
     }
 
     [Fact]
