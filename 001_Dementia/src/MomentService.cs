@@ -40,7 +40,7 @@ namespace Dementia
 
 		/// <summary>
 		/// Moment.UserId is an int: a user's id as a number, or else the first 7 hex digits of the
-		/// user's unique id.
+		/// user's unique id (0 without one).
 		/// </summary>
 		public static int OwnerId(string pUserId)
 		{
@@ -49,7 +49,8 @@ namespace Dementia
 			{
 				return lId;
 			}
-			return Convert.ToInt32(RxNotificationHub.GetUniqueUserID(pUserId).Substring(0, 7), 16);
+			string lUniqueId = RxNotificationHub.GetUniqueUserID(pUserId ?? string.Empty);
+			return lUniqueId.Length < 7 ? 0 : Convert.ToInt32(lUniqueId.Substring(0, 7), 16);
 		}
 
 		private async Task<List<Moment>> GetMomentsOf(string pUserId, string pType)
