@@ -133,12 +133,20 @@ public class AgendaModelTests : IAsyncLifetime
         Assert.True(await series.SaveToDatabase(false));
         var second = Assert.Single(ModelData.GetAppointments(day.AddDays(7)));
         Assert.True(await second.DeleteTemplateInstance(second.StartDate));
+        // Changing one day into a single appointment splits it off; the series goes on after it.
+        var third = Assert.Single(ModelData.GetAppointments(day.AddDays(14))).Clone();
+        third.Title = "Andere pillen";
+        third.RepeatType = TRepeatType.Alleen_deze_datum;
+        Assert.True(await third.SaveToDatabase(false));
 
         AgendaService.Instance.AgendaList.Clear();
         await AgendaService.Instance.RefreshList();
         Assert.Single(ModelData.GetAppointments(day));
         Assert.Empty(ModelData.GetAppointments(day.AddDays(7)));
-        Assert.Equal(series.TemplateId, Assert.Single(ModelData.GetAppointments(day.AddDays(14))).TemplateId);
+        Assert.Equal("Andere pillen", Assert.Single(ModelData.GetAppointments(day.AddDays(14))).Title);
+        var fourth = Assert.Single(ModelData.GetAppointments(day.AddDays(21)));
+        Assert.Equal("Pillen", fourth.Title);
+        Assert.Equal(series.TemplateId, fourth.TemplateId);
         Assert.Empty(ModelData.GetAppointments(day.AddDays(28)));
         AgendaService.Instance.AgendaList.Clear();
     }
