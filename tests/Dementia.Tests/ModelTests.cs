@@ -60,4 +60,94 @@ public class ModelTests
         tiles[1].Init(frame, 10, 10, 100, 100);
         Assert.Single(System.Text.RegularExpressions.Regex.Matches(frame.GetStr(), "Native\\('ShowMovie','https://nl.wikipedia.org/'\\)"));
     }
+
+    [Fact]
+    public void AnAppointmentIsExpiredOnceItsEndHasPassed()
+    {
+        var now = DateTime.Now;
+        Assert.True(new ModelAppointment(TAgendaType.Dokter, "", now.AddHours(-2), now.AddMinutes(-1)).IsExpired);
+        var coming = new ModelAppointment(TAgendaType.Dokter, "", now.AddMinutes(-1), now.AddHours(1));
+        Assert.False(coming.IsExpired);
+        Assert.False(coming.ExistsInDatabase);
+        Assert.Equal(coming.EndDate, coming.ExpireDate);
+    }
+}
+
+// The agenda (job D19) through the server: taking one day out of a series keeps its other days.
+[Collection("ServiceUrl")]
+public class AgendaModelTests : IAsyncLifetime
+{
+    Microsoft.AspNetCore.Builder.WebApplication _Server;
+    string _OldUrl;
+
+    public async Task InitializeAsync()
+    {
+        var (server, url) = await Backend.Server.StartAsync("http://127.0.0.1:0", Path.Combine(Path.GetTempPath(), "backend-" + Guid.NewGuid()));
+        _Server = server;
+        _OldUrl = Environment.GetEnvironmentVariable("DEMENTIA_SERVICE_URL");
+        Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", url);
+    }
+
+    public async Task DisposeAsync()
+    {
+        Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", _OldUrl);
+        await _Server.StopAsync();
+    }
+
+    [Fact]
+    public void ASeriesShowsAsInstancesOnItsRepeatDaysUntilItExpires()
+    {
+        AccountService.Instance.User = new User { Role = "PATIENT" };
+        var today = DateTime.Now.Date;
+        var series = new Appointment { Id = "weekly1", TimeStart = today.AddDays(-7).AddHours(10), TimeEnd = today.AddDays(-7).AddHours(11),
+            RepeatType = (int)TRepeatType.Wekelijks_herhalen, ExpireDate = today.AddDays(7) };
+        AgendaService.Instance.AgendaList.Clear();
+        AgendaService.Instance.AgendaList.Add(series);
+        var shown = Assert.Single(ModelData.GetAppointments(today));
+        Assert.True(shown.IsRepeatInstance);
+        Assert.Equal("weekly1", shown.ID);
+        Assert.Equal("weekly1", shown.TemplateId);
+        Assert.True(shown.IsToday);
+        Assert.False(shown.IsFutureDay);
+        Assert.Equal(today.AddHours(10), shown.StartDate);
+        Assert.Empty(ModelData.GetAppointments(today.AddDays(1)));
+        Assert.True(Assert.Single(ModelData.GetAppointments(today.AddDays(7))).IsFutureDay);
+        Assert.Empty(ModelData.GetAppointments(today.AddDays(14)));
+        // An edited copy is no longer the shown instance, but still names the same series.
+        var copy = shown.Clone();
+        copy.Title = "changed";
+        Assert.NotEqual("changed", shown.Title);
+        Assert.Equal("weekly1", copy.ID);
+        AgendaService.Instance.AgendaList.Clear();
+    }
+
+    [Fact]
+    public async Task DeletingOneDayOfASeriesKeepsItsOtherDays()
+    {
+        var patient = new User { Role = "PATIENT" };
+        patient.AddUniqueId();
+        AccountService.Instance.User = patient;
+        AgendaService.Instance.AgendaList.Clear();
+        var day = DateTime.Now.Date.AddDays(1);
+        var series = new ModelAppointment(TAgendaType.Medicijnen, "Pillen", day.AddHours(9), day.AddHours(10)) { RepeatType = TRepeatType.Wekelijks_herhalen, ExpireDate = day.AddDays(21) };
+        Assert.True(await series.SaveToDatabase(false));
+        var second = Assert.Single(ModelData.GetAppointments(day.AddDays(7)));
+        Assert.True(await second.DeleteTemplateInstance(second.StartDate));
+        // Changing one day into a single appointment splits it off; the series goes on after it.
+        var third = Assert.Single(ModelData.GetAppointments(day.AddDays(14))).Clone();
+        third.Title = "Andere pillen";
+        third.RepeatType = TRepeatType.Alleen_deze_datum;
+        Assert.True(await third.SaveToDatabase(false));
+
+        AgendaService.Instance.AgendaList.Clear();
+        await AgendaService.Instance.RefreshList();
+        Assert.Single(ModelData.GetAppointments(day));
+        Assert.Empty(ModelData.GetAppointments(day.AddDays(7)));
+        Assert.Equal("Andere pillen", Assert.Single(ModelData.GetAppointments(day.AddDays(14))).Title);
+        var fourth = Assert.Single(ModelData.GetAppointments(day.AddDays(21)));
+        Assert.Equal("Pillen", fourth.Title);
+        Assert.Equal(series.TemplateId, fourth.TemplateId);
+        Assert.Empty(ModelData.GetAppointments(day.AddDays(28)));
+        AgendaService.Instance.AgendaList.Clear();
+    }
 }
