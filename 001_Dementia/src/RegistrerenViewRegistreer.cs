@@ -8,10 +8,6 @@ using Newtonsoft.Json;
 using Xamarin.Forms;
 using XLabs.Forms.Controls;
 
-using Dementia.Helpers;
-using Dementia.Helpers.Constants;
-using Dementia.Model;
-using Dementia.Services;
 
 using Xamarin;
 
