@@ -2,7 +2,7 @@ using Dementia;
 using Microsoft.WindowsAzure.MobileServices;
 using Xunit;
 
-// The services against the server stand-in: coupling (C), moments (F), the logbook (E) and research (G).
+// The services against the server stand-in: coupling, chat, moments, the logbook and research.
 [Collection("ServiceUrl")]
 public class ServiceTests : IAsyncLifetime
 {
@@ -140,5 +140,22 @@ public class ServiceTests : IAsyncLifetime
         await WMService.Instance.HandleUserTasks();
         Assert.Equal("t1", Assert.Single(await WMService.Instance.GetUserTasks(true)).WMTaskId);
         Assert.Equal(1, await WMService.Instance.GetNewUserTasksCount(false));
+    }
+
+    [Fact]
+    public async Task AConversationShowsTheLatestChatsOldestFirstWithoutDeletedOnes()
+    {
+        string p = _Patient.UniqueId, c = _Carer.UniqueId;
+        var first = await ChatService.Instance.SendChat(c, "Jan", p, "Els", "Hallo");
+        await Task.Delay(20);
+        var second = await ChatService.Instance.SendChat(p, "Els", c, "Jan", "Dag Jan");
+        await Task.Delay(20);
+        var third = await ChatService.Instance.SendChat(c, "Jan", p, "Els", "Tot morgen");
+        await ChatService.Instance.DestroyChat(second);
+        Assert.Equal(new[] { first.Id, third.Id }, (await ChatService.Instance.GetLatestConversation(p, c, 20)).Select(x => x.Id));
+        Assert.Equal(new[] { third.Id }, (await ChatService.Instance.GetLatestConversation(c, p, 1)).Select(x => x.Id));
+        await ChatService.Instance.UpdateChat(first, 1);
+        Assert.Equal(new[] { third.Id }, (await ChatService.Instance.GetLatestConversationUnread(c, p, 20)).Select(x => x.Id));
+        Assert.Equal(1, await ChatService.Instance.GetUnreadChats(c, p));
     }
 }
