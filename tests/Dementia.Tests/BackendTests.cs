@@ -15,6 +15,7 @@ public class BackendTests : IAsyncLifetime
 		_Server = lServer;
 		_OldUrl = Environment.GetEnvironmentVariable("DEMENTIA_SERVICE_URL");
 		Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", lUrl);
+		Xamarin.Forms.Forms.Init(new Android.App.Activity(), null);
 	}
 
 	public async Task DisposeAsync()
@@ -36,5 +37,44 @@ public class BackendTests : IAsyncLifetime
 
 		await ChatService.Instance.UpdateChatStatus(lSent.Id, ChatConstants.StatusMessage + 1);
 		Assert.Equal(0, await ChatService.Instance.CountChatUnreadMessages("test", "bob"));
+	}
+
+	[Fact]
+	public async Task RegisteredAccountSignsInAndAWrongPasswordIsRefused()
+	{
+		User lUser = new User { Role = "PATIENT", Firstname = "Els", Email = "els@example.nl" };
+		Account lAccount = new Account { Username = "els@example.nl", Email = "els@example.nl", Password = "geheim", UserId = lUser.Id };
+		Assert.True(await AccountService.Instance.Register(lAccount, lUser));
+		AccountService.Instance.SignOut();
+
+		Assert.False(await AccountService.Instance.Login(new Account { Username = "els@example.nl", Password = "fout" }));
+		Assert.False(AccountService.Instance._IsSignedIn);
+		Assert.True(await AccountService.Instance.Login(new Account { Username = "els@example.nl", Password = "geheim" }));
+		Assert.Equal(lUser.Id, AccountService.Instance.User.Id);
+	}
+
+	[Fact]
+	public async Task AppointmentSavedByOneUserIsReadBack()
+	{
+		AccountService.Instance.User = new User { Role = "PATIENT" };
+		Appointment lAppointment = new Appointment { UserId = AccountService.Instance.User.Id, Title = "Kapper", TimeStart = DateTime.Now.AddDays(1) };
+		Assert.NotNull(await AgendaService.Instance.Create(lAppointment));
+
+		AgendaService.Instance.Clear();
+		await AgendaService.Instance.RefreshList();
+		Assert.Equal("Kapper", Assert.Single(AgendaService.Instance.AgendaList).Title);
+	}
+
+	[Fact]
+	public async Task AppointmentlogsOfTheUserAndThePatientAreRead()
+	{
+		AccountService.Instance.User = new User { Role = "MANTELZORGER" };
+		AccountService.Instance.Patient = new User { Role = "PATIENT" };
+		foreach (string lUserId in new[] { AccountService.Instance.User.Id, AccountService.Instance.Patient.Id, "someone-else" })
+		{
+			await AppointmentlogService.Instance.Create(new Appointmentlog { UserId = lUserId, AppointmentId = "a1", Date = DateTime.Today });
+		}
+		await AppointmentlogService.Instance.RefreshList();
+		Assert.Equal(2, AppointmentlogService.Instance._LogList.Count);
 	}
 }
