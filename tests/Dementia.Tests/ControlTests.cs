@@ -62,3 +62,37 @@ public class ControlTests
         Assert.Equal(3, lCarousel.PageCount);
     }
 }
+
+// Job D17 on the tablet: the day carousel shows the chosen day, and the next-day button (a new
+// SelectedIndex, then the scroll end) brings up the next day.
+[Collection("ServiceUrl")]
+public class DayCarouselTests
+{
+    [Fact]
+    public void DayCarouselLoadsTheChosenDayAndTheNextOne()
+    {
+        Xamarin.Forms.Forms.Init(new Android.App.Activity(), null);
+        Strings.Instance.Load("nl");
+        Preferences.InitValues();
+        AccountService.Instance.User = new User { Id = "p1", UniqueId = "p1", Role = "patient", RechtenAgenda = true, RechtenAgendaEdit = true };
+        AccountService.Instance._IsSignedIn = true;
+        var lCarousel = new RxDagCarousel { IsVisible = true };
+        try
+        {
+            DateTime lDay = ModelData.ClearTimeDate(DateTime.Now).AddDays(3);
+            lCarousel.SelectDay(lDay);
+            Func<List<DateTime>> lLoaded = () => ((AbsoluteLayout)lCarousel.Content).Children.OfType<MijnDagView>().Where(v => v.IsLoaded).Select(v => v.Day).ToList();
+            Assert.Equal(new[] { lDay }, lLoaded());
+
+            lCarousel.SelectedIndex = lCarousel.SelectedIndex + 1;
+            lCarousel.EndOfScroll();
+            Assert.Contains(lDay.AddDays(1), lLoaded());
+        }
+        finally
+        {
+            lCarousel.IsVisible = false;
+            AccountService.Instance._IsSignedIn = false;
+            AccountService.Instance.User = null;
+        }
+    }
+}
