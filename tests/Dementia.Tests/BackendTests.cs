@@ -7,11 +7,11 @@ using Xunit;
 public class BackendTests : IAsyncLifetime
 {
 	Microsoft.AspNetCore.Builder.WebApplication _Server;
-	string _OldUrl;
+	string _OldUrl, _Data = Path.Combine(Path.GetTempPath(), "backend-" + Guid.NewGuid());
 
 	public async Task InitializeAsync()
 	{
-		var (lServer, lUrl) = await Backend.Server.StartAsync("http://127.0.0.1:0", Path.Combine(Path.GetTempPath(), "backend-" + Guid.NewGuid()));
+		var (lServer, lUrl) = await Backend.Server.StartAsync("http://127.0.0.1:0", _Data);
 		_Server = lServer;
 		_OldUrl = Environment.GetEnvironmentVariable("DEMENTIA_SERVICE_URL");
 		Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", lUrl);
@@ -76,5 +76,20 @@ public class BackendTests : IAsyncLifetime
 		}
 		await AppointmentlogService.Instance.RefreshList();
 		Assert.Equal(2, AppointmentlogService.Instance._LogList.Count);
+	}
+
+	[Fact]
+	public async Task OnlyASubscriptionCodeTheServerHoldsIsRedeemedAndOnlyOnce()
+	{
+		File.WriteAllText(Path.Combine(_Data, "Subscriptioncode.json"), "[{\"code\":\"ABCD-1234\",\"days\":30}]");
+		User lUser = new User { Role = "MANTELZORGER" };
+		await new Microsoft.WindowsAzure.MobileServices.MobileServiceClient(Preferences.AzureMobileServicesUrl).GetTable<User>().InsertAsync(lUser);
+
+		await AccountService.Instance.RequestUseSubscriptionCode(lUser.Id, "WXYZ9876");
+		Assert.Equal(405, AccountService.ErrorCode);
+		await AccountService.Instance.RequestUseSubscriptionCode(lUser.Id, "ABCD1234");
+		Assert.Equal(0, AccountService.ErrorCode);
+		await AccountService.Instance.RequestUseSubscriptionCode(lUser.Id, "ABCD1234");
+		Assert.Equal(406, AccountService.ErrorCode);
 	}
 }
