@@ -1,47 +1,79 @@
 using System;
 using System.IO;
 using System.Net.Http;
+using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
+using Android.OS;
+using Dementia;
 using Dementia.Messenger;
+using Xamarin.Forms;
 using Xunit;
 
-// Video calls: the Messenger classes drive the SDK through the binding and JNIEnv; the room is the server's call room.
+// Video calls (job 26/27): the video chat page drives the Messenger classes, the binding and JNIEnv into
+// the SDK stand-in; the room is the server's call room, where the other side joins and hangs up.
 [Collection("ServiceUrl")]
 public class VideoCallTests
 {
+    // Starts the app as the Android host does (tablet profile), once per test run.
+    static async Task StartApp()
+    {
+        if (Looper.MainLooper != null)
+            return;
+        var lMetrics = Android.Content.Res.Resources.System.DisplayMetrics;
+        (lMetrics.WidthPixels, lMetrics.HeightPixels, lMetrics.Density) = (1920, 1200, 1.5f);
+        Android.Content.Res.Resources.System.Configuration.SmallestScreenWidthDp = 800;
+        var lReady = new ManualResetEventSlim();
+        new Thread(() => { Looper.PrepareMainLooper(); lReady.Set(); Looper.Loop(); }) { IsBackground = true }.Start();
+        lReady.Wait();
+        new Handler(Looper.MainLooper).Post(() =>
+        {
+            var lActivity = new Dementia.Droid.MainActivity();
+            foreach (string lStep in new[] { "OnCreate", "OnStart", "OnResume" })
+            {
+                var lMethod = typeof(Android.App.Activity).GetMethod(lStep, BindingFlags.Instance | BindingFlags.NonPublic);
+                lMethod.Invoke(lActivity, lMethod.GetParameters().Length == 0 ? null : new object[] { null });
+            }
+        });
+        for (int i = 0; i < 100 && Preferences.ScreenWidth == 0; i++)
+            await Task.Delay(100);
+    }
+
+    static async Task Until(Func<bool> pDone)
+    {
+        for (int i = 0; i < 100 && !pDone(); i++)
+            await Task.Delay(100);
+        Assert.True(pDone());
+    }
+
     [Fact]
-    public async Task CallJoinsTheRoomAndSeesTheOtherSideComeAndGo()
+    public async Task CallJoinsTheRoomAndEndsWhenTheOtherSideHangsUp()
     {
         var (lServer, lUrl) = await Backend.Server.StartAsync("http://127.0.0.1:0", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
         string lOld = Environment.GetEnvironmentVariable("DEMENTIA_SERVICE_URL");
         Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", lUrl);
         try
         {
-            NorlaviaService lService = NorlaviaService.Instance;
-            Assert.Equal(NorlaviaError.InvalidToken, await lService.AuthorizeAsync(""));
-            Assert.Equal(NorlaviaError.Ok, await lService.AuthorizeAsync("app-token"));
-            Assert.Equal(NorlaviaError.Ok, await lService.LoginAsync("patient1"));
-            Assert.Equal(NorlaviaError.Ok, await lService.Conference.AudioController.InitAudioAsync());
+            await StartApp();
+            Assert.Equal(NorlaviaError.InvalidToken, await NorlaviaService.Instance.AuthorizeAsync(""));
 
             var lState = new TaskCompletionSource<NorlaviaConferenceState>();
-            var lJoined = new TaskCompletionSource<string>();
-            var lVideo = new TaskCompletionSource<NorlaviaVideoState>();
-            var lLeft = new TaskCompletionSource<string>();
-            NorlaviaConference lConference = lService.Conference;
-            lConference.ConferenceStateChanged += (s, e) => lState.TrySetResult(s);
-            lConference.ParticipantJoined += id => { lConference.VideoController.RegisterRemoteVideo(id); lJoined.TrySetResult(id); };
-            lConference.VideoController.RemoteVideoStateChanged += (id, s, e) => lVideo.TrySetResult(s);
-            lConference.ParticipantLeft += id => lLeft.TrySetResult(id);
-            lConference.Join("cfcaregiver1", "Patient");
-            Assert.Equal(NorlaviaConferenceState.Joined, await lState.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+            RxVideoChatPage lPage = null;
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                AccountService.Instance.User = new User { UniqueId = "patient1", Firstname = "Anna" };
+                lPage = new RxVideoChatPage("cfcaregiver1", new User { UniqueId = "caregiver1", Firstname = "Bert" });
+                NorlaviaService.Instance.Conference.ConferenceStateChanged += (s, e) => lState.TrySetResult(s);
+                ((IPageController)lPage).SendAppearing();
+            });
+            Assert.Equal(NorlaviaConferenceState.Joined, await lState.Task.WaitAsync(TimeSpan.FromSeconds(15)));
 
             var lOther = new HttpClient { BaseAddress = new Uri(lUrl) };
             (await lOther.PostAsync("calls/cfcaregiver1/join?user=caregiver1", null)).EnsureSuccessStatusCode();
-            Assert.Equal("caregiver1", await lJoined.Task.WaitAsync(TimeSpan.FromSeconds(10)));
-            Assert.Equal(NorlaviaVideoState.Started, await lVideo.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+            await Until(() => lPage.mStates.GetCurrentState() == "StateConference");
             (await lOther.PostAsync("calls/cfcaregiver1/leave?user=caregiver1", null)).EnsureSuccessStatusCode();
-            Assert.Equal("caregiver1", await lLeft.Task.WaitAsync(TimeSpan.FromSeconds(10)));
-            lConference.Leave();
+            await Until(() => lPage._IsLeaving);
+            await Until(() => lOther.GetStringAsync("calls/cfcaregiver1").Result == "[]");
         }
         finally
         {
