@@ -46,6 +46,8 @@ namespace Backend
 			lApp.UseStaticFiles(new StaticFileOptions { FileProvider = new PhysicalFileProvider(Path.Combine(lFiles, "help")), RequestPath = "/help" });
 			Directory.CreateDirectory(Path.Combine(lData, "media"));
 			lApp.UseStaticFiles(new StaticFileOptions { FileProvider = new PhysicalFileProvider(Path.Combine(lData, "media")), RequestPath = "/media", ServeUnknownFileTypes = true });
+			// Routing after the files, so that a GET of an uploaded file is not taken for the upload endpoint.
+			lApp.UseRouting();
 
 			// Tables
 			lApp.MapGet("/tables/{table}", (string table, HttpRequest request) =>
