@@ -10,7 +10,7 @@ using Dementia.Messenger;
 using Xamarin.Forms;
 using Xunit;
 
-// Video calls (job 26/27): the video chat page drives the Messenger classes, the binding and JNIEnv into
+// Video calls (job 26/27): the video chat page (tablet and phone face) drives the Messenger classes, the binding and JNIEnv into
 // the SDK stand-in; the room is the server's call room, where the other side joins and hangs up.
 [Collection("ServiceUrl")]
 public class VideoCallTests
@@ -46,9 +46,12 @@ public class VideoCallTests
         Assert.True(pDone());
     }
 
-    [Fact]
-    public async Task CallJoinsTheRoomAndEndsWhenTheOtherSideHangsUp()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public async Task CallJoinsTheRoomAndEndsWhenTheOtherSideHangsUp(bool pPhone)
     {
+        string lRoom = pPhone ? "cfpatient2" : "cfcaregiver2", lOtherId = pPhone ? "patient2" : "caregiver2";
         var (lServer, lUrl) = await Backend.Server.StartAsync("http://127.0.0.1:0", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
         string lOld = Environment.GetEnvironmentVariable("DEMENTIA_SERVICE_URL");
         Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", lUrl);
@@ -58,22 +61,23 @@ public class VideoCallTests
             Assert.Equal(NorlaviaError.InvalidToken, await NorlaviaService.Instance.AuthorizeAsync(""));
 
             var lState = new TaskCompletionSource<NorlaviaConferenceState>();
-            RxVideoChatPage lPage = null;
+            dynamic lPage = null;
             Device.BeginInvokeOnMainThread(() =>
             {
-                AccountService.Instance.User = new User { UniqueId = "patient1", Firstname = "Anna" };
-                lPage = new RxVideoChatPage("cfcaregiver1", new User { UniqueId = "caregiver1", Firstname = "Bert" });
+                AccountService.Instance.User = new User { UniqueId = pPhone ? "caregiver1" : "patient1", Firstname = "Anna" };
+                var lContact = new User { UniqueId = lOtherId, Firstname = "Bert" };
+                lPage = pPhone ? new MobileVideoChatPage(lRoom, lContact) : new RxVideoChatPage(lRoom, lContact);
                 NorlaviaService.Instance.Conference.ConferenceStateChanged += (s, e) => lState.TrySetResult(s);
                 ((IPageController)lPage).SendAppearing();
             });
             Assert.Equal(NorlaviaConferenceState.Joined, await lState.Task.WaitAsync(TimeSpan.FromSeconds(15)));
 
             var lOther = new HttpClient { BaseAddress = new Uri(lUrl) };
-            (await lOther.PostAsync("calls/cfcaregiver1/join?user=caregiver1", null)).EnsureSuccessStatusCode();
-            await Until(() => lPage.mStates.GetCurrentState() == "StateConference");
-            (await lOther.PostAsync("calls/cfcaregiver1/leave?user=caregiver1", null)).EnsureSuccessStatusCode();
-            await Until(() => lPage._IsLeaving);
-            await Until(() => lOther.GetStringAsync("calls/cfcaregiver1").Result == "[]");
+            (await lOther.PostAsync("calls/" + lRoom + "/join?user=" + lOtherId + "", null)).EnsureSuccessStatusCode();
+            await Until(() => (string)lPage.mStates.GetCurrentState() == "StateConference");
+            (await lOther.PostAsync("calls/" + lRoom + "/leave?user=" + lOtherId + "", null)).EnsureSuccessStatusCode();
+            await Until(() => (bool)lPage._IsLeaving);
+            await Until(() => lOther.GetStringAsync("calls/" + lRoom).Result == "[]");
         }
         finally
         {
