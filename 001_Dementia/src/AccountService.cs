@@ -1048,7 +1048,7 @@ namespace Dementia
 			IMobileServiceTable<User> userTable = client.GetTable<User> ();
 			
 			//om de eigen gegevens op te lezen
-			var user = await userTable.LookupAsync(User.Id);
+			var user = await userTable.LookupAsync(Account.UserId);
 			
 			return user;
 		}

@@ -94,6 +94,19 @@ public class AgendaModelTests : IAsyncLifetime
         await _Server.StopAsync();
     }
 
+    // Registration (job A): the account and the tagged user are stored, then the new user signs in.
+    [Fact]
+    public async Task RegisteringSignsTheNewUserIn()
+    {
+        Xamarin.Forms.Forms.Init(new Android.App.Activity(), null);
+        AccountService.Instance.User = null;
+        var user = new User { Firstname = "Els", Name = "de Boer", Role = "PATIENT" };
+        var account = new Account { Username = "els@example.nl", Password = "geheim", Email = "els@example.nl", UserId = user.Id };
+        Assert.True(await AccountService.Instance.Register(account, user));
+        Assert.Equal(user.Id, AccountService.Instance.User.Id);
+        Assert.Equal(user.UniqueId, AccountService.Instance.User.UniqueId);
+    }
+
     [Fact]
     public void ASeriesShowsAsInstancesOnItsRepeatDaysUntilItExpires()
     {
