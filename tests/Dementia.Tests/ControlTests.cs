@@ -3,7 +3,8 @@ using Xamarin.Forms;
 using Xunit;
 
 // The controls' own rules that the pages rest on: tab strips and radio groups (RxToggleImage),
-// the registration forms (RxLabelEntry), the day/week/logbook carousels (RxCarouselView).
+// the registration forms (RxLabelEntry), the phone's tabs (RxTabbedPage), the day/week/logbook
+// carousels (RxCarouselView).
 public class ControlTests
 {
     [Fact]
@@ -42,6 +43,21 @@ public class ControlTests
         Assert.Equal("Anna", lFirst.ValueText);
         lFirst.Entry.SendCompleted();
         Assert.True(lFocusAsked);
+    }
+
+    [Fact]
+    public void TabbedPageTellsTheTabBeingLeftAndThenTheNewOne()
+    {
+        Xamarin.Forms.Forms.Init(new Android.App.Activity(), null);
+        var lTabs = new RxTabbedPage();
+        Page lFirst = new ContentPage(), lSecond = new ContentPage();
+        lTabs.Children.Add(lFirst);
+        lTabs.Children.Add(lSecond);
+        var lSeen = new List<Page>();
+        lTabs.CurrentPageChanging += () => lSeen.Add(lTabs.CurrentPage);
+        lTabs.CurrentPageChanged += () => lSeen.Add(lTabs.CurrentPage);
+        lTabs.CurrentPage = lSecond;
+        Assert.Equal(new[] { lFirst, lSecond }, lSeen);
     }
 
     class PageLog : RxCarouselView
