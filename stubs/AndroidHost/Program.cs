@@ -29,7 +29,6 @@ namespace AndroidHost
 				lMetrics.Density = 1.5f;
 			}
 			Resources.System.Configuration.SmallestScreenWidthDp = (int)(Math.Min(lMetrics.WidthPixels, lMetrics.HeightPixels) / lMetrics.Density);
-			Resources.System.Configuration.Orientation = lMetrics.WidthPixels > lMetrics.HeightPixels ? Orientation.Landscape : Orientation.Portrait;
 			Java.Util.Locale.Default = new Java.Util.Locale("nl", "NL");
 
 			Looper.PrepareMainLooper();

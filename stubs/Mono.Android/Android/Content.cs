@@ -124,7 +124,6 @@ namespace Android.Content.Res
 
 	public class Configuration : Java.Lang.Object
 	{
-		public Orientation Orientation;
 		public int SmallestScreenWidthDp;
 	}
 
