@@ -44,11 +44,10 @@ namespace AndroidHost
 			Looper.Loop();
 		}
 
-		// The activity that the app marks [Activity(MainLauncher = true)].
+		// The activity that the app (the assembly the host holds, as an APK holds one) marks [Activity(MainLauncher = true)].
 		static Type MainLauncher()
 		{
-			return typeof(Program).Assembly.GetReferencedAssemblies().Select(Assembly.Load).SelectMany(a => a.GetTypes())
-				.First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+			return Assembly.Load("Dementia").GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
 		}
 	}
 }

@@ -1,13 +1,52 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Android.Graphics;
+using Android.OS;
 using Dementia;
 using Dementia.Droid;
+using Xamarin.Forms;
 using Xunit;
 
 // The Android layer: MainActivity's start, the store's purchases and the photo resizer.
+[Collection("ServiceUrl")]
 public class StartTests
 {
+    [Fact]
+    public async Task TabletStartsThroughMainActivityToTheSignInPage()
+    {
+        var (lServer, lUrl) = await Backend.Server.StartAsync("http://127.0.0.1:0", System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString()));
+        string lOldUrl = Environment.GetEnvironmentVariable("DEMENTIA_SERVICE_URL");
+        string lOldHome = Environment.GetEnvironmentVariable("HOME");
+        Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", lUrl);
+        Environment.SetEnvironmentVariable("HOME", Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString())).FullName);
+        var lHost = new Thread(() => AndroidHost.Program.Main(new[] { "--device", "tablet" })) { IsBackground = true };
+        lHost.Start();
+        try
+        {
+            Page lShown = null;
+            for (int i = 0; i < 600 && !(lShown is AanmeldenPage); i++)
+            {
+                await Task.Delay(100);
+                lShown = Application.Current?.MainPage?.Navigation.ModalStack.LastOrDefault() ?? Application.Current?.MainPage;
+                while (lShown is IPageContainer<Page> lContainer && lContainer.CurrentPage != null)
+                    lShown = lContainer.CurrentPage;
+            }
+            Assert.IsType<AanmeldenPage>(lShown);
+            Assert.IsType<RxInitPage>(lShown.Navigation.NavigationStack[0]);
+        }
+        finally
+        {
+            Looper.MainLooper.Quit();
+            lHost.Join();
+            Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", lOldUrl);
+            Environment.SetEnvironmentVariable("HOME", lOldHome);
+            await lServer.StopAsync();
+        }
+    }
+
     [Fact]
     public void PurchaseInTheStoreEndsUnpaidWithTheStoreReason()
     {

@@ -2,6 +2,7 @@ using Android.Content;
 using Android.Graphics;
 using Android.Support.V4.View;
 using Android.Widget;
+using Android.Views;
 using Java.Lang;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
