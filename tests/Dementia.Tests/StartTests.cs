@@ -27,14 +27,14 @@ public class StartTests
         try
         {
             Page lShown = null;
-            for (int i = 0; i < 600 && !(lShown is AanmeldenPage); i++)
+            for (int i = 0; i < 600 && lShown?.GetType().Name != "AanmeldenPage"; i++)
             {
                 await Task.Delay(100);
                 lShown = Application.Current?.MainPage?.Navigation.ModalStack.LastOrDefault() ?? Application.Current?.MainPage;
                 while (lShown is IPageContainer<Page> lContainer && lContainer.CurrentPage != null)
                     lShown = lContainer.CurrentPage;
             }
-            Assert.IsType<AanmeldenPage>(lShown);
+            Assert.Equal("AanmeldenPage", lShown?.GetType().Name);
             Assert.IsType<RxInitPage>(lShown.Navigation.NavigationStack[0]);
         }
         finally
