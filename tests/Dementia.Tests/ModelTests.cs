@@ -105,6 +105,11 @@ public class AgendaModelTests : IAsyncLifetime
         Assert.True(await AccountService.Instance.Register(account, user));
         Assert.Equal(user.Id, AccountService.Instance.User.Id);
         Assert.Equal(user.UniqueId, AccountService.Instance.User.UniqueId);
+        // A changed setting is kept on the server (the settings pages).
+        AccountService.Instance.User.SettingStartNightTime = new TimeSpan(21, 30, 0);
+        Assert.True(await AccountService.Instance.UpdateCurrentUser());
+        await AccountService.Instance.RefreshCurrentUser();
+        Assert.Equal(new TimeSpan(21, 30, 0), AccountService.Instance.User.SettingStartNightTime);
     }
 
     [Fact]
