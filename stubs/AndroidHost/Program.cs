@@ -29,7 +29,6 @@ namespace AndroidHost
 				lMetrics.Density = 1.5f;
 			}
 			Resources.System.Configuration.SmallestScreenWidthDp = (int)(Math.Min(lMetrics.WidthPixels, lMetrics.HeightPixels) / lMetrics.Density);
-			Resources.System.Configuration.Orientation = lMetrics.WidthPixels > lMetrics.HeightPixels ? Orientation.Landscape : Orientation.Portrait;
 			Java.Util.Locale.Default = new Java.Util.Locale("nl", "NL");
 
 			Looper.PrepareMainLooper();
@@ -45,11 +44,10 @@ namespace AndroidHost
 			Looper.Loop();
 		}
 
-		// The activity that the app marks [Activity(MainLauncher = true)].
+		// The activity that the app (the assembly the host holds, as an APK holds one) marks [Activity(MainLauncher = true)].
 		static Type MainLauncher()
 		{
-			return typeof(Program).Assembly.GetReferencedAssemblies().Select(Assembly.Load).SelectMany(a => a.GetTypes())
-				.First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+			return Assembly.Load("Dementia").GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
 		}
 	}
 }
