@@ -20,7 +20,6 @@ namespace Microsoft.WindowsAzure.MobileServices
 		}
 
 		public string UserId { get; set; }
-		public string MobileServiceAuthenticationToken { get; set; }
 	}
 
 	public class MobileServiceJsonSerializerSettings : JsonSerializerSettings
@@ -56,7 +55,7 @@ namespace Microsoft.WindowsAzure.MobileServices
 
 		public MobileServiceClient(string pApplicationUrl, params HttpMessageHandler[] pHandlers)
 		{
-			ApplicationUri = new Uri(pApplicationUrl.TrimEnd('/') + "/");
+			_ApplicationUri = new Uri(pApplicationUrl.TrimEnd('/') + "/");
 			SerializerSettings = new MobileServiceJsonSerializerSettings();
 			// The handlers run in the given order, each passing on to the next; the last one sends.
 			HttpMessageHandler lInner = null;
@@ -77,7 +76,7 @@ namespace Microsoft.WindowsAzure.MobileServices
 			_Handler = lInner ?? new HttpClientHandler();
 		}
 
-		public Uri ApplicationUri { get; private set; }
+		readonly Uri _ApplicationUri;
 		public MobileServiceUser CurrentUser { get; set; }
 		public MobileServiceJsonSerializerSettings SerializerSettings { get; set; }
 
@@ -95,12 +94,8 @@ namespace Microsoft.WindowsAzure.MobileServices
 		internal async Task<string> SendAsync(HttpMethod pMethod, string pPath, IDictionary<string, string> pParameters, string pBody)
 		{
 			string lQuery = (pParameters == null) ? string.Empty : string.Join("&", pParameters.Select(p => Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value ?? string.Empty)));
-			HttpRequestMessage lRequest = new HttpRequestMessage(pMethod, new Uri(ApplicationUri, pPath + (lQuery.Length > 0 ? "?" + lQuery : string.Empty)));
+			HttpRequestMessage lRequest = new HttpRequestMessage(pMethod, new Uri(_ApplicationUri, pPath + (lQuery.Length > 0 ? "?" + lQuery : string.Empty)));
 			lRequest.Headers.Add("X-ZUMO-VERSION", "stand-in");
-			if (CurrentUser != null && CurrentUser.MobileServiceAuthenticationToken != null)
-			{
-				lRequest.Headers.Add("X-ZUMO-AUTH", CurrentUser.MobileServiceAuthenticationToken);
-			}
 			if (pBody != null)
 			{
 				lRequest.Content = new StringContent(pBody, Encoding.UTF8, "application/json");
@@ -122,9 +117,6 @@ namespace Microsoft.WindowsAzure.MobileServices
 		IMobileServiceTableQuery<T> Where(string pODataFilter);
 		IMobileServiceTableQuery<T> OrderBy<TKey>(Expression<Func<T, TKey>> pKey);
 		IMobileServiceTableQuery<T> OrderByDescending<TKey>(Expression<Func<T, TKey>> pKey);
-		IMobileServiceTableQuery<T> ThenBy<TKey>(Expression<Func<T, TKey>> pKey);
-		IMobileServiceTableQuery<T> ThenByDescending<TKey>(Expression<Func<T, TKey>> pKey);
-		IMobileServiceTableQuery<T> Skip(int pCount);
 		IMobileServiceTableQuery<T> Take(int pCount);
 		IMobileServiceTableQuery<T> WithParameters(IDictionary<string, string> pParameters);
 		Task<List<T>> ToListAsync();
@@ -133,7 +125,6 @@ namespace Microsoft.WindowsAzure.MobileServices
 
 	public interface IMobileServiceTable<T> : IMobileServiceTableQuery<T>
 	{
-		string TableName { get; }
 		Task InsertAsync(T pInstance);
 		Task UpdateAsync(T pInstance);
 		Task DeleteAsync(T pInstance);
@@ -152,14 +143,14 @@ namespace Microsoft.WindowsAzure.MobileServices
 		public MobileServiceTable(MobileServiceClient pClient, string pTableName)
 		{
 			_Client = pClient;
-			TableName = pTableName;
+			_TableName = pTableName;
 		}
 
-		public string TableName { get; private set; }
+		readonly string _TableName;
 
 		MobileServiceTable<T> With(Func<IEnumerable<T>, IEnumerable<T>> pStep)
 		{
-			MobileServiceTable<T> lQuery = new MobileServiceTable<T>(_Client, TableName);
+			MobileServiceTable<T> lQuery = new MobileServiceTable<T>(_Client, _TableName);
 			lQuery._Steps.AddRange(_Steps);
 			foreach (var lPair in _Parameters) lQuery._Parameters[lPair.Key] = lPair.Value;
 			if (pStep != null) lQuery._Steps.Add(pStep);
@@ -191,23 +182,6 @@ namespace Microsoft.WindowsAzure.MobileServices
 			return With(r => r.OrderByDescending(lKey));
 		}
 
-		public IMobileServiceTableQuery<T> ThenBy<TKey>(Expression<Func<T, TKey>> pKey)
-		{
-			Func<T, TKey> lKey = pKey.Compile();
-			return With(r => (r as IOrderedEnumerable<T> ?? r.OrderBy(x => 0)).ThenBy(lKey));
-		}
-
-		public IMobileServiceTableQuery<T> ThenByDescending<TKey>(Expression<Func<T, TKey>> pKey)
-		{
-			Func<T, TKey> lKey = pKey.Compile();
-			return With(r => (r as IOrderedEnumerable<T> ?? r.OrderBy(x => 0)).ThenByDescending(lKey));
-		}
-
-		public IMobileServiceTableQuery<T> Skip(int pCount)
-		{
-			return With(r => r.Skip(pCount));
-		}
-
 		public IMobileServiceTableQuery<T> Take(int pCount)
 		{
 			return With(r => r.Take(pCount));
@@ -222,7 +196,7 @@ namespace Microsoft.WindowsAzure.MobileServices
 
 		public async Task<List<T>> ToListAsync()
 		{
-			string lText = await _Client.SendAsync(HttpMethod.Get, "tables/" + TableName, _Parameters, null);
+			string lText = await _Client.SendAsync(HttpMethod.Get, "tables/" + _TableName, _Parameters, null);
 			IEnumerable<T> lRows = JsonConvert.DeserializeObject<List<T>>(lText, _Client.SerializerSettings);
 			foreach (var lStep in _Steps) lRows = lStep(lRows);
 			return lRows.ToList();
@@ -256,17 +230,17 @@ namespace Microsoft.WindowsAzure.MobileServices
 
 		public async Task InsertAsync(T pInstance)
 		{
-			CopyBack(await _Client.SendAsync(HttpMethod.Post, "tables/" + TableName, null, ToJson(pInstance)), pInstance);
+			CopyBack(await _Client.SendAsync(HttpMethod.Post, "tables/" + _TableName, null, ToJson(pInstance)), pInstance);
 		}
 
 		public async Task UpdateAsync(T pInstance)
 		{
-			CopyBack(await _Client.SendAsync(HttpMethod.Patch, "tables/" + TableName + "/" + Uri.EscapeDataString(IdOf(pInstance)), null, ToJson(pInstance)), pInstance);
+			CopyBack(await _Client.SendAsync(HttpMethod.Patch, "tables/" + _TableName + "/" + Uri.EscapeDataString(IdOf(pInstance)), null, ToJson(pInstance)), pInstance);
 		}
 
 		public async Task DeleteAsync(T pInstance)
 		{
-			await _Client.SendAsync(HttpMethod.Delete, "tables/" + TableName + "/" + Uri.EscapeDataString(IdOf(pInstance)), null, null);
+			await _Client.SendAsync(HttpMethod.Delete, "tables/" + _TableName + "/" + Uri.EscapeDataString(IdOf(pInstance)), null, null);
 		}
 
 		public Task<T> LookupAsync(object pId)
@@ -276,7 +250,7 @@ namespace Microsoft.WindowsAzure.MobileServices
 
 		public async Task<T> LookupAsync(object pId, IDictionary<string, string> pParameters)
 		{
-			string lText = await _Client.SendAsync(HttpMethod.Get, "tables/" + TableName + "/" + Uri.EscapeDataString(Convert.ToString(pId)), pParameters, null);
+			string lText = await _Client.SendAsync(HttpMethod.Get, "tables/" + _TableName + "/" + Uri.EscapeDataString(Convert.ToString(pId)), pParameters, null);
 			return JsonConvert.DeserializeObject<T>(lText, _Client.SerializerSettings);
 		}
 	}
