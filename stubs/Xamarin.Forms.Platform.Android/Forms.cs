@@ -25,11 +25,11 @@ namespace Xamarin.Forms
 		public static void Init(Context activity, Bundle bundle)
 		{
 			Context = activity;
+			// A screen at least 600dp wide on its short side is a tablet, as on Android.
+			Device.SetIdiom(activity.Resources.Configuration.SmallestScreenWidthDp >= 600 ? TargetIdiom.Tablet : TargetIdiom.Phone);
 			if (IsInitialized)
 				return;
 			Device.PlatformServices = new AndroidPlatformServices();
-			// A screen at least 600dp wide on its short side is a tablet, as on Android.
-			Device.SetIdiom(activity.Resources.Configuration.SmallestScreenWidthDp >= 600 ? TargetIdiom.Tablet : TargetIdiom.Phone);
 			Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
 			IsInitialized = true;
 		}
