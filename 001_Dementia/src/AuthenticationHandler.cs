@@ -1,4 +1,7 @@
+using System;
+using System.Linq;
 using System.Net.Http;
+using Refractored.Xam.Settings;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -24,11 +27,20 @@ namespace Dementia.AzureCustomAuth.Handlers
 			_AppKey = pAppKey;
 		}
 
-		protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage pRequest, CancellationToken pCancellationToken)
+		protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage pRequest, CancellationToken pCancellationToken)
 		{
 			ZumoAuthHeaderHandler.AddHeader(pRequest, "appName", _AppName);
 			ZumoAuthHeaderHandler.AddHeader(pRequest, "appKey", _AppKey);
-			return base.SendAsync(pRequest, pCancellationToken);
+			HttpResponseMessage lResponse = await base.SendAsync(pRequest, pCancellationToken);
+			// The token of a sign-in, kept for the automatic sign-in at the next start (AccountService.ReadyToSignIn).
+			System.Collections.Generic.IEnumerable<string> lToken;
+			if (lResponse.IsSuccessStatusCode && lResponse.Headers.TryGetValues("x-zumo-auth", out lToken))
+			{
+				AccountService.Instance.AuthenticationToken = lToken.First();
+				CrossSettings.Current.AddOrUpdateValue("authenticationKey", AccountService.Instance.AuthenticationToken);
+				CrossSettings.Current.AddOrUpdateValue("tokenExpiration", DateTime.Now.AddDays(30));
+			}
+			return lResponse;
 		}
 	}
 }

@@ -410,7 +410,7 @@ namespace Dementia
                     if (!string.IsNullOrEmpty(mEditor.Text))
                     {
                         // Als het bericht een privileged bericht betreft met niet toereikende rechten....
-                        if (AccountService.Instance.User.IsPatient && AccountService.Instance.User.RechtenContactChat == false || AccountService.Instance.User.RechtenContact == false)
+                        if (AccountService.Instance.User.IsPatient && (AccountService.Instance.User.RechtenContactChat == false || AccountService.Instance.User.RechtenContact == false))
                         {
                             // Toon een voorwaardenscherm
                             await Acr.UserDialogs.UserDialogs.Instance.AlertAsync(Strings.GeenRechtenVoorDezeFunctie, Strings.ErrorTitle, Strings.OK);
@@ -543,7 +543,7 @@ namespace Dementia
 				{
 					await Acr.UserDialogs.UserDialogs.Instance.AlertAsync(Strings.ProefZorgDisclaimer, Strings.GeenPatientGekoppeld, Strings.OK);
 				}
-				else if (AccountService.Instance.User.IsPatient && AccountService.Instance.User.RechtenContactBellen == false || AccountService.Instance.User.RechtenContact == false)
+				else if (AccountService.Instance.User.IsPatient && (AccountService.Instance.User.RechtenContactBellen == false || AccountService.Instance.User.RechtenContact == false))
 				{
 					// Toon een voorwaardenscherm
 					await Acr.UserDialogs.UserDialogs.Instance.AlertAsync(Strings.GeenRechtenVoorDezeFunctie, Strings.ErrorTitle, Strings.OK);

@@ -46,7 +46,7 @@ namespace Dementia
 					{
 						Device.BeginInvokeOnMainThread(async () =>
 						{
-							string lURLStr = "http://moments.example/photopage/cmp-index3.html";
+							string lURLStr = Preferences.StandardBackendURL + "photopage/cmp-index3.html";
 
 							if (string.IsNullOrEmpty(_BaseURLStr))
 							{
@@ -208,7 +208,7 @@ namespace Dementia
 				lUrlStr = "?" + lGetParam + "&WV=1&cclear=" + DateTime.Now.TimeOfDay.TotalSeconds;
 			}
 
-			string lPreTemplateStr = "http://moments.example/photopage/cmp-index3.html";
+			string lPreTemplateStr = Preferences.StandardBackendURL + "photopage/cmp-index3.html";
 
 			if ( string.IsNullOrEmpty(_UrlCache))
 			{

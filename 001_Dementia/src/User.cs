@@ -133,13 +133,11 @@ namespace Dementia
 		}
 
 		/// <summary>
-		/// Sets the tag that pushes and chats to this user go to: the first 12 characters of the
-		/// id without dashes, lower case, as RxNotificationHub.GetUniqueUserID makes it.
+		/// Sets the tag that pushes and chats to this user go to.
 		/// </summary>
 		public void AddUniqueId()
 		{
-			string lId = Id.Replace("-", string.Empty);
-			UniqueId = lId.Length < 12 ? string.Empty : lId.Substring(0, 12).ToLower();
+			UniqueId = RxNotificationHub.GetUniqueUserID(Id);
 		}
 
 		/// <summary>

@@ -60,6 +60,8 @@ namespace Backend
 			{
 				if (table == "Account" && Tables.LoginIds.Contains(id))
 				{
+					// The token a signed-in device keeps for its automatic sign-in.
+					request.HttpContext.Response.Headers["x-zumo-auth"] = Guid.NewGuid().ToString("N");
 					return Tables.CheckLogin(lStore, id, request.Query);
 				}
 				JObject lRow = lStore.Find(table, id);

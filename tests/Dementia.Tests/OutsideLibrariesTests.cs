@@ -3,11 +3,13 @@ using System.Reactive.Linq;
 using System.Runtime.CompilerServices;
 using Akavache;
 using Dementia;
+using Plugin.Connectivity;
 using Refractored.Xam.Settings;
 using Xunit;
 
-// The outside libraries as the app leans on them: the login kept by Akavache for the auto-login
-// and the token expiry kept in the settings.
+// The outside libraries as the app leans on them: the login kept by Akavache for the auto-login,
+// the token expiry kept in the settings, and the connectivity change that App turns into HasInternet.
+[Collection("ServiceUrl")]
 public class OutsideLibrariesTests
 {
     [Fact]
@@ -32,6 +34,20 @@ public class OutsideLibrariesTests
         Assert.Null(NewAccountService().AuthenticationToken);
         CrossSettings.Current.Remove("authenticationKey");
         CrossSettings.Current.Remove("tokenExpiration");
+    }
+
+    // App subscribes when MainActivity starts it, as on the device.
+    [Fact]
+    public async Task AppFollowsTheConnectionInHasInternet()
+    {
+        await VideoCallTests.StartApp();
+        var lStarted = new TaskCompletionSource();
+        new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(() => lStarted.SetResult());
+        await Task.WhenAny(lStarted.Task, Task.Delay(10000));
+        CrossConnectivity.SetConnected(false);
+        Assert.False(ModelSettings.HasInternet);
+        CrossConnectivity.SetConnected(true);
+        Assert.True(ModelSettings.HasInternet);
     }
 
     static AccountService NewAccountService() => (AccountService)Activator.CreateInstance(typeof(AccountService), true);

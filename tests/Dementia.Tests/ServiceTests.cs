@@ -30,7 +30,7 @@ public class ServiceTests : IAsyncLifetime
 
     static MobileServiceClient Client() => new MobileServiceClient(Preferences.AzureMobileServicesUrl);
 
-    static async Task<User> NewUser(string pRole, string pCode, string pEmail)
+    internal static async Task<User> NewUser(string pRole, string pCode, string pEmail)
     {
         var user = new User { Id = Guid.NewGuid().ToString(), Role = pRole, CouplingCode = pCode, Email = pEmail, Firstname = pRole };
         user.AddUniqueId();

@@ -15,13 +15,15 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public async Task TabletStartsThroughMainActivityToTheSignInPage()
+    public async Task TabletStartsThroughMainActivityToTheSignInPageAndGetsItsPushes()
     {
         var (lServer, lUrl) = await Backend.Server.StartAsync("http://127.0.0.1:0", System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString()));
         string lOldUrl = Environment.GetEnvironmentVariable("DEMENTIA_SERVICE_URL");
         string lOldHome = Environment.GetEnvironmentVariable("HOME");
         Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", lUrl);
         Environment.SetEnvironmentVariable("HOME", Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString())).FullName);
+        // A fresh process knows no token but what the settings keep (none in the new HOME); other tests signed in on this one.
+        AccountService.Instance.AuthenticationToken = null;
         var lHost = new Thread(() => AndroidHost.Program.Main(new[] { "--device", "tablet" })) { IsBackground = true };
         lHost.Start();
         try
@@ -36,6 +38,15 @@ public class StartTests
             }
             Assert.Equal("AanmeldenPage", lShown?.GetType().Name);
             Assert.IsType<RxInitPage>(lShown.Navigation.NavigationStack[0]);
+
+            // Push: the device registers its tags and gets what is sent to them (RxGcmService.OnMessage).
+            var lGot = new TaskCompletionSource<string>();
+            RxNotificationHub.Subscribe("starttest", "StartTests", null, (c, id, o) => lGot.TrySetResult(c._FromID));
+            Assert.True(RxNotificationHub.RegisterTags("mzstarttest"));
+            for (int i = 0; i < 100 && !RxNotificationHub.isReady; i++)
+                await Task.Delay(100);
+            RxNotificationHub.SendCmd(new RxNotificationCMD("starttest", "caregiver1", "mzstarttest"));
+            Assert.Equal("caregiver1", await lGot.Task.WaitAsync(TimeSpan.FromSeconds(10)));
         }
         finally
         {

@@ -16,9 +16,9 @@ using Xunit;
 public class VideoCallTests
 {
     // Starts the app as the Android host does (tablet profile), once per test run.
-    static async Task StartApp()
+    internal static async Task StartApp()
     {
-        if (Looper.MainLooper != null)
+        if (Looper.MainLooper?.Thread.IsAlive == true)
             return;
         var lMetrics = Android.Content.Res.Resources.System.DisplayMetrics;
         (lMetrics.WidthPixels, lMetrics.HeightPixels, lMetrics.Density) = (1920, 1200, 1.5f);
@@ -39,7 +39,7 @@ public class VideoCallTests
             await Task.Delay(100);
     }
 
-    static async Task Until(Func<bool> pDone)
+    internal static async Task Until(Func<bool> pDone)
     {
         for (int i = 0; i < 100 && !pDone(); i++)
             await Task.Delay(100);

@@ -1,0 +1,120 @@
+using System.Windows.Input;
+using Acr.UserDialogs;
+using Android.OS;
+using Dementia;
+using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
+using Xunit;
+
+// The account jobs as a user does them: the app started through MainActivity (AndroidHost), its pages, the server stand-in.
+[Collection("ServiceUrl")]
+public class AccountJobTests : IAsyncLifetime
+{
+	Microsoft.AspNetCore.Builder.WebApplication _Server;
+	string _OldUrl, _OldHome;
+	Thread _Host;
+
+	public async Task InitializeAsync()
+	{
+		var (lServer, lUrl) = await Backend.Server.StartAsync("http://127.0.0.1:0", Path.Combine(Path.GetTempPath(), "backend-" + Guid.NewGuid()));
+		_Server = lServer;
+		_OldUrl = Environment.GetEnvironmentVariable("DEMENTIA_SERVICE_URL");
+		_OldHome = Environment.GetEnvironmentVariable("HOME");
+		Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", lUrl);
+		Environment.SetEnvironmentVariable("HOME", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName);
+		User lUser = new User { Role = "PATIENT", Firstname = "Els" };
+		lUser.AddUniqueId();
+		AccountService.Instance.AuthenticationToken = null;
+		var lClient = new Microsoft.WindowsAzure.MobileServices.MobileServiceClient(lUrl);
+		await lClient.GetTable<User>().InsertAsync(lUser);
+		await lClient.GetTable<Account>().InsertAsync(new Account { Username = "els@example.nl", Email = "els@example.nl", Password = "geheim", UserId = lUser.Id });
+	}
+
+	public async Task DisposeAsync()
+	{
+		Stop();
+		AccountService.Instance.SignOut();
+		Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", _OldUrl);
+		Environment.SetEnvironmentVariable("HOME", _OldHome);
+		await _Server.StopAsync();
+	}
+
+	void Start(string pDevice)
+	{
+		_Host = new Thread(() => AndroidHost.Program.Main(new[] { "--device", pDevice })) { IsBackground = true };
+		_Host.Start();
+	}
+
+	void Stop()
+	{
+		if (_Host == null) return;
+		Looper.MainLooper.Quit();
+		_Host.Join();
+		_Host = null;
+		Application.Current = null;
+	}
+
+	static Page Shown()
+	{
+		Page lShown = Application.Current?.MainPage;
+		while (lShown is IPageContainer<Page> lContainer && lContainer.CurrentPage != null)
+			lShown = lContainer.CurrentPage;
+		return lShown;
+	}
+
+	static async Task<Page> WaitFor(string pPage)
+	{
+		for (int i = 0; i < 600 && Shown()?.GetType().Name != pPage; i++)
+			await Task.Delay(100);
+		Assert.Equal(pPage, Shown()?.GetType().Name);
+		return Shown();
+	}
+
+	static IEnumerable<Element> All(Element pElement) => new[] { pElement }.Concat(((IElementController)pElement).LogicalChildren.SelectMany(All));
+
+	static Entry EntryOf(Element pView, string pPlaceholder) => All(pView).OfType<Entry>().First(e => e.Placeholder == pPlaceholder);
+
+	static void Tap(Element pView, string pText)
+	{
+		ICommand lCommand = All(pView).OfType<Button>().FirstOrDefault(b => b.Text == pText)?.Command ?? All(pView).OfType<RxImageButton>().First(b => b.Text == pText).Command;
+		Device.BeginInvokeOnMainThread(() => lCommand.Execute(null));
+	}
+
+	[Fact]
+	public async Task TabletSignsInByHandAndAtTheNextStartByItself()
+	{
+		Start("tablet");
+		Page lPage = await WaitFor("AanmeldenPage");
+		EntryOf(lPage, Strings.EntryEmail).Text = "els@example.nl";
+		EntryOf(lPage, Strings.EntryPassword).Text = "geheim";
+		Tap(lPage, Strings.Aanmelden);
+		await WaitFor("MijnDagPage");
+		Assert.Equal("Els", AccountService.Instance.User.Firstname);
+
+		// The next start signs in with the login Akavache keeps, nobody types.
+		Stop();
+		AccountService.Instance._IsSignedIn = false;
+		AccountService.Instance._LoginInfo = null;
+		Start("tablet");
+		await WaitFor("MijnDagPage");
+		Assert.True(AccountService.Instance._IsSignedIn);
+	}
+
+	[Fact]
+	public async Task AForgottenPasswordIsResetWithTheCodeSentByMail()
+	{
+		Start("tablet");
+		Page lPage = await WaitFor("AanmeldenPage");
+		UserDialogs.Answers.Enqueue("els@example.nl");
+		Tap(lPage, Strings.Update);
+		lPage = await WaitFor("WachtwoordPage");
+
+		var lMail = JArray.Parse(await new HttpClient().GetStringAsync(Preferences.AzureMobileServicesUrl + "tables/Outbox"));
+		EntryOf(lPage, Strings.Bevestigingscode).Text = (string)lMail[0]["code"];
+		EntryOf(lPage, Strings.EntryPassword).Text = "nieuw123";
+		EntryOf(lPage, Strings.EntryPasswordVerify).Text = "nieuw123";
+		Tap(lPage, Strings.Edit);
+		await WaitFor("RxInitPage");
+		Assert.True(await AccountService.Instance.Login(new Account { Username = "els@example.nl", Password = "nieuw123" }));
+	}
+}
