@@ -1,0 +1,74 @@
+using System.Net.Http;
+using System.Windows.Input;
+using System.Reflection;
+using Dementia;
+using Microsoft.WindowsAzure.MobileServices;
+using Xamarin.Forms;
+using Xunit;
+
+// What the job tests share: a server stand-in for each test, the app started once as MainActivity
+// starts it (VideoCallTests.StartApp), and a user's steps on its pages. A job test class derives from
+// this and carries [Collection("ServiceUrl")].
+public abstract class JobTest : IAsyncLifetime
+{
+    protected Microsoft.AspNetCore.Builder.WebApplication _Server;
+    protected HttpClient _Http;
+    string _OldUrl;
+
+    public virtual async Task InitializeAsync()
+    {
+        var (lServer, lUrl) = await Backend.Server.StartAsync("http://127.0.0.1:0", Path.Combine(Path.GetTempPath(), "backend-" + Guid.NewGuid()));
+        (_Server, _Http) = (lServer, new HttpClient { BaseAddress = new Uri(lUrl) });
+        _OldUrl = Environment.GetEnvironmentVariable("DEMENTIA_SERVICE_URL");
+        Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", lUrl);
+        await VideoCallTests.StartApp();
+    }
+
+    public virtual async Task DisposeAsync()
+    {
+        AccountService.Instance._IsSignedIn = false;
+        Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", _OldUrl);
+        await _Server.StopAsync();
+    }
+
+    // Runs a step on the app's main thread and waits for it.
+    protected static Task<T> OnMain<T>(Func<Task<T>> pStep)
+    {
+        var lDone = new TaskCompletionSource<T>();
+        Device.BeginInvokeOnMainThread(async () => { try { lDone.SetResult(await pStep()); } catch (Exception e) { lDone.SetException(e); } });
+        return lDone.Task.WaitAsync(TimeSpan.FromSeconds(20));
+    }
+
+    protected static Task<T> OnMain<T>(Func<T> pStep) => OnMain(() => Task.FromResult(pStep()));
+
+    protected static Task Until(Func<bool> pDone) => VideoCallTests.Until(pDone);
+
+    // Every element under pRoot, pRoot first.
+    protected static IEnumerable<Element> All(Element pRoot) => new[] { pRoot }.Concat(((IElementController)pRoot).LogicalChildren.SelectMany(All));
+
+    protected static bool Shows(Element pRoot, string pText) => All(pRoot).Any(e => (e as Label)?.Text?.Contains(pText) == true);
+
+    // The first control under pRoot showing pText that has a command (a button).
+    protected static dynamic Button(Element pRoot, string pText) =>
+        All(pRoot).FirstOrDefault(e => (string)e.GetType().GetProperty("Text")?.GetValue(e) == pText && e.GetType().GetProperty("Command") != null);
+
+    // Taps the button showing pText, on the main thread.
+    protected static Task Tap(Element pRoot, string pText) => OnMain(() => { ICommand lCommand = Button(pRoot, pText).Command; lCommand.Execute(null); return 0; });
+
+    // A page of the app by its name, with its constructor's arguments (also the internal ones).
+    protected static Page New(string pName, params object[] pArgs) =>
+        (Page)Activator.CreateInstance(typeof(App).Assembly.GetType("Dementia." + pName), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, pArgs, null);
+
+    protected static T Field<T>(object pObject, string pName) =>
+        (T)pObject.GetType().GetField(pName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(pObject);
+
+    // Shows pPage above a start page, as the app's navigation does (call on the main thread).
+    protected static async Task<Page> Show(Page pPage)
+    {
+        await new NavigationPage(new ContentPage()).PushAsync(pPage);
+        ((IPageController)pPage).SendAppearing();
+        return pPage;
+    }
+
+    protected static Task<List<T>> Rows<T>() => new MobileServiceClient(Preferences.AzureMobileServicesUrl).GetTable<T>().ToListAsync();
+}
