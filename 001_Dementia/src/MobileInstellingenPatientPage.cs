@@ -124,9 +124,9 @@ namespace Dementia
 								case TTab.MIJN_PROFIEL: aUserSave = aUserSave || _Views.ContainsKey(tab) && _Views[tab].Save(); break;
 								// The assignment chains: the rights tab's Save result (or an
 								// earlier profile save) sets both flags, so a profile-only change
-								// also triggers the patient update. Because || short-circuits,
-								// Save on this tab is skipped once aUserSave is already true.
-								case TTab.RECHTEN: aAccountSave = aUserSave = aUserSave || _Views.ContainsKey(tab) && _Views[tab].Save(); break;
+								// also triggers the patient update. Save runs first, so a rights
+								// change is kept also when the profile changed too.
+								case TTab.RECHTEN: aAccountSave = aUserSave = (_Views.ContainsKey(tab) && _Views[tab].Save()) || aUserSave; break;
 							}
 						}
 

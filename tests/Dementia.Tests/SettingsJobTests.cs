@@ -1,0 +1,76 @@
+using Dementia;
+using Xamarin.Forms;
+using Xunit;
+
+// The settings jobs (C14-C16) in the started app against the server stand-in.
+[Collection("ServiceUrl")]
+public class SettingsJobTests : JobTest
+{
+    User _Patient, _Carer;
+
+    public override async Task InitializeAsync()
+    {
+        await base.InitializeAsync();
+        _Patient = await ServiceTests.NewUser("PATIENT", "PATI-0001", "els@example.nl");
+        _Carer = await ServiceTests.NewUser("MANTELZORGER", "CARE-0001", "jan@example.nl");
+        (_Carer.Patient, _Carer.Name, _Patient.Name) = (_Patient.Id, "Smit", "Smit");
+        AccountService.Instance.Account = new Account { Id = "a1", UserId = _Carer.Id, Email = "jan@example.nl" };
+        AccountService.Instance.Patient = _Patient;
+    }
+
+    // Shows a settings page as pUser, lets pEdit change it and goes back, which saves.
+    async Task SaveSettings(string pPage, User pUser, Action<Element> pEdit)
+    {
+        AccountService.Instance.User = pUser;
+        var lPage = await OnMain(() => Show(New(pPage)));
+        await Until(() => OnMain(() => All(lPage).Any(e => e.GetType().Name.Contains("ViewGegevens"))).Result);
+        await OnMain(() =>
+        {
+            pEdit(lPage);
+            All(lPage).Select(e => e.GetType().GetProperty("BackCommand")?.GetValue(e)).OfType<Command>().First().Execute(null);
+            return 0;
+        });
+    }
+
+    static Element View(Element pPage, string pName) => All(pPage).First(e => e.GetType().Name == pName);
+
+    static void LastName(Element pView, string pName) => Field<RxLabelEntry>(pView, "mEntryLastName").ValueText = pName;
+
+    static void SwitchOn(Element pView, string pText) => All(pView).OfType<RxLabelSwitch>().First(s => s.Text == pText).Value = true;
+
+    [Theory]
+    [InlineData("InstellingenPage", "InstellingenViewGegevens")]
+    [InlineData("MobileInstellingenPage", "MobileInstellingenViewGegevens")]
+    public async Task TheProfileEditedIsStored(string pPage, string pView)
+    {
+        await SaveSettings(pPage, _Carer, p => LastName(View(p, pView), "Jansen"));
+        await Until(() => Rows<User>().Result.Single(u => u.Id == _Carer.Id).Name == "Jansen");
+    }
+
+    [Fact]
+    public async Task MyAppSettingsAreStoredWithTheUser()
+    {
+        await SaveSettings("InstellingenPage", _Patient, p =>
+        {
+            SwitchOn(View(p, "InstellingenViewMijnApp"), Strings.SwitchSpeech);
+            Field<RxLabelPicker>(View(p, "InstellingenViewMijnApp"), "mToScreensaverTime").Picker.SelectedIndex = 2;
+        });
+        await Until(() => Rows<User>().Result.Single(u => u.Id == _Patient.Id) is var u && u.SettingSpeechOn && u.SettingToScreensaverTime == 2);
+    }
+
+    // Profile, app and rights of the care receiver, all changed at once.
+    [Theory]
+    [InlineData("InstellingenPatientPage", "InstellingenViewGegevensZorgontvanger", "InstellingenViewRechtenZorgontvanger")]
+    [InlineData("MobileInstellingenPatientPage", "MobileInstellingenViewGegevens", "MobileInstellingenViewRechten")]
+    public async Task TheCarerSetsUpTheCareReceiver(string pPage, string pProfile, string pRights)
+    {
+        await SaveSettings(pPage, _Carer, p =>
+        {
+            LastName(View(p, pProfile), "de Vries");
+            SwitchOn(p, Strings.SwitchSpeech);
+            All(p).OfType<RxToggleImage>().FirstOrDefault(t => t.Text == Strings.Rechten)?.Command.Execute(null);
+            SwitchOn(View(p, pRights), Strings.MijnDag);
+        });
+        await Until(() => Rows<User>().Result.Single(u => u.Id == _Patient.Id) is var u && u.Name == "de Vries" && u.SettingSpeechOn && u.RechtenAgenda);
+    }
+}
