@@ -1031,7 +1031,7 @@ namespace Dementia
                 User lUpdatedUser = await GetUser(lUser.Id);
                 if (lUpdatedUser != null)
                 {
-                    lUser = lUpdatedUser;
+                    JsonConvert.PopulateObject(JsonConvert.SerializeObject(lUpdatedUser), lUser);
                     UserCache.UpdateCachedUser(lUser);
                 }
             }

@@ -74,21 +74,37 @@ public class AccountJobTests : IAsyncLifetime
 
 	static Entry EntryOf(Element pView, string pPlaceholder) => All(pView).OfType<Entry>().First(e => e.Placeholder == pPlaceholder);
 
-	static void Tap(Element pView, string pText)
+	// Taps the control showing pText once the page shows it.
+	static async Task Tap(Element pView, string pText)
 	{
-		ICommand lCommand = All(pView).OfType<Button>().FirstOrDefault(b => b.Text == pText)?.Command ?? All(pView).OfType<RxImageButton>().First(b => b.Text == pText).Command;
+		Element lButton = null;
+		await VideoCallTests.Until(() => (lButton = All(pView).FirstOrDefault(e => (string)e.GetType().GetProperty("Text")?.GetValue(e) == pText && e.GetType().GetProperty("Command") != null)) != null);
+		ICommand lCommand = ((dynamic)lButton).Command;
 		Device.BeginInvokeOnMainThread(() => lCommand.Execute(null));
 	}
 
-	[Fact]
-	public async Task TabletSignsInByHandAndAtTheNextStartByItself()
+	// Starts the tablet and signs Els in by hand; returns her day page.
+	async Task<Page> SignIn()
 	{
 		Start("tablet");
 		Page lPage = await WaitFor("AanmeldenPage");
 		EntryOf(lPage, Strings.EntryEmail).Text = "els@example.nl";
 		EntryOf(lPage, Strings.EntryPassword).Text = "geheim";
-		Tap(lPage, Strings.Aanmelden);
-		await WaitFor("MijnDagPage");
+		await Tap(lPage, Strings.Aanmelden);
+		return await WaitFor("MijnDagPage");
+	}
+
+	// Opens the settings as the OPTIES tab does.
+	static async Task<Page> Settings(Page pDay)
+	{
+		Device.BeginInvokeOnMainThread(() => pDay.Navigation.PushAsync((Page)Activator.CreateInstance(typeof(App).Assembly.GetType("Dementia.InstellingenPage"), true)));
+		return await WaitFor("InstellingenPage");
+	}
+
+	[Fact]
+	public async Task TabletSignsInByHandAndAtTheNextStartByItself()
+	{
+		await SignIn();
 		Assert.Equal("Els", AccountService.Instance.User.Firstname);
 
 		// The next start signs in with the login Akavache keeps, nobody types.
@@ -106,15 +122,53 @@ public class AccountJobTests : IAsyncLifetime
 		Start("tablet");
 		Page lPage = await WaitFor("AanmeldenPage");
 		UserDialogs.Answers.Enqueue("els@example.nl");
-		Tap(lPage, Strings.Update);
+		await Tap(lPage, Strings.Update);
 		lPage = await WaitFor("WachtwoordPage");
 
 		var lMail = JArray.Parse(await new HttpClient().GetStringAsync(Preferences.AzureMobileServicesUrl + "tables/Outbox"));
 		EntryOf(lPage, Strings.Bevestigingscode).Text = (string)lMail[0]["code"];
 		EntryOf(lPage, Strings.EntryPassword).Text = "nieuw123";
 		EntryOf(lPage, Strings.EntryPasswordVerify).Text = "nieuw123";
-		Tap(lPage, Strings.Edit);
+		await Tap(lPage, Strings.Edit);
 		await WaitFor("RxInitPage");
 		Assert.True(await AccountService.Instance.Login(new Account { Username = "els@example.nl", Password = "nieuw123" }));
+	}
+
+	[Fact]
+	public async Task ANewCareReceiverRegistersOnTheTabletAndIsSignedIn()
+	{
+		Start("tablet");
+		await Tap(await WaitFor("AanmeldenPage"), Strings.Registreren);
+		Page lPage = await WaitFor("RegistrerenPage");
+		EntryOf(lPage, Strings.EntryFirstname).Text = "Piet";
+		EntryOf(lPage, Strings.EntryLastname).Text = "Jansen";
+		EntryOf(lPage, Strings.EntryEmail).Text = "piet@example.nl";
+		EntryOf(lPage, Strings.EntryPassword).Text = EntryOf(lPage, Strings.EntryPasswordVerify).Text = "geheim12";
+		await Tap(lPage, Strings.RegisterAsCarereceiver);
+		await VideoCallTests.Until(() => AccountService.Instance._IsSignedIn && AccountService.Instance.User?.Firstname == "Piet");
+		var lClient = new Microsoft.WindowsAzure.MobileServices.MobileServiceClient(Preferences.AzureMobileServicesUrl);
+		var lUser = (await lClient.GetTable<User>().Where(u => u.Firstname == "Piet").ToListAsync()).Single();
+		Assert.Equal(lUser.Id, (await lClient.GetTable<Account>().Where(a => a.Username == "piet@example.nl").ToListAsync()).Single().UserId);
+		Assert.Equal("PATIENT", lUser.Role);
+	}
+
+	[Fact]
+	public async Task SigningOutInTheSettingsReturnsToTheLoginPageForGood()
+	{
+		await Tap(await Settings(await SignIn()), Strings.SignOut);
+		await WaitFor("AanmeldenPage");
+		Assert.False(AccountService.Instance._IsSignedIn);
+		Assert.Null(AccountService.Instance.User);
+	}
+
+	[Fact]
+	public async Task ASubscriptionCodeRedeemedInTheSettingsExtendsTheSubscription()
+	{
+		var lSettings = await Settings(await SignIn());
+		var lClient = new Microsoft.WindowsAzure.MobileServices.MobileServiceClient(Preferences.AzureMobileServicesUrl);
+		await new HttpClient().PostAsync(Preferences.AzureMobileServicesUrl + "tables/Subscriptioncode", new StringContent("{\"code\":\"ABCD1234\",\"days\":30}", System.Text.Encoding.UTF8, "application/json"));
+		UserDialogs.Answers.Enqueue(" abcd-1234");
+		await Tap(lSettings, Strings.SubscriptionCodeSend);
+		await VideoCallTests.Until(() => AccountService.Instance.User.ValidUntil > DateTime.Now.AddDays(29));
 	}
 }
