@@ -71,4 +71,55 @@ public class AgendaJobTests : JobTest
         var lClient = new Microsoft.WindowsAzure.MobileServices.MobileServiceClient(Preferences.AzureMobileServicesUrl);
         await Until(() => lClient.GetTable<Appointmentlog>().ToListAsync().Result.Any(l => l.AppointmentId == lAppointment.TemplateId && l.DateConfirm.Date == DateTime.Today));
     }
+
+    // Opens the phone's appointment page on pDay for pAppointment (null: a new one), lets pEdit change it and taps pButton.
+    static Task OnPhonePage(DateTime pDay, ModelAppointment pAppointment, string pTitle, string pButton) => OnMain(async () =>
+    {
+        var lPage = await Show(New("MobileAddAgendaPage", pDay, pAppointment));
+        // As its renderer would; then its DisplayAlert reaches the alert answered in the test.
+        lPage.IsPlatformEnabled = true;
+        if (pTitle != null)
+            Field<RxLabelEntry>(All(lPage).First(e => e.GetType().Name == "MobileAppointmentTitleDescription"), "mTitle").ValueText = pTitle;
+        Button(lPage, pButton).Command.Execute(null);
+        return 0;
+    });
+
+    static Task<List<string>> Day(DateTime pDay) => OnMain(() => ModelData.GetAppointments(pDay).Select(a => a.Title).ToList());
+
+    [Fact]
+    public async Task PhoneAddsEditsAndDeletesAppointmentsAndOneDayOfASeries()
+    {
+        // The user answers yes to each question (delete? only this day?).
+        MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(this, Page.AlertSignalName, (p, a) => a.SetResult(true));
+        var lDay = DateTime.Today.AddDays(1);
+        await OnPhonePage(lDay, null, "Kapper", Strings.Save);
+        await Until(() => Rows<Appointment>().Result.SingleOrDefault()?.Title == "Kapper");
+        await OnPhonePage(lDay, OnMain(() => ModelData.GetAppointments(lDay).Single()).Result, "Tandarts", Strings.Save);
+        await Until(() => Rows<Appointment>().Result.Single().Title == "Tandarts");
+        await OnPhonePage(lDay, OnMain(() => ModelData.GetAppointments(lDay).Single()).Result, null, Strings.DELETE);
+        await Until(() => Rows<Appointment>().Result.Count == 0);
+
+        var lSeries = new ModelAppointment(TAgendaType.Medicijnen, "Pillen", DateTime.Today.AddHours(23), DateTime.Today.AddHours(23.5)) { RepeatType = TRepeatType.Dagelijks_herhalen, ExpireDate = DateTime.Today.AddDays(5) };
+        Assert.True(await lSeries.SaveToDatabase(false));
+        await OnPhonePage(lDay, OnMain(() => ModelData.GetAppointments(lDay).Single()).Result, null, Strings.DELETE);
+        await Until(() => Rows<Appointment>().Result.Count == 2);
+        AgendaService.Instance.AgendaList.Clear();
+        await AgendaService.Instance.RefreshList();
+        Assert.Equal(new[] { 1, 0, 1, 1, 1, 1, 0 }, Enumerable.Range(0, 7).Select(i => Day(DateTime.Today.AddDays(i)).Result.Count));
+        MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>(this, Page.AlertSignalName);
+    }
+
+    [Fact]
+    public async Task TabletAddsAnAppointmentInTwoSteps()
+    {
+        await OnMain(async () =>
+        {
+            var lPage = await Show(New("AddAgendaPage", DateTime.Today.AddDays(1)));
+            Button(lPage, Strings.NEXT).Command.Execute(null);
+            Field<RxLabelEntry>(All(lPage).First(e => e.GetType().Name == "AppointmentTitleDescription"), "mTitle").ValueText = "Kapper";
+            Button(lPage, Strings.Save).Command.Execute(null);
+            return 0;
+        });
+        await Until(() => Rows<Appointment>().Result.SingleOrDefault()?.Title == "Kapper");
+    }
 }
