@@ -165,9 +165,9 @@ namespace Dementia
 
         public void Open()
         {
-            // The state is set before the timer starts, so the first tick already runs StateInit.
+            // The state is set before the timer starts, so the first tick already loads memory.xml.
             // If the timer is still running after a reopen, only the state changes.
-            mStates.Goto("StateInit");
+            mStates.Goto("StateLoadInit");
             if (mStates.IsRunning() == false)
                 mStates.Start(100);
             _IsClosing = false;
@@ -588,6 +588,8 @@ namespace Dementia
 
         public void InitStates()
         {
+            mStates.Add((int)RxStateList.StateType.Function, "StateLoadInit", StateLoadInit, StateEmptyGUI);
+            mStates.Add((int)RxStateList.StateType.Function, "StateWaitLoading", StateWaitLoading, StateEmptyGUI);
             mStates.Add((int)RxStateList.StateType.Function, "StateInit", StateInit, StateEmptyGUI);
             mStates.Add((int)RxStateList.StateType.Function, "StateWait", StateWait, StateEmptyGUI);
             mStates.Add((int)RxStateList.StateType.Function, "State1PGameStart", State1PGameStart, StateEmptyGUI);

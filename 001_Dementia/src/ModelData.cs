@@ -340,9 +340,8 @@ namespace Dementia
             {
                 foreach(Appointment item in AgendaService.Instance.AgendaList)
                 {
-                    // An item is skipped once pDate lies after the start of its expiry day. pDate
-                    // keeps its time here, unlike currentDate.
-                    if (pDate > ClearTimeDate(item.ExpireDate)) {
+                    // An item is skipped once the day lies after its expiry day.
+                    if (currentDate > ClearTimeDate(item.ExpireDate)) {
                         continue;
                     }
                     switch ((TRepeatType)item.RepeatType)

@@ -1,0 +1,120 @@
+using Dementia;
+using Xamarin.Forms;
+using Xunit;
+
+// Jobs F28-F33 and H36 driven through the pages as a user does, against the server stand-in.
+[Collection("ServiceUrl")]
+public class LeisureJobTests : JobTest
+{
+    public override async Task InitializeAsync()
+    {
+        await base.InitializeAsync();
+        AccountService.Instance.User = await ServiceTests.NewUser("PATIENT", "PATI-0001", "els@example.nl");
+        AccountService.Instance.User.RechtenSpellen = true;
+    }
+
+    // Leaves the page, which stops its state machine's timer.
+    static Task Leave(Page pPage) => OnMain(() => { pPage.SendDisappearing(); return 0; });
+
+    // Taps the game's tile in the games menu (F28) and starts a solo game from its main menu.
+    async Task<Page> StartGame(string pGame)
+    {
+        var lMenu = new ContentPage { Content = new MijnSpelView() };
+        await OnMain(() => Show(lMenu));
+        await OnMain(() => { All(lMenu).OfType<RxToggleImage>().First(t => t.Text == pGame).Command.Execute(pGame == Strings.GamesMemory ? 0 : 1); return 0; });
+        await Until(() => lMenu.Navigation.NavigationStack.Count == 3);
+        var lGame = lMenu.Navigation.NavigationStack[2];
+        await OnMain(() => { ((IPageController)lGame).SendAppearing(); return 0; });
+        await Until(() => Field<RxStateList>(lGame, "mStates").GetCurrentState() == "StateWait"); // the main menu shows
+        await OnMain(() => { Field<RxGameMainMenu>(lGame, "_MainMenu")._Start1PGame(); return 0; });
+        return lGame;
+    }
+
+    [Fact]
+    public async Task AMemoryPairTurnedOverScoresAndLeavesTheBoard()
+    {
+        var lGame = await StartGame(Strings.GamesMemory);
+        var lTable = Field<RxMemoryTable>(lGame, "_GameTable");
+        await Until(() => lTable.CountVisible() == 16);
+        var lPair = All(lTable).OfType<RxMemoryTile>().GroupBy(t => t._TileIndex).First().ToList();
+        await OnMain(() => { lPair.ForEach(t => t.Flip()); return 0; });
+        await Until(() => lTable.CountVisible() == 14 && Field<int>(lGame, "_ScoreP1") == 1);
+        await Leave(lGame);
+    }
+
+    [Fact]
+    public async Task TheWordSearchBoardHidesAWordListFromTheServer()
+    {
+        var lGame = await StartGame(Strings.GamesWordSearch);
+        var lTable = Field<RxWoordzoekerTable>(lGame, "_GameTable");
+        await Until(() => lTable._WordList.Count > 0 && lTable.GetWordsLeft() > 0); // the words are hidden in the board
+        Assert.Contains("<string>" + lTable._WordList[0] + "</string>", await _Http.GetStringAsync("content/wordlists.xml"));
+        await Leave(lGame);
+    }
+
+    [Theory]
+    [InlineData("RxMediaPage")]
+    [InlineData("MobileMediaPage")]
+    public async Task APolygoonTileTappedPlaysItsFilm(string pPage)
+    {
+        var lPage = await OnMain(() => Show(New(pPage)));
+        await Until(() => Field<RxStateList>(lPage, "mStates").GetCurrentState() == "StateWait");
+        var lList = Field<RxMediaHTMLList>(lPage, "_MediaList");
+        Assert.Contains("Polygoon", lList._HTMLStr);
+        await OnMain(() => ((YoutubeWebView)lList.Content).TryCallback("ShowMovie", "https://www.beeldengeluid.nl/")); // the page's Native('ShowMovie', link)
+        await Until(() => lPage.Navigation.NavigationStack.Last() != lPage);
+        Assert.Equal("https://www.beeldengeluid.nl/", ((dynamic)lPage.Navigation.NavigationStack.Last())._URLStr);
+        await Leave(lPage);
+    }
+
+    [Fact]
+    public async Task AKioskTileOpensItsSiteInTheKioskWebView()
+    {
+        var lPage = await OnMain(() => Show(new RxHTMLKioskPage()));
+        await Until(() => Field<RxStateList>(lPage, "mStates").GetCurrentState() == "StateWait");
+        var lList = Field<RxKioskHTMLList>(lPage, "_KioskList");
+        Assert.Contains("Wikipedia", lList._HTMLStr);
+        await OnMain(() => ((YoutubeWebView)lList.Content).TryCallback("ShowMovie", "https://nl.wikipedia.org/"));
+        await Until(() => lPage.Navigation.NavigationStack.Last() is RxKioskWebViewPage p && p.Title == "Wikipedia");
+        await Leave(lPage);
+    }
+
+    [Fact]
+    public async Task TheScreensaverShowsTheNextAppointmentAndTheSharedMoments()
+    {
+        var lUser = AccountService.Instance.User;
+        (lUser.SettingScreensaverAppointmentsOn, lUser.SettingScreensaverMomentsOn) = (true, true);
+        AccountService.Instance.Account = new Account { Id = "a1", UserId = lUser.Id };
+        var lStart = DateTime.Now.AddHours(1);
+        Assert.True(await new ModelAppointment(TAgendaType.Medicijnen, "Pillen", lStart, lStart.AddMinutes(30)).SaveToDatabase(false));
+        await MomentService.Instance.SendMoment(new MemoryStream(new byte[] { 1, 2, 3 }), new List<User> { lUser }, DateTime.Now, "Zee", "", "zee.jpg");
+        try
+        {
+            var lPage = await OnMain(() => Show(New("ScreensaverPage")));
+            Assert.True(Shows(lPage, "Pillen"));
+            var lMoments = All(lPage).OfType<RxScreenSaverMoments>().Single();
+            await Until(() => Field<RxMomentImageView>(lMoments, "_Moment2")?._Moment.Title == "Zee");
+            await Leave(lPage);
+        }
+        finally
+        {
+            AgendaService.Instance.AgendaList.Clear();
+        }
+    }
+
+    [Fact]
+    public async Task TheHelpButtonOpensTheHelpPageOfTheOpenTab()
+    {
+        AccountService.Instance.User.RechtenHelp = true;
+        var lPage = await OnMain(() => Show(new MijnDagPage()));
+        var lGamesTab = await OnMain(() => All(lPage).OfType<RxToggleImage>().Single(t => Shows(t, Strings.Spelen)));
+        await OnMain(() => { lGamesTab.Command.Execute(lGamesTab.CommandParameter); return 0; });
+        await Until(() => All(lPage).OfType<MijnSpelView>().Single().IsVisible);
+        await OnMain(() => { ((RxImageButton)typeof(BaseHeader).GetField("mHelpButton", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(All(lPage).OfType<PatientHeader>().Single())).Command.Execute(null); return 0; });
+        await Until(() => lPage.Navigation.NavigationStack.Last() is RxKioskWebViewPage);
+        var lHelp = (RxKioskWebViewPage)lPage.Navigation.NavigationStack.Last();
+        string lUrl = Field<string>(lHelp._WebView, "_URLStr");
+        Assert.StartsWith(Preferences.StandardHelpURL + "spelen.html?cclear=", lUrl);
+        Assert.Contains("<html", await _Http.GetStringAsync(lUrl));
+    }
+}
