@@ -187,10 +187,15 @@ namespace Dementia
 
 		/// <summary>
 		/// Subscribes the user to the research pResearchId, or (null) to each published research
-		/// the user has no subscription for; OnSubscriptionNew follows when one was made.
+		/// the user has no subscription for; OnSubscriptionNew follows when one was made. A user
+		/// who has not joined (no WM account) gets none.
 		/// </summary>
 		public async Task JoinOpenSubscription(string pResearchId)
 		{
+			if (AccountService.Instance.WMUser == null)
+			{
+				return;
+			}
 			await LoadResearch(false);
 			List<WMSubscription> lMine = await GetUserSubscriptions(true);
 			IMobileServiceTable<WMSubscription> lTable = Client().GetTable<WMSubscription>();
