@@ -69,15 +69,31 @@ namespace Dementia
 			if (!_TimerStarted)
 			{
 				_TimerStarted = true;
-				Device.StartTimer(TimeSpan.FromMinutes(5), () =>
+				Device.StartTimer(TimeSpan.FromMinutes(5), OnWMTimer);
+			}
+		}
+
+		/// <summary>
+		/// Makes the new user tasks and opens the first one not yet opened, with the alarm, unless
+		/// a page holds the pop-up back or a task page is open; it counts as accepted then.
+		/// </summary>
+		private bool OnWMTimer()
+		{
+			if (AccountService.Instance.WMUser != null)
+			{
+				Device.BeginInvokeOnMainThread(async () =>
 				{
-					if (AccountService.Instance.WMUser != null)
+					await HandleUserTasks();
+					WMUserTask lNew = _UserTasks.FirstOrDefault(t => !t.IsCompleted && !t.Cancelled && t.AcceptDate == DateTime.MinValue && t.GetRealEndTime() > DateTime.Now);
+					if (lNew != null && _EnablePopupTaskWindow && !RxWMTaskPage.IsOpen && RxInitPage.mThis != null)
 					{
-						HandleUserTasks();
+						lNew.AcceptDate = DateTime.Now;
+						await UpdateUserTask(lNew);
+						await RxInitPage.mThis.OpenTaskWindowWithAlarm(lNew);
 					}
-					return true;
 				});
 			}
+			return true;
 		}
 
 		#region Research
@@ -277,6 +293,10 @@ namespace Dementia
 			{
 				string lWMUserId = WMUserId;
 				_UserTasks = await Client().GetTable<WMUserTask>().Where(t => t.WMUserId == lWMUserId).ToListAsync();
+				foreach (WMUserTask lUserTask in _UserTasks)
+				{
+					await lUserTask.LoadTask();
+				}
 			}
 			return _UserTasks.ToList();
 		}
@@ -311,8 +331,9 @@ namespace Dementia
 				{
 					if (!lUserTasks.Exists(u => u.WMSubscriptionId == lSubscription.Id && u.WMTaskId == lTask.Id))
 					{
-						WMUserTask lUserTask = new WMUserTask() { WMUserId = lSubscription.WMUserId, WMSubscriptionId = lSubscription.Id, WMTaskId = lTask.Id, WMQuestionId = lTask.WMQuestionId ?? string.Empty };
+						WMUserTask lUserTask = new WMUserTask() { WMUserId = lSubscription.WMUserId, WMSubscriptionId = lSubscription.Id, WMTaskId = lTask.Id, Title = lTask.Title, WMQuestionId = lTask.WMQuestionId ?? string.Empty };
 						await lTable.InsertAsync(lUserTask);
+						await lUserTask.LoadTask();
 						_UserTasks.Add(lUserTask);
 						lNew = true;
 					}

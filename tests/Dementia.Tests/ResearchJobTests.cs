@@ -31,8 +31,26 @@ public class ResearchJobTests : JobTest
     public override Task DisposeAsync()
     {
         AccountService.Instance.WMUser = null;
+        RxInitPage.mThis._MobileMainPage?.OnExit();
+        RxInitPage.mThis._MobileMainPage = null;
         return base.DisposeAsync();
     }
+
+    // Jan has joined the research, and with pAccepted accepted it too.
+    async Task Joined(bool pAccepted)
+    {
+        var lClient = new MobileServiceClient(Preferences.AzureMobileServicesUrl);
+        await lClient.GetTable<WMAccount>().InsertAsync(AccountService.Instance.WMUser = new WMAccount("a1", "jan", _Carer.Id, true));
+        _Carer.WMUserid = AccountService.Instance.WMUser.Id;
+        if (pAccepted)
+            await lClient.GetTable<WMSubscription>().InsertAsync(new WMSubscription { WMUserId = _Carer.WMUserid, WMResearchId = _Research.Id, Participating = true, State = "", CreateDate = DateTime.Now });
+    }
+
+    // The phone's home page, where the task pages open.
+    static async Task<MobileMainPage> Home() => RxInitPage.mThis._MobileMainPage = (MobileMainPage)await OnMain(() => Show(new MobileMainPage()));
+
+    // What the web engine does when pWeb has loaded its page.
+    static void Loaded(WebView pWeb) => pWeb.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, pWeb.Source, "", WebNavigationResult.Success));
 
     static T Find<T>(Element pRoot) => All(pRoot).OfType<T>().First();
 
@@ -58,9 +76,7 @@ public class ResearchJobTests : JobTest
     [Fact]
     public async Task AResearchPutOffIsAcceptedLaterFromTheResearchList()
     {
-        AccountService.Instance.WMUser = new WMAccount("a1", "jan", _Carer.Id, true);
-        await new MobileServiceClient(Preferences.AzureMobileServicesUrl).GetTable<WMAccount>().InsertAsync(AccountService.Instance.WMUser);
-        _Carer.WMUserid = AccountService.Instance.WMUser.Id;
+        await Joined(false);
         var lPage = await OnMain(() => Show(New("MobileTaskPage")));
         var lView = All(lPage).First(e => e.GetType().Name == "TaskView");
         await Shows(lView, "IsWindowAskParticipate");
@@ -91,5 +107,42 @@ public class ResearchJobTests : JobTest
         await OnMain(() => Find<YoutubeWebView>(lView).TryCallback("DoNotAsk", ""));
         await Until(() => Rows<User>().Result.Single(u => u.Id == _Carer.Id).WMUserid == Preferences._WMUserIdDoNotAsk);
         Assert.Empty(await Rows<WMAccount>());
+    }
+
+    [Fact]
+    public async Task ATaskPickedFromTheListIsAnsweredAndTheAnswerStored()
+    {
+        await Joined(true);
+        var lMain = await Home();
+        var lTab = lMain.Children.Last(); // Research
+        await OnMain(() => { lMain.CurrentPage = lTab; ((IPageController)lTab).SendAppearing(); return 0; });
+        var lView = All(lTab).First(e => e.GetType().Name == "TaskView");
+        await Shows(lView, "IsWindowTaskList");
+        await OnMain(() => Field<ListView>(lView, "mTaskView").SelectedItem = Field<System.Collections.IList>(lView, "mTaskList")[0]);
+        await Until(() => OnMain(() => lMain.Navigation.NavigationStack.Last() is RxWMTaskPage).Result);
+        var lPage = (RxWMTaskPage)lMain.Navigation.NavigationStack.Last();
+        var (lWeb, lScripts) = (Field<YoutubeWebView>(Field<RxRUWebView>(lPage, "_WebView"), "_WebView"), new List<string>());
+        lWeb.EvalRequested += (s, e) => lScripts.Add(e.Script);
+        await OnMain(() => { ((IPageController)lPage).SendAppearing(); Loaded(Field<YoutubeWebView>(lPage, "_LoadingView")); return 0; });
+        await Until(() => OnMain(() => lWeb.Source is HtmlWebViewSource).Result); // the task's page fetched
+        await OnMain(() => { Loaded(lWeb); return 0; });
+        await Until(() => lScripts.Contains("SetVraag(\"Hoe voelt u zich?\")"));
+        await OnMain(() => lWeb.TryCallback("OnAnswered", "Goed"));
+        await Until(() => OnMain(() => Button(lPage, Strings.WMSubmit).IsVisible).Result);
+        await Tap(lPage, Strings.WMSubmit);
+        await Until(() => Rows<WMAnswer>().Result.Count == 1);
+        Assert.Equal(("Goed", "q1"), ((await Rows<WMAnswer>()).Single().Answer, (await Rows<WMAnswer>()).Single().WMQuestionId));
+        await Until(() => Rows<WMUserTask>().Result.Single().Completed);
+    }
+
+    [Fact]
+    public async Task TheResearchTimerOpensANewTaskWithTheAlarm()
+    {
+        await Joined(true);
+        await Home();
+        typeof(WMService).GetMethod("OnWMTimer", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(WMService.Instance, null);
+        await Until(() => RxWMTaskPage.IsOpen);
+        await OnMain(RxWMTaskPage.Close);
+        Assert.NotEqual(DateTime.MinValue, (await Rows<WMUserTask>()).Single().AcceptDate);
     }
 }
