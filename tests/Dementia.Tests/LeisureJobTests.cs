@@ -10,11 +10,14 @@ public class LeisureJobTests : JobTest
     {
         await base.InitializeAsync();
         AccountService.Instance.User = await ServiceTests.NewUser("PATIENT", "PATI-0001", "els@example.nl");
-        AccountService.Instance.User.RechtenSpellen = true;
+        (AccountService.Instance.User.RechtenSpellen, AccountService.Instance.User.RechtenHelp) = (true, true);
     }
 
     // Leaves the page, which stops its state machine's timer.
     static Task Leave(Page pPage) => OnMain(() => { pPage.SendDisappearing(); return 0; });
+
+    static Task PressHelp(Element pHeader, Type pHeaderBase) =>
+        OnMain(() => { ((RxImageButton)pHeaderBase.GetField("mHelpButton", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(pHeader)).Command.Execute(null); return 0; });
 
     // Taps the game's tile in the games menu (F28) and starts a solo game from its main menu.
     async Task<Page> StartGame(string pGame)
@@ -76,6 +79,9 @@ public class LeisureJobTests : JobTest
         Assert.Contains("Wikipedia", lList._HTMLStr);
         await OnMain(() => ((YoutubeWebView)lList.Content).TryCallback("ShowMovie", "https://nl.wikipedia.org/"));
         await Until(() => lPage.Navigation.NavigationStack.Last() is RxKioskWebViewPage p && p.Title == "Wikipedia");
+        var lSite = (RxKioskWebViewPage)lPage.Navigation.NavigationStack.Last();
+        await OnMain(() => lSite._WebView._WebView.TryCallback("ShowPage", "https://nl.wikipedia.org/wiki/Kaas")); // a link in the site
+        await Until(() => lPage.Navigation.NavigationStack.Last() is RxWebViewPopupPage);
         await Leave(lPage);
     }
 
@@ -105,16 +111,36 @@ public class LeisureJobTests : JobTest
     [Fact]
     public async Task TheHelpButtonOpensTheHelpPageOfTheOpenTab()
     {
-        AccountService.Instance.User.RechtenHelp = true;
         var lPage = await OnMain(() => Show(new MijnDagPage()));
         var lGamesTab = await OnMain(() => All(lPage).OfType<RxToggleImage>().Single(t => Shows(t, Strings.Spelen)));
         await OnMain(() => { lGamesTab.Command.Execute(lGamesTab.CommandParameter); return 0; });
         await Until(() => All(lPage).OfType<MijnSpelView>().Single().IsVisible);
-        await OnMain(() => { ((RxImageButton)typeof(BaseHeader).GetField("mHelpButton", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(All(lPage).OfType<PatientHeader>().Single())).Command.Execute(null); return 0; });
+        await PressHelp(All(lPage).OfType<PatientHeader>().Single(), typeof(BaseHeader));
         await Until(() => lPage.Navigation.NavigationStack.Last() is RxKioskWebViewPage);
         var lHelp = (RxKioskWebViewPage)lPage.Navigation.NavigationStack.Last();
         string lUrl = Field<string>(lHelp._WebView, "_URLStr");
         Assert.StartsWith(Preferences.StandardHelpURL + "spelen.html?cclear=", lUrl);
         Assert.Contains("<html", await _Http.GetStringAsync(lUrl));
+    }
+
+    [Fact]
+    public async Task ThePhoneHelpButtonOpensTheHelpPageInAWebView()
+    {
+        var lPage = await OnMain(() => Show(New("MobileRegistrerenPage")));
+        await PressHelp(All(lPage).OfType<MobileRegisterHeader>().Single(), typeof(MobileBaseHeader));
+        await Until(() => lPage.Navigation.NavigationStack.Last() is MobileWebViewPage);
+        Assert.StartsWith(Preferences.StandardHelpURL + "registreren.html?cclear=", Field<string>(((MobileWebViewPage)lPage.Navigation.NavigationStack.Last())._WebView, "_URLStr"));
+    }
+
+    [Fact]
+    public async Task AtNightTheScreensaverDimsAndHidesTheMoments()
+    {
+        var lUser = AccountService.Instance.User;
+        (lUser.SettingScreensaverAppointmentsOn, lUser.SettingScreensaverMomentsOn) = (true, true);
+        (lUser.SettingStartNightTime, lUser.SettingEndNightTime) = (DateTime.Now.TimeOfDay.Subtract(TimeSpan.FromMinutes(1)), DateTime.Now.TimeOfDay.Add(TimeSpan.FromHours(1)));
+        var lPage = await OnMain(() => Show(New("ScreensaverPage")));
+        Assert.True(All(lPage).OfType<Label>().Single(l => l.Text == Strings.NightSetting).IsVisible);
+        Assert.False(All(lPage).OfType<RxScreenSaverMoments>().Single().Parent is View v && v.IsVisible);
+        await Leave(lPage);
     }
 }
