@@ -43,8 +43,17 @@ public class SettingsJobTests : JobTest
     [InlineData("MobileInstellingenPage", "MobileInstellingenViewGegevens")]
     public async Task TheProfileEditedIsStored(string pPage, string pView)
     {
-        await SaveSettings(pPage, _Carer, p => LastName(View(p, pView), "Jansen"));
-        await Until(() => Rows<User>().Result.Single(u => u.Id == _Carer.Id).Name == "Jansen");
+        string lPhoto = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".jpg");
+        File.WriteAllBytes(lPhoto, new byte[] { 255, 216, 1, 2 });
+        XLabs.Platform.Services.Media.MediaPicker.Pictures.Enqueue(lPhoto);
+        Acr.UserDialogs.UserDialogs.Answers.Enqueue(Strings.SelectPhotoFromLibrary);
+        await SaveSettings(pPage, _Carer, p =>
+        {
+            LastName(View(p, pView), "Jansen");
+            var lPhotoView = Field<dynamic>(View(p, pView), "mProfielView");
+            lPhotoView.Command.Execute(lPhotoView);
+        });
+        await Until(() => Rows<User>().Result.Single(u => u.Id == _Carer.Id) is var u && u.Name == "Jansen" && u.ProfileImage?.EndsWith(".jpg") == true);
     }
 
     [Fact]
