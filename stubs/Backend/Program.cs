@@ -23,7 +23,8 @@ namespace Backend
 		// Starts the server in-process (tests: pUrl "http://127.0.0.1:0") and returns its base address with a trailing slash.
 		public static async Task<(WebApplication App, string BaseAddress)> StartAsync(string pUrl, string pDataFolder)
 		{
-			WebApplication lApp = Build(new[] { "--urls", pUrl }, pDataFolder);
+			// No watching of the config files: each watcher holds one of the user's few inotify instances, and tests start many servers.
+			WebApplication lApp = Build(new[] { "--urls", pUrl, "--hostBuilder:reloadConfigOnChange", "false" }, pDataFolder);
 			await lApp.StartAsync();
 			string lAddress = lApp.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
 			return (lApp, lAddress.TrimEnd('/') + "/");
