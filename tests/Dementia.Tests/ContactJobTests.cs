@@ -24,15 +24,6 @@ public class ContactJobTests : JobTest
 
     static object Call(object pObject, string pName, params object[] pArgs) => pObject.GetType().GetMethod(pName).Invoke(pObject, pArgs);
 
-    // Registers a device of pUser with the push hub; the returned call reads its pushes, commands decoded.
-    async Task<Func<string>> Pushes(User pUser)
-    {
-        string lId = Guid.NewGuid().ToString(), lSeen = "";
-        await _Http.PostAsync("push/register", new StringContent("{\"installationId\":\"" + lId + "\",\"tags\":[\"" + pUser.UniqueId + "\"]}", System.Text.Encoding.UTF8, "application/json"));
-        return () => lSeen += string.Concat(Newtonsoft.Json.Linq.JArray.Parse(_Http.GetStringAsync("push/" + lId).Result)
-            .Select(m => m["message"] + " " + System.Text.Encoding.UTF8.GetString(Convert.FromBase64String((string)m["cmd"]))));
-    }
-
     [Fact]
     public async Task ChatTypedOnThePhoneIsStoredAndPushedToTheContact()
     {
