@@ -80,5 +80,8 @@ public abstract class JobTest : IAsyncLifetime
             .Select(m => m["message"] + " " + System.Text.Encoding.UTF8.GetString(Convert.FromBase64String((string)m["cmd"]))));
     }
 
+    // The page on top of pPage's navigation, read on the main thread that changes it.
+    protected static Page Top(Page pPage) => OnMain(() => pPage.Navigation.NavigationStack.Last()).Result;
+
     protected static Task<List<T>> Rows<T>() => new MobileServiceClient(Preferences.AzureMobileServicesUrl).GetTable<T>().ToListAsync();
 }

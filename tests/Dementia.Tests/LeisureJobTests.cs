@@ -65,8 +65,8 @@ public class LeisureJobTests : JobTest
         var lList = Field<RxMediaHTMLList>(lPage, "_MediaList");
         Assert.Contains("Polygoon", lList._HTMLStr);
         await OnMain(() => ((YoutubeWebView)lList.Content).TryCallback("ShowMovie", "https://www.beeldengeluid.nl/")); // the page's Native('ShowMovie', link)
-        await Until(() => lPage.Navigation.NavigationStack.Last() != lPage);
-        Assert.Equal("https://www.beeldengeluid.nl/", ((dynamic)lPage.Navigation.NavigationStack.Last())._URLStr);
+        await Until(() => Top(lPage) != lPage);
+        Assert.Equal("https://www.beeldengeluid.nl/", ((dynamic)Top(lPage))._URLStr);
         await Leave(lPage);
     }
 
@@ -78,10 +78,10 @@ public class LeisureJobTests : JobTest
         var lList = Field<RxKioskHTMLList>(lPage, "_KioskList");
         Assert.Contains("Wikipedia", lList._HTMLStr);
         await OnMain(() => ((YoutubeWebView)lList.Content).TryCallback("ShowMovie", "https://nl.wikipedia.org/"));
-        await Until(() => lPage.Navigation.NavigationStack.Last() is RxKioskWebViewPage p && p.Title == "Wikipedia");
-        var lSite = (RxKioskWebViewPage)lPage.Navigation.NavigationStack.Last();
+        await Until(() => Top(lPage) is RxKioskWebViewPage p && p.Title == "Wikipedia");
+        var lSite = (RxKioskWebViewPage)Top(lPage);
         await OnMain(() => lSite._WebView._WebView.TryCallback("ShowPage", "https://nl.wikipedia.org/wiki/Kaas")); // a link in the site
-        await Until(() => lPage.Navigation.NavigationStack.Last() is RxWebViewPopupPage);
+        await Until(() => Top(lPage) is RxWebViewPopupPage);
         await Leave(lPage);
     }
 
@@ -116,8 +116,8 @@ public class LeisureJobTests : JobTest
         await OnMain(() => { lGamesTab.Command.Execute(lGamesTab.CommandParameter); return 0; });
         await Until(() => All(lPage).OfType<MijnSpelView>().Single().IsVisible);
         await PressHelp(All(lPage).OfType<PatientHeader>().Single(), typeof(BaseHeader));
-        await Until(() => lPage.Navigation.NavigationStack.Last() is RxKioskWebViewPage);
-        var lHelp = (RxKioskWebViewPage)lPage.Navigation.NavigationStack.Last();
+        await Until(() => Top(lPage) is RxKioskWebViewPage);
+        var lHelp = (RxKioskWebViewPage)Top(lPage);
         string lUrl = Field<string>(lHelp._WebView, "_URLStr");
         Assert.StartsWith(Preferences.StandardHelpURL + "spelen.html?cclear=", lUrl);
         Assert.Contains("<html", await _Http.GetStringAsync(lUrl));
@@ -128,8 +128,8 @@ public class LeisureJobTests : JobTest
     {
         var lPage = await OnMain(() => Show(New("MobileRegistrerenPage")));
         await PressHelp(All(lPage).OfType<MobileRegisterHeader>().Single(), typeof(MobileBaseHeader));
-        await Until(() => lPage.Navigation.NavigationStack.Last() is MobileWebViewPage);
-        Assert.StartsWith(Preferences.StandardHelpURL + "registreren.html?cclear=", Field<string>(((MobileWebViewPage)lPage.Navigation.NavigationStack.Last())._WebView, "_URLStr"));
+        await Until(() => Top(lPage) is MobileWebViewPage);
+        Assert.StartsWith(Preferences.StandardHelpURL + "registreren.html?cclear=", Field<string>(((MobileWebViewPage)Top(lPage))._WebView, "_URLStr"));
     }
 
     [Fact]

@@ -94,7 +94,7 @@ public class ResearchJobTests : JobTest
             return 0;
         });
         await Until(() => OnMain(() => lPage.Navigation.NavigationStack.Last().GetType().Name == "MobileTaskPage").Result);
-        await Tap(lPage.Navigation.NavigationStack.Last(), Strings.Participating);
+        await Tap(Top(lPage), Strings.Participating);
         await Until(() => Rows<WMUserTask>().Result.Count == 1);
         Assert.True((await Rows<WMSubscription>()).Single().Participating);
     }
