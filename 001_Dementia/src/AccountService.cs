@@ -170,7 +170,8 @@ namespace Dementia
 				{
 					Xamarin.Insights.Track("CreateUser", new Dictionary<string, string> { { "Name", "XamForms" }, { "Platf", Xamarin.Forms.Device.OS.ToString() } });
 
-					if (await Login(account))
+					// pFrom names the caregiver who registers someone else: he stays signed in.
+					if (!string.IsNullOrEmpty(pFrom) || await Login(account))
 					{				
 						Xamarin.Insights.Track( "RegisterUser");						
 						RxStats.LogAction("Register", string.Empty, pFrom, string.Empty, string.Empty, string.Empty);
