@@ -1,0 +1,148 @@
+using System.Reflection;
+using Dementia;
+using Microsoft.WindowsAzure.MobileServices;
+using Xamarin.Forms;
+using Xunit;
+
+// The research jobs G34-G35 (and the WM timer, B11) driven through the pages against the server stand-in.
+[Collection("ServiceUrl")]
+public class ResearchJobTests : JobTest
+{
+    User _Carer;
+    WMResearch _Research;
+    WMTask _Task;
+
+    public override async Task InitializeAsync()
+    {
+        await base.InitializeAsync();
+        typeof(WMService).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null); // the lists of an earlier server
+        AccountService.Instance.WMUser = null; // ServiceTests leaves its own
+        var lPatient = await ServiceTests.NewUser("PATIENT", "PATI-0001", "els@example.nl");
+        _Carer = await ServiceTests.NewUser("MANTELZORGER", "CARE-0001", "jan@example.nl");
+        (AccountService.Instance.User, AccountService.Instance.Patient) = (_Carer, lPatient);
+        AccountService.Instance.Account = new Account { Id = "a1", UserId = _Carer.Id, Username = "jan" };
+        AccountService.Instance._IsSignedIn = true;
+        var lClient = new MobileServiceClient(Preferences.AzureMobileServicesUrl);
+        await lClient.GetTable<WMResearch>().InsertAsync(_Research = new WMResearch { Title = "Geheugen", Published = true, Url = Preferences.StandardWMURL + "dementiawm.html", Duration = 7 * 24 * 3600 });
+        await lClient.GetTable<WMQuestion>().InsertAsync(new WMQuestion { Id = "q1", Question = "Hoe voelt u zich?", QType = "open" });
+        await lClient.GetTable<WMTask>().InsertAsync(_Task = new WMTask { WMResearchId = _Research.Id, Title = "Vraag", Type = "open", WMQuestionId = "q1", Url = Preferences.StandardWMURL + "dementiawm.html", Duration = 3600 });
+    }
+
+    public override Task DisposeAsync()
+    {
+        AccountService.Instance.WMUser = null;
+        RxInitPage.mThis._MobileMainPage?.OnExit();
+        RxInitPage.mThis._MobileMainPage = null;
+        return base.DisposeAsync();
+    }
+
+    // Jan has joined the research, and with pAccepted accepted it too.
+    async Task Joined(bool pAccepted)
+    {
+        var lClient = new MobileServiceClient(Preferences.AzureMobileServicesUrl);
+        await lClient.GetTable<WMAccount>().InsertAsync(AccountService.Instance.WMUser = new WMAccount("a1", "jan", _Carer.Id, true));
+        _Carer.WMUserid = AccountService.Instance.WMUser.Id;
+        if (pAccepted)
+            await lClient.GetTable<WMSubscription>().InsertAsync(new WMSubscription { WMUserId = _Carer.WMUserid, WMResearchId = _Research.Id, Participating = true, State = "", CreateDate = DateTime.Now });
+    }
+
+    // The phone's home page, where the task pages open.
+    static async Task<MobileMainPage> Home() => RxInitPage.mThis._MobileMainPage = (MobileMainPage)await OnMain(() => Show(new MobileMainPage()));
+
+    // What the web engine does when pWeb has loaded its page.
+    static void Loaded(WebView pWeb) => pWeb.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, pWeb.Source, "", WebNavigationResult.Success));
+
+    static T Find<T>(Element pRoot) => All(pRoot).OfType<T>().First();
+
+    // The task view of a page is in a window (IsWindowAskJoin...) and done refreshing.
+    static Task Shows(Element pView, string pWindow) => Until(() => OnMain(() => (bool)pView.GetType().GetProperty(pWindow).GetValue(pView) && !Field<bool>(pView, "IsRefreshing")).Result);
+
+    [Fact]
+    public async Task TheCaregiverJoinsTheResearchAcceptsItAndGetsItsTask()
+    {
+        var lPage = await OnMain(() => Show(New("MobileTaskPage")));
+        var lView = All(lPage).First(e => e.GetType().Name == "TaskView");
+        await Shows(lView, "IsWindowAskJoin");
+        await OnMain(() => Find<YoutubeWebView>(lView).TryCallback("AcceptConditions", "")); // the page's script: the conditions accepted
+        await Shows(lView, "IsWindowAskParticipate");
+        Assert.Equal(_Carer.Id, (await Rows<WMAccount>()).Single().UserId);
+        await Tap(lView, Strings.Participating);
+        await Shows(lView, "IsWindowTaskList");
+        Assert.Single(Field<System.Collections.IList>(lView, "mTaskList"));
+        Assert.True((await Rows<WMSubscription>()).Single().Participating);
+        Assert.Equal(_Task.Id, (await Rows<WMUserTask>()).Single().WMTaskId);
+    }
+
+    [Fact]
+    public async Task AResearchPutOffIsAcceptedLaterFromTheResearchList()
+    {
+        await Joined(false);
+        var lPage = await OnMain(() => Show(New("MobileTaskPage")));
+        var lView = All(lPage).First(e => e.GetType().Name == "TaskView");
+        await Shows(lView, "IsWindowAskParticipate");
+        await Tap(lView, Strings.AskLater);
+        await Shows(lView, "IsWindowTaskList");
+        Assert.True((await Rows<WMSubscription>()).Single().AskLater);
+        await Tap(lView, Strings.SetTaskFiler);
+        await Until(() => OnMain(() => lPage.Navigation.NavigationStack.Last().GetType().Name == "RxWMEditPage").Result);
+        await OnMain(() =>
+        {
+            var lEdit = lPage.Navigation.NavigationStack.Last();
+            ((IPageController)lEdit).SendAppearing(); // as the platform does after a push
+            var lList = Field<ListView>(lEdit, "_AgendaView");
+            Field<dynamic>(new WMEditCell { BindingContext = ((IEnumerable<SubscriptionViewModel>)lList.ItemsSource).Single() }, "_AddBtn").Command.Execute(null);
+            return 0;
+        });
+        await Until(() => OnMain(() => lPage.Navigation.NavigationStack.Last().GetType().Name == "MobileTaskPage").Result);
+        await Tap(lPage.Navigation.NavigationStack.Last(), Strings.Participating);
+        await Until(() => Rows<WMUserTask>().Result.Count == 1);
+        Assert.True((await Rows<WMSubscription>()).Single().Participating);
+    }
+
+    [Fact]
+    public async Task TheCaregiverWhoSaysDoNotAskIsKeptOutOfTheResearch()
+    {
+        var lView = All(await OnMain(() => Show(New("MobileTaskPage")))).First(e => e.GetType().Name == "TaskView");
+        await Shows(lView, "IsWindowAskJoin");
+        await OnMain(() => Find<YoutubeWebView>(lView).TryCallback("DoNotAsk", ""));
+        await Until(() => Rows<User>().Result.Single(u => u.Id == _Carer.Id).WMUserid == Preferences._WMUserIdDoNotAsk);
+        Assert.Empty(await Rows<WMAccount>());
+    }
+
+    [Fact]
+    public async Task ATaskPickedFromTheListIsAnsweredAndTheAnswerStored()
+    {
+        await Joined(true);
+        var lMain = await Home();
+        var lTab = lMain.Children.Last(); // Research
+        await OnMain(() => { lMain.CurrentPage = lTab; ((IPageController)lTab).SendAppearing(); return 0; });
+        var lView = All(lTab).First(e => e.GetType().Name == "TaskView");
+        await Shows(lView, "IsWindowTaskList");
+        await OnMain(() => Field<ListView>(lView, "mTaskView").SelectedItem = Field<System.Collections.IList>(lView, "mTaskList")[0]);
+        await Until(() => OnMain(() => lMain.Navigation.NavigationStack.Last() is RxWMTaskPage).Result);
+        var lPage = (RxWMTaskPage)lMain.Navigation.NavigationStack.Last();
+        var (lWeb, lScripts) = (Field<YoutubeWebView>(Field<RxRUWebView>(lPage, "_WebView"), "_WebView"), new List<string>());
+        lWeb.EvalRequested += (s, e) => lScripts.Add(e.Script);
+        await OnMain(() => { ((IPageController)lPage).SendAppearing(); Loaded(Field<YoutubeWebView>(lPage, "_LoadingView")); return 0; });
+        await Until(() => OnMain(() => lWeb.Source is HtmlWebViewSource).Result); // the task's page fetched
+        await OnMain(() => { Loaded(lWeb); return 0; });
+        await Until(() => lScripts.Contains("SetVraag(\"Hoe voelt u zich?\")"));
+        await OnMain(() => lWeb.TryCallback("OnAnswered", "Goed"));
+        await Until(() => OnMain(() => Button(lPage, Strings.WMSubmit).IsVisible).Result);
+        await Tap(lPage, Strings.WMSubmit);
+        await Until(() => Rows<WMAnswer>().Result.Count == 1);
+        Assert.Equal(("Goed", "q1"), ((await Rows<WMAnswer>()).Single().Answer, (await Rows<WMAnswer>()).Single().WMQuestionId));
+        await Until(() => Rows<WMUserTask>().Result.Single().Completed);
+    }
+
+    [Fact]
+    public async Task TheResearchTimerOpensANewTaskWithTheAlarm()
+    {
+        await Joined(true);
+        await Home();
+        typeof(WMService).GetMethod("OnWMTimer", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(WMService.Instance, null);
+        await Until(() => RxWMTaskPage.IsOpen);
+        await OnMain(RxWMTaskPage.Close);
+        Assert.NotEqual(DateTime.MinValue, (await Rows<WMUserTask>()).Single().AcceptDate);
+    }
+}
