@@ -20,6 +20,7 @@ public class CouplingJobTests : JobTest
     public override async Task DisposeAsync()
     {
         await Quiet();
+        await OnMain(async () => { await App.Instance.Navigation.PopToRootAsync(); return 0; }); // the pages the jobs left
         (AccountService.Instance.User, AccountService.Instance.Patient, AccountService.Instance.Account) = (null, null, null);
         await base.DisposeAsync();
     }
