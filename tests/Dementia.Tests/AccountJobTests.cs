@@ -145,7 +145,9 @@ public class AccountJobTests : IAsyncLifetime
 		EntryOf(lPage, Strings.EntryEmail).Text = "piet@example.nl";
 		EntryOf(lPage, Strings.EntryPassword).Text = EntryOf(lPage, Strings.EntryPasswordVerify).Text = "geheim12";
 		await Tap(lPage, Strings.RegisterAsCarereceiver);
-		await VideoCallTests.Until(() => AccountService.Instance._IsSignedIn && AccountService.Instance.User?.Firstname == "Piet");
+		// Signed in, the page shows the new profile (after the sign-in and the save it waits for).
+		await VideoCallTests.Until(() => All(lPage).Any(e => e.GetType().Name == "RegistrerenViewGegevens" && ((VisualElement)e).IsVisible) && !AccountService.Instance._IsBusy);
+		Assert.Equal("Piet", AccountService.Instance.User.Firstname);
 		var lClient = new Microsoft.WindowsAzure.MobileServices.MobileServiceClient(Preferences.AzureMobileServicesUrl);
 		var lUser = (await lClient.GetTable<User>().Where(u => u.Firstname == "Piet").ToListAsync()).Single();
 		Assert.Equal(lUser.Id, (await lClient.GetTable<Account>().Where(a => a.Username == "piet@example.nl").ToListAsync()).Single().UserId);
