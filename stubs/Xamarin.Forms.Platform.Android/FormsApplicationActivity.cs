@@ -2,7 +2,6 @@
 using System;
 using System.Linq;
 using Android.App;
-using Xamarin.Forms.Internals;
 
 namespace Xamarin.Forms.Platform.Android
 {
@@ -12,27 +11,9 @@ namespace Xamarin.Forms.Platform.Android
 		bool _Started;
 		readonly System.Collections.Generic.HashSet<Element> _Hooked = new System.Collections.Generic.HashSet<Element>();
 
-		// The pages' alerts and action sheets, printed; the user's answer comes from the dialogs stand-in's queue, else cancel.
-		static FormsApplicationActivity()
-		{
-			MessagingCenter.Subscribe<Page, AlertArguments>(_Dialogs, Page.AlertSignalName, (p, a) => a.SetResult(Answer("alert", a.Title + " | " + a.Message) as bool? ?? false));
-			MessagingCenter.Subscribe<Page, ActionSheetArguments>(_Dialogs, Page.ActionSheetSignalName, (p, a) => a.SetResult(Answer("action sheet", a.Title + " [" + string.Join(", ", a.Buttons) + "]") as string ?? a.Cancel));
-		}
-
-		static readonly object _Dialogs = new object();
-
-		static object Answer(string kind, string text)
-		{
-			Console.WriteLine("[dialog] " + kind + ": " + text);
-			lock (Acr.UserDialogs.UserDialogs.Answers)
-				return Acr.UserDialogs.UserDialogs.Answers.Count > 0 ? Acr.UserDialogs.UserDialogs.Answers.Dequeue() : null;
-		}
-
 		protected void LoadApplication(Application application)
 		{
 			_Application = application;
-			// A shown page is live, as its renderer makes it: its alerts reach the platform.
-			application.PageAppearing += (s, page) => page.IsPlatformEnabled = true;
 			application.PageAppearing += (s, page) => { if (!(page is IPageContainer<Page>)) Console.WriteLine("Page shown: " + page.GetType().Name + " \"" + page.Title + "\""); };
 			application.PropertyChanging += (s, e) => { if (e.PropertyName == "MainPage") application.MainPage?.SendDisappearing(); };
 			application.PropertyChanged += (s, e) => { if (e.PropertyName == "MainPage") Show(application.MainPage); };

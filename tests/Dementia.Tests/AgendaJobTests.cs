@@ -76,6 +76,8 @@ public class AgendaJobTests : JobTest
     static Task OnPhonePage(DateTime pDay, ModelAppointment pAppointment, string pTitle, string pButton) => OnMain(async () =>
     {
         var lPage = await Show(New("MobileAddAgendaPage", pDay, pAppointment));
+        // As its renderer would; then its DisplayAlert reaches the alert answered in the test.
+        lPage.IsPlatformEnabled = true;
         if (pTitle != null)
             Field<RxLabelEntry>(All(lPage).First(e => e.GetType().Name == "MobileAppointmentTitleDescription"), "mTitle").ValueText = pTitle;
         Button(lPage, pButton).Command.Execute(null);
@@ -88,8 +90,7 @@ public class AgendaJobTests : JobTest
     public async Task PhoneAddsEditsAndDeletesAppointmentsAndOneDayOfASeries()
     {
         // The user answers yes to each question (delete? only this day?).
-        Acr.UserDialogs.UserDialogs.Answers.Enqueue(true);
-        Acr.UserDialogs.UserDialogs.Answers.Enqueue(true);
+        MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(this, Page.AlertSignalName, (p, a) => a.SetResult(true));
         var lDay = DateTime.Today.AddDays(1);
         await OnPhonePage(lDay, null, "Kapper", Strings.Save);
         await Until(() => Rows<Appointment>().Result.SingleOrDefault()?.Title == "Kapper");
@@ -105,6 +106,7 @@ public class AgendaJobTests : JobTest
         AgendaService.Instance.AgendaList.Clear();
         await AgendaService.Instance.RefreshList();
         Assert.Equal(new[] { 1, 0, 1, 1, 1, 1, 0 }, Enumerable.Range(0, 7).Select(i => Day(DateTime.Today.AddDays(i)).Result.Count));
+        MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>(this, Page.AlertSignalName);
     }
 
     [Fact]

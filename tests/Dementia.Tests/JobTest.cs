@@ -66,7 +66,6 @@ public abstract class JobTest : IAsyncLifetime
     protected static async Task<Page> Show(Page pPage)
     {
         await new NavigationPage(new ContentPage()).PushAsync(pPage);
-        pPage.IsPlatformEnabled = true; // on screen, so its alerts reach the platform
         ((IPageController)pPage).SendAppearing();
         return pPage;
     }
