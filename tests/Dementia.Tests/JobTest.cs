@@ -84,3 +84,15 @@ public abstract class JobTest : IAsyncLifetime
 
     protected static Task<List<T>> Rows<T>() => new MobileServiceClient(Preferences.AzureMobileServicesUrl).GetTable<T>().ToListAsync();
 }
+
+static class TestRun
+{
+    // The run keeps its files in a HOME of its own, and work of the started app that outlives a test
+    // calls a closed port of this machine, never the service address the code names.
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void Init()
+    {
+        Environment.SetEnvironmentVariable("HOME", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "dementia-tests-" + Guid.NewGuid())).FullName);
+        Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", Environment.GetEnvironmentVariable("DEMENTIA_SERVICE_URL") ?? "http://127.0.0.1:9/");
+    }
+}
