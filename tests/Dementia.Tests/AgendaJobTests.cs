@@ -6,8 +6,6 @@ using Xunit;
 [Collection("ServiceUrl")]
 public class AgendaJobTests : JobTest
 {
-    User _Patient;
-
     public override async Task InitializeAsync()
     {
         await base.InitializeAsync();

@@ -7,14 +7,10 @@ using Xunit;
 [Collection("ServiceUrl")]
 public class BackgroundJobTests : JobTest
 {
-    User _Patient, _Carer;
-
     public override async Task InitializeAsync()
     {
         await base.InitializeAsync();
-        _Patient = await ServiceTests.NewUser("PATIENT", "PATI-0001", "els@example.nl");
-        _Carer = await ServiceTests.NewUser("MANTELZORGER", "CARE-0001", "jan@example.nl");
-        _Carer.Patient = _Patient.Id;
+        await NewCarerAndPatient();
         SignIn(_Carer);
         RxNotificationHub.SetDeviceInfo();
         RxNotificationHub._Responders ??= new RxAutoResponders(); // as the device's tag registration leaves it

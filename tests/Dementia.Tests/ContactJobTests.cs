@@ -9,14 +9,10 @@ using Xunit;
 [Collection("ServiceUrl")]
 public class ContactJobTests : JobTest
 {
-    User _Patient, _Carer;
-
     public override async Task InitializeAsync()
     {
         await base.InitializeAsync();
-        _Patient = await ServiceTests.NewUser("PATIENT", "PATI-0001", "els@example.nl");
-        _Carer = await ServiceTests.NewUser("MANTELZORGER", "CARE-0001", "jan@example.nl");
-        _Carer.Patient = _Patient.Id;
+        await NewCarerAndPatient();
         AccountService.Instance.User = _Carer;
         AccountService.Instance.Patient = _Patient;
         AccountService.Instance.Account = new Account { Id = "a1", UserId = _Carer.Id };

@@ -7,8 +7,6 @@ using Xunit;
 [Collection("ServiceUrl")]
 public class CouplingJobTests : JobTest
 {
-    User _Carer;
-
     public override async Task InitializeAsync()
     {
         await base.InitializeAsync();

@@ -12,6 +12,7 @@ using Xunit;
 public abstract class JobTest : IAsyncLifetime
 {
     protected Microsoft.AspNetCore.Builder.WebApplication _Server;
+    protected User _Patient, _Carer;
     protected HttpClient _Http;
     string _OldUrl;
 
@@ -29,6 +30,14 @@ public abstract class JobTest : IAsyncLifetime
         AccountService.Instance._IsSignedIn = false;
         Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", _OldUrl);
         await _Server.StopAsync();
+    }
+
+    // A care receiver and her caregiver, stored on the server, his Patient pointing at her.
+    protected async Task NewCarerAndPatient()
+    {
+        _Patient = await ServiceTests.NewUser("PATIENT", "PATI-0001", "els@example.nl");
+        _Carer = await ServiceTests.NewUser("MANTELZORGER", "CARE-0001", "jan@example.nl");
+        _Carer.Patient = _Patient.Id;
     }
 
     // Runs a step on the app's main thread and waits for it.

@@ -8,7 +8,6 @@ using Xunit;
 [Collection("ServiceUrl")]
 public class ResearchJobTests : JobTest
 {
-    User _Carer;
     WMResearch _Research;
     WMTask _Task;
 
@@ -55,19 +54,19 @@ public class ResearchJobTests : JobTest
     static T Find<T>(Element pRoot) => All(pRoot).OfType<T>().First();
 
     // The task view of a page is in a window (IsWindowAskJoin...) and done refreshing.
-    static Task Shows(Element pView, string pWindow) => Until(() => OnMain(() => (bool)pView.GetType().GetProperty(pWindow).GetValue(pView) && !Field<bool>(pView, "IsRefreshing")).Result);
+    static Task InWindow(Element pView, string pWindow) => Until(() => OnMain(() => (bool)pView.GetType().GetProperty(pWindow).GetValue(pView) && !Field<bool>(pView, "IsRefreshing")).Result);
 
     [Fact]
     public async Task TheCaregiverJoinsTheResearchAcceptsItAndGetsItsTask()
     {
         var lPage = await OnMain(() => Show(New("MobileTaskPage")));
         var lView = All(lPage).First(e => e.GetType().Name == "TaskView");
-        await Shows(lView, "IsWindowAskJoin");
+        await InWindow(lView, "IsWindowAskJoin");
         await OnMain(() => Find<YoutubeWebView>(lView).TryCallback("AcceptConditions", "")); // the page's script: the conditions accepted
-        await Shows(lView, "IsWindowAskParticipate");
+        await InWindow(lView, "IsWindowAskParticipate");
         Assert.Equal(_Carer.Id, (await Rows<WMAccount>()).Single().UserId);
         await Tap(lView, Strings.Participating);
-        await Shows(lView, "IsWindowTaskList");
+        await InWindow(lView, "IsWindowTaskList");
         Assert.Single(Field<System.Collections.IList>(lView, "mTaskList"));
         Assert.True((await Rows<WMSubscription>()).Single().Participating);
         Assert.Equal(_Task.Id, (await Rows<WMUserTask>()).Single().WMTaskId);
@@ -79,9 +78,9 @@ public class ResearchJobTests : JobTest
         await Joined(false);
         var lPage = await OnMain(() => Show(New("MobileTaskPage")));
         var lView = All(lPage).First(e => e.GetType().Name == "TaskView");
-        await Shows(lView, "IsWindowAskParticipate");
+        await InWindow(lView, "IsWindowAskParticipate");
         await Tap(lView, Strings.AskLater);
-        await Shows(lView, "IsWindowTaskList");
+        await InWindow(lView, "IsWindowTaskList");
         Assert.True((await Rows<WMSubscription>()).Single().AskLater);
         await Tap(lView, Strings.SetTaskFiler);
         await Until(() => OnMain(() => lPage.Navigation.NavigationStack.Last().GetType().Name == "RxWMEditPage").Result);
@@ -103,7 +102,7 @@ public class ResearchJobTests : JobTest
     public async Task TheCaregiverWhoSaysDoNotAskIsKeptOutOfTheResearch()
     {
         var lView = All(await OnMain(() => Show(New("MobileTaskPage")))).First(e => e.GetType().Name == "TaskView");
-        await Shows(lView, "IsWindowAskJoin");
+        await InWindow(lView, "IsWindowAskJoin");
         await OnMain(() => Find<YoutubeWebView>(lView).TryCallback("DoNotAsk", ""));
         await Until(() => Rows<User>().Result.Single(u => u.Id == _Carer.Id).WMUserid == Preferences._WMUserIdDoNotAsk);
         Assert.Empty(await Rows<WMAccount>());
@@ -117,7 +116,7 @@ public class ResearchJobTests : JobTest
         var lTab = lMain.Children.Last(); // Research
         await OnMain(() => { lMain.CurrentPage = lTab; ((IPageController)lTab).SendAppearing(); return 0; });
         var lView = All(lTab).First(e => e.GetType().Name == "TaskView");
-        await Shows(lView, "IsWindowTaskList");
+        await InWindow(lView, "IsWindowTaskList");
         await OnMain(() => Field<ListView>(lView, "mTaskView").SelectedItem = Field<System.Collections.IList>(lView, "mTaskList")[0]);
         await Until(() => OnMain(() => lMain.Navigation.NavigationStack.Last() is RxWMTaskPage).Result);
         var lPage = (RxWMTaskPage)lMain.Navigation.NavigationStack.Last();

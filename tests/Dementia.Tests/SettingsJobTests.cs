@@ -6,14 +6,11 @@ using Xunit;
 [Collection("ServiceUrl")]
 public class SettingsJobTests : JobTest
 {
-    User _Patient, _Carer;
-
     public override async Task InitializeAsync()
     {
         await base.InitializeAsync();
-        _Patient = await ServiceTests.NewUser("PATIENT", "PATI-0001", "els@example.nl");
-        _Carer = await ServiceTests.NewUser("MANTELZORGER", "CARE-0001", "jan@example.nl");
-        (_Carer.Patient, _Carer.Name, _Patient.Name) = (_Patient.Id, "Smit", "Smit");
+        await NewCarerAndPatient();
+        (_Carer.Name, _Patient.Name) = ("Smit", "Smit");
         AccountService.Instance.Account = new Account { Id = "a1", UserId = _Carer.Id, Email = "jan@example.nl" };
         AccountService.Instance.Patient = _Patient;
     }
