@@ -39,10 +39,7 @@ namespace Refractored.Xam.Settings
 
 			void Save(Dictionary<string, JToken> pValues)
 			{
-				// Written aside and moved in whole, so that another process (parallel test runs) never reads half a file.
-				string lTemp = FilePath + "." + Guid.NewGuid();
-				File.WriteAllText(lTemp, JsonConvert.SerializeObject(pValues));
-				File.Move(lTemp, FilePath, true);
+				File.WriteAllText(FilePath, JsonConvert.SerializeObject(pValues));
 			}
 
 			public T GetValueOrDefault<T>(string key, T defaultValue = default(T))
