@@ -3,9 +3,14 @@ using System;
 using System.ComponentModel;
 using Android.Content;
 using Android.Views;
+using Android.Webkit;
 using Android.Widget;
 using Xamarin.Forms.Internals;
 using AView = Android.Views.View;
+using AWebView = Android.Webkit.WebView;
+using WebView = Xamarin.Forms.WebView;
+
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.WebView), typeof(Xamarin.Forms.Platform.Android.WebViewRenderer))]
 
 namespace Xamarin.Forms
 {
@@ -123,8 +128,64 @@ namespace Xamarin.Forms.Platform.Android
 		protected override ImageView CreateNativeControl() { return new ImageView(Context); }
 	}
 
-	public class WebViewRenderer : ViewRenderer<WebView, AView>
+	// As Forms' own: the source is loaded into an Android web view, whose page started and finished reach the element as Navigating and Navigated; Eval goes to the web view's script evaluation.
+	public class WebViewRenderer : ViewRenderer<WebView, AWebView>, IWebViewDelegate
 	{
+		public const string AssetBaseUrl = "file:///android_asset/";
+
+		protected internal IWebViewController ElementController { get { return Element; } }
+
+		protected override void OnElementChanged(ElementChangedEventArgs<WebView> e)
+		{
+			base.OnElementChanged(e);
+			if (Control == null)
+			{
+				var lWebView = new AWebView(Context);
+				lWebView.SetWebViewClient(GetWebViewClient());
+				SetNativeControl(lWebView);
+			}
+			if (e.OldElement != null)
+				((IWebViewController)e.OldElement).EvalRequested -= OnEvalRequested;
+			if (e.NewElement != null)
+				((IWebViewController)e.NewElement).EvalRequested += OnEvalRequested;
+			Load();
+		}
+
+		protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+		{
+			if (e.PropertyName == WebView.SourceProperty.PropertyName)
+				Load();
+		}
+
+		protected virtual WebViewClient GetWebViewClient() { return new FormsWebViewClient(this); }
+
+		public void LoadHtml(string html, string baseUrl) { Control.LoadDataWithBaseURL(baseUrl ?? AssetBaseUrl, html, "text/html", "UTF-8", null); }
+		public void LoadUrl(string url) { Control.LoadUrl(url); }
+
+		void Load() { Element?.Source?.Load(this); }
+
+		void OnEvalRequested(object sender, EvalRequested e) { Control.EvaluateJavascript(e.Script, null); }
+	}
+
+	public class FormsWebViewClient : WebViewClient
+	{
+		readonly WebViewRenderer _Renderer;
+		WebNavigationResult _Result;
+
+		public FormsWebViewClient(WebViewRenderer renderer) { _Renderer = renderer; }
+
+		public override void OnPageStarted(AWebView view, string url, global::Android.Graphics.Bitmap favicon)
+		{
+			_Result = WebNavigationResult.Success;
+			_Renderer.ElementController?.SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, new UrlWebViewSource { Url = url }, url));
+		}
+
+		public override void OnReceivedError(AWebView view, ClientError errorCode, string description, string failingUrl) { _Result = WebNavigationResult.Failure; }
+
+		public override void OnPageFinished(AWebView view, string url)
+		{
+			_Renderer.ElementController?.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, new UrlWebViewSource { Url = url }, url, _Result));
+		}
 	}
 
 	public class FrameRenderer : VisualElementRenderer<Frame>

@@ -59,9 +59,11 @@ namespace Android.Widget
 		public void SmoothScrollTo(int x, int y) { ScrollTo(x, y); }
 	}
 
-	// Plays nothing: a started video runs until stopped.
+	// Shows nothing: a started film is fetched from its address and, when it is there, plays to its end at once, as a sound of the media player does; one that can't be had is printed and never ends.
 	public class VideoView : View, MediaController.IMediaPlayerControl, ISurfaceHolder
 	{
+		static readonly System.Net.Http.HttpClient _Http = new System.Net.Http.HttpClient();
+
 		public VideoView(Context context) : base(context) { }
 
 		public event EventHandler Completion;
@@ -72,7 +74,30 @@ namespace Android.Widget
 
 		public void SetVideoURI(Android.Net.Uri uri) { VideoUri = uri; }
 		public void SetMediaController(MediaController controller) { }
-		public void Start() { IsPlaying = true; }
+
+		public void Start()
+		{
+			IsPlaying = true;
+			string lUri = VideoUri?.ToString();
+			System.Threading.Tasks.Task.Run(async () =>
+			{
+				bool lThere;
+				try { lThere = (await _Http.GetAsync(lUri)).IsSuccessStatusCode; }
+				catch (Exception) { lThere = false; }
+				new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(() =>
+				{
+					if (!lThere)
+						Console.WriteLine("VideoView: can't play this video: " + lUri);
+					else if (IsPlaying && VideoUri?.ToString() == lUri)
+					{
+						IsPlaying = false;
+						Console.WriteLine("VideoView: played to its end: " + lUri);
+						Completion?.Invoke(this, EventArgs.Empty);
+					}
+				});
+			});
+		}
+
 		public void Pause() { IsPlaying = false; }
 		public void StopPlayback() { IsPlaying = false; }
 
