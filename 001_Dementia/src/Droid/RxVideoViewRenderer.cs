@@ -8,8 +8,10 @@ using Java.IO;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Android.Views;
+using Dementia;
+using Dementia.Droid;
 
-
+[assembly: ExportRenderer(typeof(RxVideoView), typeof(RxVideoViewRenderer))]
 namespace Dementia.Droid
 {
     /// <summary>
