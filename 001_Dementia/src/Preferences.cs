@@ -68,12 +68,12 @@ namespace Dementia
 		public static string DebugBackendURL { get { return StandardBackendURL; } }
 		public static string StandardMagazineBackendURL { get { return StandardBackendURL; } }
 		public static string StandardWebMagazineBackendURL { get { return StandardBackendURL; } }
-		public static string RegisterMoreInformationUrl { get { return StandardHelpURL + "meerinformatie.html"; } }
+		public static string RegisterMoreInformationUrl { get { return StandardHelpURL + "meerinformatie.html?WV=1"; } }
 		public static string ResearchUrlNotFoundUrl { get { return StandardHelpURL + "onderzoeknietgevonden.html"; } }
 		public static string WelcomeHelpMovie { get { return StandardHelpURL + "welkom.mp4"; } }
 		public static string RemoteHost { get { return new Uri(AzureMobileServicesUrl).Host; } }
 
-		public const string LoadingScreenHTML = "<html><body style=\"background-color:#ffffff\"><p>Laden...</p></body></html>";
+		public const string LoadingScreenHTML = "<html><body style=\"background-color:#ffffff\"><p id=\"l\">Laden...</p><script>function Loading(p) { document.getElementById('l').textContent = 'Laden... ' + Math.round(p * 100) + '%'; } function AnimateOut(ms) { document.body.style.transition = 'opacity ' + ms + 'ms'; document.body.style.opacity = 0; }</script></body></html>";
 		public const string DefaultHeaderHTML = "<html><body style=\"background-color:#ffffff\"></body></html>";
 
 		// Layout metrics, set by InitValues
