@@ -43,6 +43,19 @@ namespace Backend
 			ConcurrentDictionary<string, List<string>> lRooms = new ConcurrentDictionary<string, List<string>>();
 
 			string lFiles = AppContext.BaseDirectory;
+			// The catalogues (content/*.xml) name the server's own files from "~/", written out as the address the client reached.
+			lApp.Use(async (context, next) =>
+			{
+				string lPath = context.Request.Path.Value ?? "";
+				string lFile = Path.Combine(lFiles, "content", Path.GetFileName(lPath));
+				if (lPath == "/content/" + Path.GetFileName(lPath) && lPath.EndsWith(".xml") && File.Exists(lFile))
+				{
+					context.Response.ContentType = "text/xml; charset=utf-8";
+					await context.Response.WriteAsync(File.ReadAllText(lFile).Replace("~/", context.Request.Scheme + "://" + context.Request.Host + "/content/"));
+				}
+				else
+					await next();
+			});
 			lApp.UseStaticFiles(new StaticFileOptions { FileProvider = new PhysicalFileProvider(Path.Combine(lFiles, "content")), RequestPath = "/content", ServeUnknownFileTypes = true });
 			lApp.UseStaticFiles(new StaticFileOptions { FileProvider = new PhysicalFileProvider(Path.Combine(lFiles, "help")), RequestPath = "/help" });
 			Directory.CreateDirectory(Path.Combine(lData, "media"));
