@@ -1,5 +1,7 @@
-// The host's part of Android: creates the MainLauncher activity of the app, calls OnCreate, OnStart and OnResume, and runs the main loop until stopped.
+// The host's part of Android: creates the MainLauncher activity of the app, calls OnCreate, OnStart and OnResume, and runs the main loop until stopped;
+// the line "pause" or "resume" on standard input pauses or resumes the activity, as leaving the app and coming back does.
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using Android.App;
@@ -30,18 +32,35 @@ namespace AndroidHost
 			}
 			Resources.System.Configuration.SmallestScreenWidthDp = (int)(Math.Min(lMetrics.WidthPixels, lMetrics.HeightPixels) / lMetrics.Density);
 			Java.Util.Locale.Default = new Java.Util.Locale("nl", "NL");
+			// .NET's culture follows the device's locale, as on Android.
+			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo(Java.Util.Locale.Default.ToString().Replace('_', '-'));
 
 			Looper.PrepareMainLooper();
 			new Handler(Looper.MainLooper).Post(() =>
 			{
+				CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture;
+				CultureInfo.CurrentUICulture = CultureInfo.DefaultThreadCurrentUICulture;
 				var lActivity = (Activity)Activator.CreateInstance(MainLauncher());
 				foreach (string lStep in new[] { "OnCreate", "OnStart", "OnResume" })
+					Step(lActivity, lStep);
+				new System.Threading.Thread(() =>
 				{
-					var lMethod = typeof(Activity).GetMethod(lStep, BindingFlags.Instance | BindingFlags.NonPublic);
-					lMethod.Invoke(lActivity, lMethod.GetParameters().Length == 0 ? null : new object[] { null });
-				}
+					for (string lLine; (lLine = Console.ReadLine()?.Trim()) != null; )
+					{
+						string lStep = lLine == "pause" ? "OnPause" : lLine == "resume" ? "OnResume" : null;
+						if (lStep != null)
+							new Handler(Looper.MainLooper).Post(() => Step(lActivity, lStep));
+					}
+				}) { IsBackground = true }.Start();
 			});
 			Looper.Loop();
+		}
+
+		// Calls the activity's life-cycle step, as Android does.
+		public static void Step(Activity pActivity, string pStep)
+		{
+			var lMethod = typeof(Activity).GetMethod(pStep, BindingFlags.Instance | BindingFlags.NonPublic);
+			lMethod.Invoke(pActivity, lMethod.GetParameters().Length == 0 ? null : new object[] { null });
 		}
 
 		// The activity that the app (the assembly the host holds, as an APK holds one) marks [Activity(MainLauncher = true)].

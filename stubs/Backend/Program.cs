@@ -378,7 +378,9 @@ namespace Backend
 				string lId = Guid.NewGuid().ToString();
 				string lUniqueId = lId.Replace("-", string.Empty).Substring(0, 12);
 				pStore.Insert("User", new JObject { ["id"] = lId, ["uniqueId"] = lUniqueId, ["role"] = "PATIENT", ["name"] = string.Empty, ["isTempAccount"] = true, ["isProef"] = true,
-					["mantelzorger"] = lCarerId, ["couplingCode"] = lUniqueId.Substring(0, 8).ToUpper().Insert(4, "-") });
+					["mantelzorger"] = lCarerId, ["couplingCode"] = lUniqueId.Substring(0, 8).ToUpper().Insert(4, "-"),
+					// The Gravatar of its (empty) e-mail address, as registration gives every user one.
+					["profileImage"] = "https://www.gravatar.com/avatar/" + Convert.ToHexStringLower(System.Security.Cryptography.MD5.HashData(Array.Empty<byte>())) });
 				pStore.Insert("Account", new JObject { ["username"] = lId, ["userId"] = lId });
 				pStore.Insert("Friendship", new JObject { ["user1Id"] = Tables.Get(lCarer, "uniqueId"), ["user2Id"] = lUniqueId });
 				pStore.Update("User", lCarerId, new JObject { ["patient"] = lId });

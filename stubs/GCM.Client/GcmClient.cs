@@ -70,7 +70,7 @@ namespace Gcm.Client
 		// One push id per install, kept in the app's files.
 		static string RegistrationId()
 		{
-			string lPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".gcm_id");
+			string lPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".gcm_id");
 			if (!File.Exists(lPath))
 				File.WriteAllText(lPath, Guid.NewGuid().ToString("N"));
 			return File.ReadAllText(lPath);

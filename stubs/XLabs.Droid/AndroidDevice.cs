@@ -1,4 +1,4 @@
-// Stand-in for XLabs.Platform's Android device (XLabs): display and language of the device profile, a full battery on the charger, an id kept in the app's files.
+// Stand-in for XLabs.Platform's Android device (XLabs): display and language of the device profile, a battery full and on the charger unless a test sets Level and Charging, an id kept in the app's files.
 using System;
 using System.IO;
 using Android.Content.Res;
@@ -20,7 +20,7 @@ namespace XLabs.Platform.Device
 		{
 			get
 			{
-				string lPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".android_id");
+				string lPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".android_id");
 				if (!File.Exists(lPath))
 					File.WriteAllText(lPath, Guid.NewGuid().ToString("N").Substring(0, 16));
 				return File.ReadAllText(lPath);
@@ -33,10 +33,10 @@ namespace XLabs.Platform.Device
 			public int Height { get { return Resources.System.DisplayMetrics.HeightPixels; } }
 		}
 
-		class AndroidBattery : IBattery
+		public class AndroidBattery : IBattery
 		{
-			public int Level { get { return 100; } }
-			public bool Charging { get { return true; } }
+			public int Level { get; set; } = 100;
+			public bool Charging { get; set; } = true;
 		}
 	}
 }

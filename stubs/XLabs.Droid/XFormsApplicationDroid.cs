@@ -31,7 +31,7 @@ namespace XLabs.Forms
 		public event EventHandler<EventArgs<Orientation>> Rotation;
 
 		// The app's own files folder.
-		public string AppDataDirectory { get { return Environment.GetFolderPath(Environment.SpecialFolder.Personal); } }
+		public string AppDataDirectory { get { return Environment.GetFolderPath(Environment.SpecialFolder.UserProfile); } }
 
 		public XFormsApplicationDroid AppContext
 		{

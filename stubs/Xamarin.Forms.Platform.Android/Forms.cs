@@ -30,6 +30,7 @@ namespace Xamarin.Forms
 			if (IsInitialized)
 				return;
 			Device.PlatformServices = new AndroidPlatformServices();
+			Device.Info = new AndroidDeviceInfo();
 			Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
 			IsInitialized = true;
 		}
@@ -90,6 +91,16 @@ namespace Xamarin.Forms.Platform.Android
 		public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) { return new SizeRequest(Size.Zero); }
 	}
 
+	// The screen of the device profile.
+	class AndroidDeviceInfo : DeviceInfo
+	{
+		static global::Android.Util.DisplayMetrics Metrics { get { return global::Android.Content.Res.Resources.System.DisplayMetrics; } }
+
+		public override Size PixelScreenSize { get { return new Size(Metrics.WidthPixels, Metrics.HeightPixels); } }
+		public override Size ScaledScreenSize { get { return new Size(Metrics.WidthPixels / Metrics.Density, Metrics.HeightPixels / Metrics.Density); } }
+		public override double ScalingFactor { get { return Metrics.Density; } }
+	}
+
 	// Animation frames, every 16 ms on the main loop while something animates.
 	class LooperTicker : Ticker
 	{
@@ -110,7 +121,7 @@ namespace Xamarin.Forms.Platform.Android
 	// The app's own files (its home folder).
 	class AppStorage : IIsolatedStorageFile
 	{
-		static string Full(string path) { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), path); }
+		static string Full(string path) { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), path); }
 
 		public Task CreateDirectoryAsync(string path) { Directory.CreateDirectory(Full(path)); return Task.CompletedTask; }
 		public Task<bool> GetDirectoryExistsAsync(string path) { return Task.FromResult(Directory.Exists(Full(path))); }

@@ -1,25 +1,45 @@
-// Stand-in for Xamarin.Forms' FormsApplicationActivity: runs the application and shows its pages by name (type and title) instead of drawing them.
+// Stand-in for Xamarin.Forms' FormsApplicationActivity: runs the application and shows its pages as Android's platform does, without drawing:
+// each shown page and its elements get their renderers (so they are platform-enabled) and are laid out to the screen, and the page is printed
+// by type and title; alerts and action sheets are printed and answered from the dialogs stand-in's queue, else cancel; the activity's pause
+// and resume reach the application's sleep and resume.
 using System;
 using System.Linq;
 using Android.App;
+using Xamarin.Forms.Internals;
 
 namespace Xamarin.Forms.Platform.Android
 {
 	public class FormsApplicationActivity : Activity
 	{
 		Application _Application;
-		bool _Started;
+		bool _Started, _Paused;
 		readonly System.Collections.Generic.HashSet<Element> _Hooked = new System.Collections.Generic.HashSet<Element>();
+
+		static readonly object _Dialogs = new object();
+
+		static FormsApplicationActivity()
+		{
+			MessagingCenter.Subscribe<Page, AlertArguments>(_Dialogs, Page.AlertSignalName, (p, a) => a.SetResult(Answer("alert", a.Title + " | " + a.Message) as bool? ?? false));
+			MessagingCenter.Subscribe<Page, ActionSheetArguments>(_Dialogs, Page.ActionSheetSignalName, (p, a) => a.SetResult(Answer("action sheet", a.Title + " [" + string.Join(", ", a.Buttons) + "]") as string ?? a.Cancel));
+		}
+
+		// The user's answer: the next one in the dialogs stand-in's queue, else none (cancel).
+		static object Answer(string kind, string text)
+		{
+			Console.WriteLine("[dialog] " + kind + ": " + text);
+			lock (Acr.UserDialogs.UserDialogs.Answers)
+				return Acr.UserDialogs.UserDialogs.Answers.Count > 0 ? Acr.UserDialogs.UserDialogs.Answers.Dequeue() : null;
+		}
 
 		protected void LoadApplication(Application application)
 		{
 			_Application = application;
-			application.PageAppearing += (s, page) => { if (!(page is IPageContainer<Page>)) Console.WriteLine("Page shown: " + page.GetType().Name + " \"" + page.Title + "\""); };
+			application.PageAppearing += (s, page) => { Attach(page); if (!(page is IPageContainer<Page>)) Console.WriteLine("Page shown: " + page.GetType().Name + " \"" + page.Title + "\""); };
 			application.PropertyChanging += (s, e) => { if (e.PropertyName == "MainPage") application.MainPage?.SendDisappearing(); };
 			application.PropertyChanged += (s, e) => { if (e.PropertyName == "MainPage") Show(application.MainPage); };
-			application.ModalPushed += (s, e) => { Below(e.Modal)?.SendDisappearing(); e.Modal.SendAppearing(); };
+			application.ModalPushed += (s, e) => { Below(e.Modal)?.SendDisappearing(); Show(e.Modal); };
 			application.ModalPopped += (s, e) => { e.Modal.SendDisappearing(); Top()?.SendAppearing(); };
-			application.DescendantAdded += (s, e) => Hook(e.Element);
+			application.DescendantAdded += (s, e) => { Hook(e.Element); if (e.Element.Parent is VisualElement lParent && Platform.GetRenderer(lParent) != null) Attach(e.Element); };
 			foreach (var lElement in application.Descendants())
 				Hook(lElement);
 			Show(application.MainPage);
@@ -32,9 +52,39 @@ namespace Xamarin.Forms.Platform.Android
 			_Started = true;
 		}
 
+		protected override void OnPause()
+		{
+			base.OnPause();
+			_Paused = true;
+			_Application?.SendSleep();
+		}
+
+		protected override void OnResume()
+		{
+			base.OnResume();
+			if (_Paused)
+				_Application?.SendResume();
+			_Paused = false;
+		}
+
+		// A page put on the screen (the main page or a modal one) fills it.
 		void Show(Page page)
 		{
-			page?.SendAppearing();
+			if (page == null)
+				return;
+			Attach(page);
+			var lMetrics = global::Android.Content.Res.Resources.System.DisplayMetrics;
+			page.Layout(new Rectangle(0, 0, lMetrics.WidthPixels / lMetrics.Density, lMetrics.HeightPixels / lMetrics.Density));
+			page.SendAppearing();
+		}
+
+		// The element and each element under it get their renderer, as the renderers of their parents make them.
+		static void Attach(Element element)
+		{
+			if (element is VisualElement lVisual && Platform.GetRenderer(lVisual) == null)
+				Platform.SetRenderer(lVisual, Platform.CreateRenderer(lVisual));
+			foreach (var lChild in ((IElementController)element).LogicalChildren.ToList())
+				Attach(lChild);
 		}
 
 		Page Top() { return _Application.MainPage?.Navigation.ModalStack.LastOrDefault() ?? _Application.MainPage; }
@@ -52,14 +102,14 @@ namespace Xamarin.Forms.Platform.Android
 				return;
 			if (element is NavigationPage lNavigation)
 			{
-				lNavigation.Pushed += (s, e) => { lNavigation.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault()?.SendDisappearing(); e.Page.SendAppearing(); };
+				lNavigation.Pushed += (s, e) => { lNavigation.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault()?.SendDisappearing(); Attach(e.Page); e.Page.SendAppearing(); };
 				lNavigation.Popped += (s, e) => { e.Page.SendDisappearing(); lNavigation.CurrentPage?.SendAppearing(); };
 				lNavigation.PoppedToRoot += (s, e) => lNavigation.CurrentPage?.SendAppearing();
 			}
 			else if (element is TabbedPage lTabbed)
 			{
 				Page lShown = lTabbed.CurrentPage;
-				lTabbed.CurrentPageChanged += (s, e) => { lShown?.SendDisappearing(); lShown = lTabbed.CurrentPage; lShown?.SendAppearing(); };
+				lTabbed.CurrentPageChanged += (s, e) => { lShown?.SendDisappearing(); lShown = lTabbed.CurrentPage; Attach(lShown); lShown?.SendAppearing(); };
 			}
 		}
 	}

@@ -166,12 +166,26 @@ namespace Xamarin.Forms.Platform.Android
 
 	public static class Platform
 	{
+		static readonly System.Runtime.CompilerServices.ConditionalWeakTable<VisualElement, IVisualElementRenderer> _Renderers = new System.Runtime.CompilerServices.ConditionalWeakTable<VisualElement, IVisualElementRenderer>();
+
 		// The renderer registered for the element's type (by ExportRenderer), else a plain one.
 		public static IVisualElementRenderer CreateRenderer(VisualElement element)
 		{
 			var lRenderer = Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(element) ?? new DefaultRenderer();
 			lRenderer.SetElement(element);
 			return lRenderer;
+		}
+
+		public static IVisualElementRenderer GetRenderer(VisualElement bindable)
+		{
+			return _Renderers.TryGetValue(bindable, out var lRenderer) ? lRenderer : null;
+		}
+
+		// An element with a renderer is on the platform: its alerts, layout and measures go through.
+		public static void SetRenderer(VisualElement bindable, IVisualElementRenderer value)
+		{
+			_Renderers.AddOrUpdate(bindable, value);
+			bindable.IsPlatformEnabled = value != null;
 		}
 	}
 

@@ -22,7 +22,7 @@ public class AccountJobTests : IAsyncLifetime
 		_OldHome = Environment.GetEnvironmentVariable("HOME");
 		Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", lUrl);
 		Environment.SetEnvironmentVariable("HOME", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName);
-		User lUser = new User { Role = "PATIENT", Firstname = "Els" };
+		User lUser = new User { Role = "PATIENT", Firstname = "Els", ProfileImage = GravatarService.CalculateUrl("els@example.nl") };
 		lUser.AddUniqueId();
 		AccountService.Instance.AuthenticationToken = null;
 		var lClient = new Microsoft.WindowsAzure.MobileServices.MobileServiceClient(lUrl);

@@ -9,7 +9,7 @@ public class AgendaJobTests : JobTest
     public override async Task InitializeAsync()
     {
         await base.InitializeAsync();
-        _Patient = new User { Id = Guid.NewGuid().ToString(), Role = "PATIENT", Firstname = "Els" };
+        _Patient = new User { Id = Guid.NewGuid().ToString(), Role = "PATIENT", Firstname = "Els", ProfileImage = GravatarService.CalculateUrl(null) };
         _Patient.AddUniqueId();
         await new Microsoft.WindowsAzure.MobileServices.MobileServiceClient(Preferences.AzureMobileServicesUrl).GetTable<User>().InsertAsync(_Patient);
         AccountService.Instance.User = _Patient;
@@ -74,8 +74,6 @@ public class AgendaJobTests : JobTest
     static Task OnPhonePage(DateTime pDay, ModelAppointment pAppointment, string pTitle, string pButton) => OnMain(async () =>
     {
         var lPage = await Show(New("MobileAddAgendaPage", pDay, pAppointment));
-        // As its renderer would; then its DisplayAlert reaches the alert answered in the test.
-        lPage.IsPlatformEnabled = true;
         if (pTitle != null)
             Field<RxLabelEntry>(All(lPage).First(e => e.GetType().Name == "MobileAppointmentTitleDescription"), "mTitle").ValueText = pTitle;
         Button(lPage, pButton).Command.Execute(null);
@@ -88,7 +86,8 @@ public class AgendaJobTests : JobTest
     public async Task PhoneAddsEditsAndDeletesAppointmentsAndOneDayOfASeries()
     {
         // The user answers yes to each question (delete? only this day?).
-        MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(this, Page.AlertSignalName, (p, a) => a.SetResult(true));
+        Acr.UserDialogs.UserDialogs.Answers.Enqueue(true);
+        Acr.UserDialogs.UserDialogs.Answers.Enqueue(true);
         var lDay = DateTime.Today.AddDays(1);
         await OnPhonePage(lDay, null, "Kapper", Strings.Save);
         await Until(() => Rows<Appointment>().Result.SingleOrDefault()?.Title == "Kapper");
@@ -104,7 +103,6 @@ public class AgendaJobTests : JobTest
         AgendaService.Instance.AgendaList.Clear();
         await AgendaService.Instance.RefreshList();
         Assert.Equal(new[] { 1, 0, 1, 1, 1, 1, 0 }, Enumerable.Range(0, 7).Select(i => Day(DateTime.Today.AddDays(i)).Result.Count));
-        MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>(this, Page.AlertSignalName);
     }
 
     [Fact]

@@ -42,7 +42,7 @@ public class BackendTests : IAsyncLifetime
 	[Fact]
 	public async Task RegisteredAccountSignsInAndAWrongPasswordIsRefused()
 	{
-		User lUser = new User { Role = "PATIENT", Firstname = "Els", Email = "els@example.nl" };
+		User lUser = new User { Role = "PATIENT", Firstname = "Els", Email = "els@example.nl", ProfileImage = GravatarService.CalculateUrl("els@example.nl") };
 		Account lAccount = new Account { Username = "els@example.nl", Email = "els@example.nl", Password = "geheim", UserId = lUser.Id };
 		Assert.True(await AccountService.Instance.Register(lAccount, lUser));
 		AccountService.Instance.SignOut();
@@ -56,7 +56,7 @@ public class BackendTests : IAsyncLifetime
 	[Fact]
 	public async Task AppointmentSavedByOneUserIsReadBack()
 	{
-		AccountService.Instance.User = new User { Role = "PATIENT" };
+		AccountService.Instance.User = new User { Role = "PATIENT", ProfileImage = GravatarService.CalculateUrl(null) };
 		Appointment lAppointment = new Appointment { UserId = AccountService.Instance.User.Id, Title = "Kapper", TimeStart = DateTime.Now.AddDays(1) };
 		Assert.NotNull(await AgendaService.Instance.Create(lAppointment));
 
@@ -68,8 +68,8 @@ public class BackendTests : IAsyncLifetime
 	[Fact]
 	public async Task AppointmentlogsOfTheUserAndThePatientAreRead()
 	{
-		AccountService.Instance.User = new User { Role = "MANTELZORGER" };
-		AccountService.Instance.Patient = new User { Role = "PATIENT" };
+		AccountService.Instance.User = new User { Role = "MANTELZORGER", ProfileImage = GravatarService.CalculateUrl(null) };
+		AccountService.Instance.Patient = new User { Role = "PATIENT", ProfileImage = GravatarService.CalculateUrl(null) };
 		foreach (string lUserId in new[] { AccountService.Instance.User.Id, AccountService.Instance.Patient.Id, "someone-else" })
 		{
 			await AppointmentlogService.Instance.Create(new Appointmentlog { UserId = lUserId, AppointmentId = "a1", Date = DateTime.Today });
@@ -82,7 +82,7 @@ public class BackendTests : IAsyncLifetime
 	public async Task OnlyASubscriptionCodeTheServerHoldsIsRedeemedAndOnlyOnce()
 	{
 		File.WriteAllText(Path.Combine(_Data, "Subscriptioncode.json"), "[{\"code\":\"ABCD-1234\",\"days\":30}]");
-		User lUser = new User { Role = "MANTELZORGER" };
+		User lUser = new User { Role = "MANTELZORGER", ProfileImage = GravatarService.CalculateUrl(null) };
 		await new Microsoft.WindowsAzure.MobileServices.MobileServiceClient(Preferences.AzureMobileServicesUrl).GetTable<User>().InsertAsync(lUser);
 
 		await AccountService.Instance.RequestUseSubscriptionCode(lUser.Id, "WXYZ9876");

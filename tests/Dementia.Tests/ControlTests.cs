@@ -90,7 +90,7 @@ public class DayCarouselTests
         Xamarin.Forms.Forms.Init(new Android.App.Activity(), null);
         Strings.Instance.Load("nl");
         Preferences.InitValues();
-        AccountService.Instance.User = new User { Id = "p1", UniqueId = "p1", Role = "patient", RechtenAgenda = true, RechtenAgendaEdit = true };
+        AccountService.Instance.User = new User { Id = "p1", UniqueId = "p1", Role = "patient", RechtenAgenda = true, RechtenAgendaEdit = true, ProfileImage = GravatarService.CalculateUrl(null) };
         AccountService.Instance._IsSignedIn = true;
         var lCarousel = new RxDagCarousel { IsVisible = true };
         try

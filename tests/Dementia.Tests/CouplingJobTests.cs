@@ -42,6 +42,10 @@ public class CouplingJobTests : JobTest
         await Until(() => AccountService.Instance.Patient?.IsTempAccount == true);
         Assert.Equal(AccountService.Instance.Patient.Id, AccountService.Instance.User.Patient);
         Assert.Contains(AccountService.Instance.Patient.Id, FriendService.Instance.Friends.Select(u => u.Id));
+        // The headers show her picture, and the clock goes on.
+        int lTicks = 0;
+        await OnMain(() => { new ClockView().OnClockTick += (s, e) => lTicks++; return 0; });
+        await Until(() => lTicks >= 2);
     }
 
     static void SignIn(User pUser, User pPatient = null) =>

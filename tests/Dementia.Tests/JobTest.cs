@@ -27,6 +27,14 @@ public abstract class JobTest : IAsyncLifetime
 
     public virtual async Task DisposeAsync()
     {
+        // The user leaves the pages the test showed, and those opened over them.
+        await OnMain(async () =>
+        {
+            for (var lNav = Application.Current.MainPage.Navigation; lNav.NavigationStack.Count > 1 && lNav.NavigationStack.Intersect(_Shown).Any(); )
+                await lNav.PopAsync(false);
+            _Shown.Clear();
+            return 0;
+        });
         AccountService.Instance._IsSignedIn = false;
         Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", _OldUrl);
         await _Server.StopAsync();
@@ -71,11 +79,13 @@ public abstract class JobTest : IAsyncLifetime
     protected static T Field<T>(object pObject, string pName) =>
         (T)pObject.GetType().GetField(pName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(pObject);
 
-    // Shows pPage above a start page, as the app's navigation does (call on the main thread).
+    static readonly List<Page> _Shown = new List<Page>();
+
+    // Shows pPage on the app's own navigation, as the app shows its pages (call on the main thread).
     protected static async Task<Page> Show(Page pPage)
     {
-        await new NavigationPage(new ContentPage()).PushAsync(pPage);
-        ((IPageController)pPage).SendAppearing();
+        _Shown.Add(pPage);
+        await Application.Current.MainPage.Navigation.PushAsync(pPage);
         return pPage;
     }
 

@@ -25,9 +25,8 @@ public class LeisureJobTests : JobTest
         var lMenu = new ContentPage { Content = new MijnSpelView() };
         await OnMain(() => Show(lMenu));
         await OnMain(() => { All(lMenu).OfType<RxToggleImage>().First(t => t.Text == pGame).Command.Execute(pGame == Strings.GamesMemory ? 0 : 1); return 0; });
-        await Until(() => lMenu.Navigation.NavigationStack.Count == 3);
-        var lGame = lMenu.Navigation.NavigationStack[2];
-        await OnMain(() => { ((IPageController)lGame).SendAppearing(); return 0; });
+        await Until(() => Top(lMenu) != lMenu);
+        var lGame = Top(lMenu);
         await Until(() => Field<RxStateList>(lGame, "mStates").GetCurrentState() == "StateWait"); // the main menu shows
         await OnMain(() => { Field<RxGameMainMenu>(lGame, "_MainMenu")._Start1PGame(); return 0; });
         return lGame;

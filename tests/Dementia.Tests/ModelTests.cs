@@ -115,7 +115,7 @@ public class AgendaModelTests : IAsyncLifetime
     [Fact]
     public void ASeriesShowsAsInstancesOnItsRepeatDaysUntilItExpires()
     {
-        AccountService.Instance.User = new User { Role = "PATIENT" };
+        AccountService.Instance.User = new User { Role = "PATIENT", ProfileImage = GravatarService.CalculateUrl(null) };
         var today = DateTime.Now.Date;
         var series = new Appointment { Id = "weekly1", TimeStart = today.AddDays(-7).AddHours(10), TimeEnd = today.AddDays(-7).AddHours(11),
             RepeatType = (int)TRepeatType.Wekelijks_herhalen, ExpireDate = today.AddDays(7) };
@@ -142,7 +142,7 @@ public class AgendaModelTests : IAsyncLifetime
     [Fact]
     public async Task DeletingOneDayOfASeriesKeepsItsOtherDays()
     {
-        var patient = new User { Role = "PATIENT" };
+        var patient = new User { Role = "PATIENT", ProfileImage = GravatarService.CalculateUrl(null) };
         patient.AddUniqueId();
         AccountService.Instance.User = patient;
         AgendaService.Instance.AgendaList.Clear();

@@ -32,7 +32,7 @@ public class ServiceTests : IAsyncLifetime
 
     internal static async Task<User> NewUser(string pRole, string pCode, string pEmail)
     {
-        var user = new User { Id = Guid.NewGuid().ToString(), Role = pRole, CouplingCode = pCode, Email = pEmail, Firstname = pRole };
+        var user = new User { Id = Guid.NewGuid().ToString(), Role = pRole, CouplingCode = pCode, Email = pEmail, Firstname = pRole, ProfileImage = GravatarService.CalculateUrl(pEmail) };
         user.AddUniqueId();
         await Client().GetTable<User>().InsertAsync(user);
         return user;

@@ -15,27 +15,16 @@ using Xunit;
 [Collection("ServiceUrl")]
 public class VideoCallTests
 {
-    // Starts the app as the Android host does (tablet profile), once per test run.
+    // Starts the app as the Android host does (tablet profile), once per test run, and waits for it to rest on a page of its own.
     internal static async Task StartApp()
     {
-        if (Looper.MainLooper?.Thread.IsAlive == true)
-            return;
-        var lMetrics = Android.Content.Res.Resources.System.DisplayMetrics;
-        (lMetrics.WidthPixels, lMetrics.HeightPixels, lMetrics.Density) = (1920, 1200, 1.5f);
-        Android.Content.Res.Resources.System.Configuration.SmallestScreenWidthDp = 800;
-        var lReady = new ManualResetEventSlim();
-        new Thread(() => { Looper.PrepareMainLooper(); lReady.Set(); Looper.Loop(); }) { IsBackground = true }.Start();
-        lReady.Wait();
-        new Handler(Looper.MainLooper).Post(() =>
-        {
-            var lActivity = new Dementia.Droid.MainActivity();
-            foreach (string lStep in new[] { "OnCreate", "OnStart", "OnResume" })
-            {
-                var lMethod = typeof(Android.App.Activity).GetMethod(lStep, BindingFlags.Instance | BindingFlags.NonPublic);
-                lMethod.Invoke(lActivity, lMethod.GetParameters().Length == 0 ? null : new object[] { null });
-            }
-        });
-        for (int i = 0; i < 100 && Preferences.ScreenWidth == 0; i++)
+        var (lRunning, lOld) = (Looper.MainLooper?.Thread.IsAlive == true, Dementia.Droid.MainActivity.instance);
+        if (!lRunning)
+            new Thread(() => AndroidHost.Program.Main(new[] { "--device", "tablet" })) { IsBackground = true }.Start();
+        for (int i = 0; i < 100 && ((!lRunning && Dementia.Droid.MainActivity.instance == lOld) || Preferences.ScreenWidth == 0); i++)
+            await Task.Delay(100);
+        // The start page hands on to a page of its own (sign-in or sign-up) before the user takes over.
+        for (int i = 0; i < 200 && !(Application.Current?.MainPage?.Navigation.NavigationStack.Count > 1); i++)
             await Task.Delay(100);
     }
 
@@ -64,8 +53,8 @@ public class VideoCallTests
             dynamic lPage = null;
             Device.BeginInvokeOnMainThread(() =>
             {
-                AccountService.Instance.User = new User { UniqueId = pPhone ? "caregiver1" : "patient1", Firstname = "Anna" };
-                var lContact = new User { UniqueId = lOtherId, Firstname = "Bert" };
+                AccountService.Instance.User = new User { UniqueId = pPhone ? "caregiver1" : "patient1", Firstname = "Anna", ProfileImage = GravatarService.CalculateUrl(null) };
+                var lContact = new User { UniqueId = lOtherId, Firstname = "Bert", ProfileImage = GravatarService.CalculateUrl(null) };
                 lPage = pPhone ? new MobileVideoChatPage(lRoom, lContact) : new RxVideoChatPage(lRoom, lContact);
                 NorlaviaService.Instance.Conference.ConferenceStateChanged += (s, e) => lState.TrySetResult(s);
                 ((IPageController)lPage).SendAppearing();

@@ -29,6 +29,7 @@ namespace Android.App
 		protected virtual void OnCreate(Bundle savedInstanceState) { }
 		protected virtual void OnStart() { }
 		protected virtual void OnResume() { }
+		protected virtual void OnPause() { }
 		protected virtual void OnDestroy() { }
 		public virtual void OnBackPressed() { }
 		public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig) { }
