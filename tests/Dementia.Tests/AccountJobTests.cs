@@ -89,6 +89,12 @@ public class AccountJobTests : IAsyncLifetime
 		Start("tablet");
 		Page lPage = await WaitFor("AanmeldenPage");
 		EntryOf(lPage, Strings.EntryEmail).Text = "els@example.nl";
+		// Without a password the page tells her so (she takes the alert away) and takes input again.
+		EntryOf(lPage, Strings.EntryPassword).Text = "";
+		UserDialogs.Answers.Clear();
+		UserDialogs.Answers.Enqueue(true);
+		await Tap(lPage, Strings.Aanmelden);
+		await VideoCallTests.Until(() => UserDialogs.Answers.Count == 0);
 		EntryOf(lPage, Strings.EntryPassword).Text = "geheim";
 		await Tap(lPage, Strings.Aanmelden);
 		return await WaitFor("MijnDagPage");

@@ -31,11 +31,13 @@ public class AgendaJobTests : JobTest
         AgendaService.Instance.AgendaList.Clear();
         await AgendaService.Instance.RefreshList();
 
-        var lPage = await OnMain(() => { var p = new MijnDagPage(); ((IPageController)p).SendAppearing(); return p; });
+        var lPage = await OnMain(() => Show(new MijnDagPage()));
         await Until(() => OnMain(() => All(lPage).OfType<RxDagCarousel>().Single().IsVisible && Shows(All(lPage).OfType<RxDagCarousel>().Single(), "Pillen")).Result);
         var lWeekTab = await OnMain(() => All(lPage).OfType<RxToggleImage>().Single(t => Shows(t, Strings.MijnWeek)));
         await OnMain(() => { lWeekTab.Command.Execute(lWeekTab.CommandParameter); return 0; });
         await Until(() => OnMain(() => All(lPage).OfType<RxWeekCarousel>().Single().IsVisible && Shows(All(lPage).OfType<RxWeekCarousel>().Single(), "Pillen")).Result);
+        // The days are named in the device's language.
+        Assert.True(Shows(All(lPage).OfType<RxWeekCarousel>().Single(), DateTime.Today.ToString("dddd", new System.Globalization.CultureInfo("nl-NL"))));
     }
 
     [Fact]

@@ -105,19 +105,13 @@ public class BackgroundJobTests : JobTest
     public async Task OnResumeTheUserIsReloadedAndThePatientPinged()
     {
         var lEls = await Pushes(_Patient);
-        var lPage = await OnMain(() => new MobileMainPage());
-        try
-        {
-            var lRow = (await Rows<User>()).Single(u => u.Id == _Carer.Id);
-            lRow.Firstname = "Johan"; // changed on another device
-            await new MobileServiceClient(Preferences.AzureMobileServicesUrl).GetTable<User>().UpdateAsync(lRow);
-            await OnMain(() => { Application.Current.SendResume(); return 0; });
-            await Until(() => AccountService.Instance.User.Firstname == "Johan");
-            await Until(() => lEls().Contains("cmd=ping"));
-        }
-        finally
-        {
-            lPage.OnExit();
-        }
+        await OnMain(() => Show(new MijnDagPage()));
+        var lRow = (await Rows<User>()).Single(u => u.Id == _Carer.Id);
+        lRow.Firstname = "Johan"; // changed on another device
+        await new MobileServiceClient(Preferences.AzureMobileServicesUrl).GetTable<User>().UpdateAsync(lRow);
+        // The tablet's user leaves the app and comes back, as the host's "pause" and "resume" do.
+        await OnMain(() => { AndroidHost.Program.Step(Dementia.Droid.MainActivity.instance, "OnPause"); AndroidHost.Program.Step(Dementia.Droid.MainActivity.instance, "OnResume"); return 0; });
+        await Until(() => AccountService.Instance.User.Firstname == "Johan");
+        await Until(() => lEls().Contains("cmd=ping"));
     }
 }
