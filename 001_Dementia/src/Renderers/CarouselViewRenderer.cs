@@ -11,6 +11,7 @@ using Dementia.Controls;
 
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(CarouselView), typeof(Dementia.Renderers.CarouselViewRenderer))]
 namespace Dementia.Renderers {
 
 	/// <summary>

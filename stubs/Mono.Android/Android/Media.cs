@@ -157,15 +157,29 @@ namespace Android.Support.V4.View
 		public virtual void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object) { }
 	}
 
+	// As Android's pager, its adapter makes the page shown and the one on each side; pages further off are destroyed.
 	public class ViewPager : ViewGroup
 	{
 		int _CurrentItem;
+		PagerAdapter _Adapter;
+		readonly Dictionary<int, Java.Lang.Object> _Pages = new Dictionary<int, Java.Lang.Object>();
 
 		public ViewPager(Context context) : base(context) { }
 
 		public event EventHandler<PageSelectedEventArgs> PageSelected;
 
-		public PagerAdapter Adapter { get; set; }
+		public PagerAdapter Adapter
+		{
+			get { return _Adapter; }
+			set
+			{
+				foreach (var lPage in _Pages)
+					_Adapter.DestroyItem(this, lPage.Key, lPage.Value);
+				_Pages.Clear();
+				_Adapter = value;
+				Populate();
+			}
+		}
 
 		public int CurrentItem
 		{
@@ -175,8 +189,24 @@ namespace Android.Support.V4.View
 				if (_CurrentItem == value)
 					return;
 				_CurrentItem = value;
+				Populate();
 				PageSelected?.Invoke(this, new PageSelectedEventArgs(value));
 			}
+		}
+
+		void Populate()
+		{
+			if (_Adapter == null)
+				return;
+			foreach (int lGone in new List<int>(_Pages.Keys))
+				if (Math.Abs(lGone - _CurrentItem) > 1 || lGone >= _Adapter.Count)
+				{
+					_Adapter.DestroyItem(this, lGone, _Pages[lGone]);
+					_Pages.Remove(lGone);
+				}
+			for (int i = Math.Max(0, _CurrentItem - 1); i <= Math.Min(_Adapter.Count - 1, _CurrentItem + 1); i++)
+				if (!_Pages.ContainsKey(i))
+					_Pages[i] = _Adapter.InstantiateItem(this, i);
 		}
 
 		public class PageSelectedEventArgs : EventArgs
