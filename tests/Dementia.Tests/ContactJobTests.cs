@@ -63,6 +63,13 @@ public class ContactJobTests : JobTest
         var lAlbum = lPage.GetType().GetProperty("_SourceData", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
         await Until(() => lAlbum.GetValue(lPage) is List<MomentViewModel> l && l.Count == 1);
         Assert.Equal("Zee", ((List<MomentViewModel>)lAlbum.GetValue(lPage))[0]._Title);
+        if (lPage is MobileMomentsPage lPhone) // its carousel shows the moment in the album's page, which gets it (InitMoments) once loaded
+        {
+            await Until(() => OnMain(() => lPhone.GetCurrentMomentView()?._IsLoaded == true).Result);
+            var lView = await OnMain(() => lPhone.GetCurrentMomentView());
+            Assert.Contains("function InitMoments", ((HtmlWebViewSource)lView.Source).Html);
+            Assert.Equal("Zee", ((MomentViewModel)lView.BindingContext)._Title);
+        }
     }
 
     [Fact]

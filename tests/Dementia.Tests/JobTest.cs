@@ -4,6 +4,7 @@ using System.Reflection;
 using Dementia;
 using Microsoft.WindowsAzure.MobileServices;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 // What the job tests share: a server stand-in for each test, the app started once as MainActivity
@@ -96,6 +97,14 @@ public abstract class JobTest : IAsyncLifetime
         await _Http.PostAsync("push/register", new StringContent("{\"installationId\":\"" + lId + "\",\"tags\":[\"" + pUser.UniqueId + "\"]}", System.Text.Encoding.UTF8, "application/json"));
         return () => lSeen += string.Concat(Newtonsoft.Json.Linq.JArray.Parse(_Http.GetStringAsync("push/" + lId).Result)
             .Select(m => m["message"] + " " + System.Text.Encoding.UTF8.GetString(Convert.FromBase64String((string)m["cmd"]))));
+    }
+
+    // What a page's script does with Native(pName, pData), once the page is there: a call of the bridge that the
+    // renderer the platform made for pView added to its Android web view.
+    protected static async Task Native(YoutubeWebView pView, string pName, string pData)
+    {
+        await Until(() => Platform.GetRenderer(pView) != null && !pView._IsLoading);
+        await ((WebViewRenderer)Platform.GetRenderer(pView)).Control.CallFromScript("jsBridge", "invokeAction", pName, pData);
     }
 
     // The page on top of pPage's navigation, read on the main thread that changes it.

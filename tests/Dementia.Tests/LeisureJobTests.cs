@@ -57,29 +57,36 @@ public class LeisureJobTests : JobTest
     [Theory]
     [InlineData("RxMediaPage")]
     [InlineData("MobileMediaPage")]
-    public async Task APolygoonTileTappedPlaysItsFilm(string pPage)
+    public async Task APolygoonTileTappedPlaysItsFilmToItsEnd(string pPage)
     {
         var lPage = await OnMain(() => Show(New(pPage)));
         await Until(() => Field<RxStateList>(lPage, "mStates").GetCurrentState() == "StateWait");
         var lList = Field<RxMediaHTMLList>(lPage, "_MediaList");
-        Assert.Contains("Polygoon", lList._HTMLStr);
-        await OnMain(() => ((YoutubeWebView)lList.Content).TryCallback("ShowMovie", "https://www.beeldengeluid.nl/")); // the page's Native('ShowMovie', link)
+        string lFilm = Preferences.StandardBackendURL + "films/polygoon.mp4";
+        Assert.Contains("Native('ShowMovie','" + lFilm + "')", lList._HTMLStr); // the tile, tapped
+        await Native((YoutubeWebView)lList.Content, "ShowMovie", lFilm);
         await Until(() => Top(lPage) != lPage);
-        Assert.Equal("https://www.beeldengeluid.nl/", ((dynamic)Top(lPage))._URLStr);
+        var lPlayer = All(Top(lPage)).OfType<RxVideoView>().Single();
+        Assert.Equal(lFilm, lPlayer.FileSource);
+        // Its renderer joined it and started the film when the page was shown; at the film's end it stops.
+        await Until(() => OnMain(() => lPlayer.StartAction != null && !lPlayer.IsPlaying).Result);
         await Leave(lPage);
     }
 
     [Fact]
-    public async Task AKioskTileOpensItsSiteInTheKioskWebView()
+    public async Task AKioskTileOpensItsSiteAndALinkInItOpensAPopup()
     {
         var lPage = await OnMain(() => Show(new RxHTMLKioskPage()));
         await Until(() => Field<RxStateList>(lPage, "mStates").GetCurrentState() == "StateWait");
         var lList = Field<RxKioskHTMLList>(lPage, "_KioskList");
-        Assert.Contains("Wikipedia", lList._HTMLStr);
-        await OnMain(() => ((YoutubeWebView)lList.Content).TryCallback("ShowMovie", "https://nl.wikipedia.org/"));
-        await Until(() => Top(lPage) is RxKioskWebViewPage p && p.Title == "Wikipedia");
-        var lSite = (RxKioskWebViewPage)Top(lPage);
-        await OnMain(() => lSite._WebView._WebView.TryCallback("ShowPage", "https://nl.wikipedia.org/wiki/Kaas")); // a link in the site
+        string lSite = Preferences.StandardBackendURL + "krant.html";
+        Assert.Contains("Native('ShowMovie','" + lSite + "')", lList._HTMLStr);
+        await Native((YoutubeWebView)lList.Content, "ShowMovie", lSite);
+        await Until(() => Top(lPage) is RxKioskWebViewPage p && p.Title == "Krant");
+        var lWeb = ((RxKioskWebViewPage)Top(lPage))._WebView;
+        await Until(() => !lWeb.mStates.IsRunning()); // the site loaded
+        Assert.Contains("Native('ShowPage', new URL('krant-markt.html', location.href).href)", await _Http.GetStringAsync(lSite));
+        await Native(lWeb.WebView, "ShowPage", Preferences.StandardBackendURL + "krant-markt.html"); // its article's link
         await Until(() => Top(lPage) is RxWebViewPopupPage);
         await Leave(lPage);
     }
