@@ -24,7 +24,7 @@ public class ResearchJobTests : JobTest
         var lClient = new MobileServiceClient(Preferences.AzureMobileServicesUrl);
         await lClient.GetTable<WMResearch>().InsertAsync(_Research = new WMResearch { Title = "Geheugen", Published = true, Url = Preferences.StandardWMURL + "dementiawm.html", Duration = 7 * 24 * 3600 });
         await lClient.GetTable<WMQuestion>().InsertAsync(new WMQuestion { Id = "q1", Question = "Hoe voelt u zich?", QType = "open" });
-        await lClient.GetTable<WMTask>().InsertAsync(_Task = new WMTask { WMResearchId = _Research.Id, Title = "Vraag", Type = "open", WMQuestionId = "q1", Url = Preferences.StandardWMURL + "dementiawm.html", Duration = 3600 });
+        await lClient.GetTable<WMTask>().InsertAsync(_Task = new WMTask { WMResearchId = _Research.Id, Title = "Vraag", Type = "open", WMQuestionId = "q1", Url = Preferences.StandardWMURL + "wmtaak.html", Duration = 3600 });
     }
 
     public override Task DisposeAsync()
@@ -48,9 +48,6 @@ public class ResearchJobTests : JobTest
     // The phone's home page, where the task pages open.
     static async Task<MobileMainPage> Home() => RxInitPage.mThis._MobileMainPage = (MobileMainPage)await OnMain(() => Show(new MobileMainPage()));
 
-    // What the web engine does when pWeb has loaded its page.
-    static void Loaded(WebView pWeb) => pWeb.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, pWeb.Source, "", WebNavigationResult.Success));
-
     static T Find<T>(Element pRoot) => All(pRoot).OfType<T>().First();
 
     // The task view of a page is in a window (IsWindowAskJoin...) and done refreshing.
@@ -62,7 +59,8 @@ public class ResearchJobTests : JobTest
         var lPage = await OnMain(() => Show(New("MobileTaskPage")));
         var lView = All(lPage).First(e => e.GetType().Name == "TaskView");
         await InWindow(lView, "IsWindowAskJoin");
-        await OnMain(() => Find<YoutubeWebView>(lView).TryCallback("AcceptConditions", "")); // the page's script: the conditions accepted
+        Assert.Contains("Native('AcceptConditions', '')", await _Http.GetStringAsync(_Research.Url));
+        await Native(Find<YoutubeWebView>(lView), "AcceptConditions", ""); // the page's button: the conditions accepted
         await InWindow(lView, "IsWindowAskParticipate");
         Assert.Equal(_Carer.Id, (await Rows<WMAccount>()).Single().UserId);
         await Tap(lView, Strings.Participating);
@@ -103,7 +101,7 @@ public class ResearchJobTests : JobTest
     {
         var lView = All(await OnMain(() => Show(New("MobileTaskPage")))).First(e => e.GetType().Name == "TaskView");
         await InWindow(lView, "IsWindowAskJoin");
-        await OnMain(() => Find<YoutubeWebView>(lView).TryCallback("DoNotAsk", ""));
+        await Native(Find<YoutubeWebView>(lView), "DoNotAsk", "");
         await Until(() => Rows<User>().Result.Single(u => u.Id == _Carer.Id).WMUserid == Preferences._WMUserIdDoNotAsk);
         Assert.Empty(await Rows<WMAccount>());
     }
@@ -120,13 +118,10 @@ public class ResearchJobTests : JobTest
         await OnMain(() => Field<ListView>(lView, "mTaskView").SelectedItem = Field<System.Collections.IList>(lView, "mTaskList")[0]);
         await Until(() => OnMain(() => lMain.Navigation.NavigationStack.Last() is RxWMTaskPage).Result);
         var lPage = (RxWMTaskPage)lMain.Navigation.NavigationStack.Last();
-        var (lWeb, lScripts) = (Field<YoutubeWebView>(Field<RxRUWebView>(lPage, "_WebView"), "_WebView"), new List<string>());
-        lWeb.EvalRequested += (s, e) => lScripts.Add(e.Script);
-        await OnMain(() => { ((IPageController)lPage).SendAppearing(); Loaded(Field<YoutubeWebView>(lPage, "_LoadingView")); return 0; });
-        await Until(() => OnMain(() => lWeb.Source is HtmlWebViewSource).Result); // the task's page fetched
-        await OnMain(() => { Loaded(lWeb); return 0; });
-        await Until(() => lScripts.Contains("SetVraag(\"Hoe voelt u zich?\")"));
-        await OnMain(() => lWeb.TryCallback("OnAnswered", "Goed"));
+        var lWeb = Field<YoutubeWebView>(Field<RxRUWebView>(lPage, "_WebView"), "_WebView");
+        await Until(() => OnMain(() => !Field<YoutubeWebView>(lPage, "_LoadingView").IsVisible).Result); // the task's page loaded and filled in
+        Assert.Contains("Native('OnAnswered', $('invoer').value)", ((HtmlWebViewSource)lWeb.Source).Html);
+        await Native(lWeb, "OnAnswered", "Goed"); // the answer typed and "Klaar" tapped
         await Until(() => OnMain(() => Button(lPage, Strings.WMSubmit).IsVisible).Result);
         await Tap(lPage, Strings.WMSubmit);
         await Until(() => Rows<WMAnswer>().Result.Count == 1);
