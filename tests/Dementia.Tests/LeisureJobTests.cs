@@ -136,6 +136,10 @@ public class LeisureJobTests : JobTest
         await PressHelp(All(lPage).OfType<MobileRegisterHeader>().Single(), typeof(MobileBaseHeader));
         await Until(() => Top(lPage) is MobileWebViewPage);
         Assert.StartsWith(Preferences.StandardHelpURL + "registreren.html?cclear=", Field<string>(((MobileWebViewPage)Top(lPage))._WebView, "_URLStr"));
+        var lSignIn = await OnMain(() => Show(New("MobileAanmeldenPage"))); // the sign-in page's help: more information
+        await PressHelp(All(lSignIn).OfType<MobileRegisterHeader>().Single(), typeof(MobileBaseHeader));
+        await Until(() => Top(lSignIn) is MobileWebViewPage);
+        Assert.True((await _Http.GetAsync(Field<string>(((MobileWebViewPage)Top(lSignIn))._WebView, "_URLStr"))).IsSuccessStatusCode);
     }
 
     [Fact]
