@@ -58,10 +58,9 @@ namespace Dementia
                         continue;
 
                     Console.WriteLine("Checking list:" + lA.DisplayTitle+":"+lT.TotalMinutes+" :"+lA.AlarmTime+" :"+lShowSpan.TotalMinutes);
-                    // The alarm fires anywhere within 6 minutes before or after the alarm moment.
-                    // Because mShowTime and IsShown are only written here, each call inside the
-                    // window can fire again.
-                    if (Math.Abs(lT.TotalMinutes)<=6)
+                    // The alarm fires once, anywhere within 6 minutes before or after the alarm
+                    // moment.
+                    if (Math.Abs(lT.TotalMinutes)<=6 && !lA.IsShown)
                     {
                         lA.IsShown=true;
                         lA.mShowTime = DateTime.Now;

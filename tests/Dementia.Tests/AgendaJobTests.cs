@@ -65,6 +65,8 @@ public class AgendaJobTests : JobTest
         await OnMain(() => { RxAlarmPage.RefreshList(); return 0; });
         RxAlarmPage lAlarm = null;
         await Until(() => (lAlarm = OnMain(() => Application.Current.MainPage.Navigation.NavigationStack.OfType<RxAlarmPage>().LastOrDefault()).Result) != null);
+        await OnMain(() => { RxAlarmPage.CheckAlarm(); return 0; }); // the next minute's check comes while it shows
+        Assert.Single(await OnMain(() => Application.Current.MainPage.Navigation.NavigationStack.OfType<RxAlarmPage>().ToList()));
         await OnMain(() => { ((IButtonController)All(All(lAlarm).OfType<AlarmAgendaView>().Single()).OfType<Button>().First()).SendClicked(); return 0; });
         var lClient = new Microsoft.WindowsAzure.MobileServices.MobileServiceClient(Preferences.AzureMobileServicesUrl);
         await Until(() => lClient.GetTable<Appointmentlog>().ToListAsync().Result.Any(l => l.AppointmentId == lAppointment.TemplateId && l.DateConfirm.Date == DateTime.Today));
