@@ -114,8 +114,11 @@ namespace Dementia
 					InvalidateDate ();
 				}
 
-				// Only the day changes; hour and minute of the start stay, seconds become 0.
+				// Only the day changes; hour and minute of the start stay, seconds become 0. The end
+				// moves along, and so does the hidden end date of a one-time appointment.
+				mAppointment.EndDate = mAppointment.EndDate.AddDays ( ( lDateClear - ModelData.ClearTimeDate ( mAppointment.StartDate ) ).TotalDays );
 				mAppointment.StartDate = new DateTime (lDateClear.Year, lDateClear.Month, lDateClear.Day, mAppointment.StartDate.Hour, mAppointment.StartDate.Minute, 0 );
+				if ( mAppointment.RepeatType == TRepeatType.Alleen_deze_datum ) ExpireDate = lDateClear;
 			}
 		}
 

@@ -172,7 +172,8 @@ namespace Dementia
 					InvalidateDate();
 				}				
 				                
-				// Keeps the stored hour and minute and replaces only the day.
+				// Keeps the stored hour and minute and replaces only the day; the end moves along.
+				mAppointment.EndDate = mAppointment.EndDate.AddDays((date - ModelData.ClearTimeDate(mAppointment.StartDate)).TotalDays);
 				mAppointment.StartDate = new DateTime(date.Year, date.Month, date.Day, mAppointment.StartDate.Hour, mAppointment.StartDate.Minute, 0);
 			}
        	}

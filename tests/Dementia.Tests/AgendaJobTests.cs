@@ -72,12 +72,16 @@ public class AgendaJobTests : JobTest
         await Until(() => lClient.GetTable<Appointmentlog>().ToListAsync().Result.Any(l => l.AppointmentId == lAppointment.TemplateId && l.DateConfirm.Date == DateTime.Today));
     }
 
-    // Opens the phone's appointment page on pDay for pAppointment (null: a new one), lets pEdit change it and taps pButton.
-    static Task OnPhonePage(DateTime pDay, ModelAppointment pAppointment, string pTitle, string pButton) => OnMain(async () =>
+    static void PickStart(Page pPage, string pView, DateTime pDay) => Field<RxLabelDatePicker>(All(pPage).First(e => e.GetType().Name == pView), "mStartDate").DatePicker.Date = pDay;
+
+    // Opens the phone's appointment page on pDay for pAppointment (null: a new one), gives it pTitle (and pMoveTo as start day) and taps pButton.
+    static Task OnPhonePage(DateTime pDay, ModelAppointment pAppointment, string pTitle, string pButton, DateTime? pMoveTo = null) => OnMain(async () =>
     {
         var lPage = await Show(New("MobileAddAgendaPage", pDay, pAppointment));
         // As its renderer would; then its DisplayAlert reaches the alert answered in the test.
         lPage.IsPlatformEnabled = true;
+        if (pMoveTo != null)
+            PickStart(lPage, "MobileAppointmentDate", pMoveTo.Value);
         if (pTitle != null)
             Field<RxLabelEntry>(All(lPage).First(e => e.GetType().Name == "MobileAppointmentTitleDescription"), "mTitle").ValueText = pTitle;
         Button(lPage, pButton).Command.Execute(null);
@@ -94,9 +98,9 @@ public class AgendaJobTests : JobTest
         var lDay = DateTime.Today.AddDays(1);
         await OnPhonePage(lDay, null, "Kapper", Strings.Save);
         await Until(() => Rows<Appointment>().Result.SingleOrDefault()?.Title == "Kapper");
-        await OnPhonePage(lDay, OnMain(() => ModelData.GetAppointments(lDay).Single()).Result, "Tandarts", Strings.Save);
-        await Until(() => Rows<Appointment>().Result.Single().Title == "Tandarts");
-        await OnPhonePage(lDay, OnMain(() => ModelData.GetAppointments(lDay).Single()).Result, null, Strings.DELETE);
+        await OnPhonePage(lDay, OnMain(() => ModelData.GetAppointments(lDay).Single()).Result, "Tandarts", Strings.Save, lDay.AddDays(1));
+        await Until(() => Rows<Appointment>().Result.Single() is { Title: "Tandarts" } a && a.TimeStart.Date == lDay.AddDays(1) && a.TimeEnd == a.TimeStart.AddHours(1));
+        await OnPhonePage(lDay, OnMain(() => ModelData.GetAppointments(lDay.AddDays(1)).Single()).Result, null, Strings.DELETE);
         await Until(() => Rows<Appointment>().Result.Count == 0);
 
         var lSeries = new ModelAppointment(TAgendaType.Medicijnen, "Pillen", DateTime.Today.AddHours(23), DateTime.Today.AddHours(23.5)) { RepeatType = TRepeatType.Dagelijks_herhalen, ExpireDate = DateTime.Today.AddDays(5) };
@@ -112,14 +116,16 @@ public class AgendaJobTests : JobTest
     [Fact]
     public async Task TabletAddsAnAppointmentInTwoSteps()
     {
+        var lDay = DateTime.Today.AddDays(1);
         await OnMain(async () =>
         {
-            var lPage = await Show(New("AddAgendaPage", DateTime.Today.AddDays(1)));
+            var lPage = await Show(New("AddAgendaPage", DateTime.Today)); // "+" on today's day view, then tomorrow as start day
+            PickStart(lPage, "AppointmentDate", lDay);
             Button(lPage, Strings.NEXT).Command.Execute(null);
             Field<RxLabelEntry>(All(lPage).First(e => e.GetType().Name == "AppointmentTitleDescription"), "mTitle").ValueText = "Kapper";
             Button(lPage, Strings.Save).Command.Execute(null);
             return 0;
         });
-        await Until(() => Rows<Appointment>().Result.SingleOrDefault()?.Title == "Kapper");
+        await Until(() => Rows<Appointment>().Result.SingleOrDefault() is { Title: "Kapper" } a && a.TimeStart.Date == lDay && a.TimeEnd == a.TimeStart.AddHours(1));
     }
 }
