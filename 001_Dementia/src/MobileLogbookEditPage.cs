@@ -140,9 +140,8 @@ namespace Dementia
             {
                 mCategorie.Picker.Items.Add(ModelData.ConvertToString((ModelData.TLogCategory)lIndex));
             }
-            // Index 0 is only a starting value. It is replaced further down by the entry's own
-            // category.
-            mCategorie.Picker.SelectedIndex = 0;
+            // Starts at the entry's own category; its change event writes it into the edited copy.
+            mCategorie.Picker.SelectedIndex = mNewLog.Userlog.Category;
             mCategorie.Picker.IsEnabled  = !pViewOnly;
 
             mStartTime = new RxLabelTimePicker {

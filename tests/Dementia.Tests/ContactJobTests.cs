@@ -41,16 +41,23 @@ public class ContactJobTests : JobTest
     [InlineData("MobileLogbookEditPage")]
     public async Task ANoteWrittenInTheLogbookIsStoredForThePatient(string pPage)
     {
-        await OnMain(async () =>
+        // Opens the page on pItem (null: a new note), types pText, picks category pCategory (if any) and saves.
+        Task Write(MijnLogItem pItem, string pText, int pCategory = -1) => OnMain(async () =>
         {
-            var lPage = await Show(New(pPage, DateTime.Today, new List<MijnLogItem>(), null, false));
-            Field<RxLabelEditor>(lPage, "mEditor").Entry.Text = "Goed geslapen";
+            var lPage = await Show(New(pPage, DateTime.Today, new List<MijnLogItem>(), pItem, false));
+            Field<RxLabelEditor>(lPage, "mEditor").Entry.Text = pText;
+            if (pCategory >= 0)
+                Field<RxLabelPicker>(lPage, "mCategorie").Picker.SelectedIndex = pCategory;
             Button(lPage, Strings.Save).Command.Execute(null);
             return 0;
         });
+        await Write(null, "Goed geslapen", 3);
         await Until(() => Rows<Userlog>().Result.Count == 1);
         var lLog = (await Rows<Userlog>()).Single();
-        Assert.Equal(("Goed geslapen", _Patient.Id, _Carer.Id), (lLog.Comments, lLog.UserId, lLog.OwnerId));
+        Assert.Equal(("Goed geslapen", _Patient.Id, _Carer.Id, 3), (lLog.Comments, lLog.UserId, lLog.OwnerId, lLog.Category));
+        await Write(new MijnLogItem(lLog), "Slecht geslapen"); // the edited note keeps its category
+        await Until(() => Rows<Userlog>().Result.Single().Comments == "Slecht geslapen");
+        Assert.Equal(3, (await Rows<Userlog>()).Single().Category);
     }
 
     [Theory]
