@@ -103,7 +103,10 @@ namespace Dementia
 					else
 					{
 						RxStats.LogAction(_IsNew ? "Moment.Create" : "Moment.Edit", string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
-						MobileMomentsPage._IsDirty = false;
+						// The photos added here join the moment, which takes the typed title.
+						_MomentGroupList.AddRange(_MomentNewList);
+						UpdateCurrentTitle(_Header != null ? _Header._HeaderText : mEntryName.ValueText);
+						SendMomentUpdateMsg();
 						InternalReturn();
 					}
 				});
@@ -166,6 +169,8 @@ namespace Dementia
 									await MomentService.Instance.Delete(m);
 								_MomentGroupList = new List<Moment>();
 								_MomentDeleteList = new List<Moment>();
+								MobileMomentsPage._IsDirty = true;
+								SendMomentUpdateMsg();
 								InternalReturn();
 							}
 						});

@@ -143,6 +143,12 @@ namespace Dementia
 
                         return;
 					}
+
+					// The photos added here join the moment, which takes the typed title.
+					_MomentGroupList.AddRange(_MomentNewList);
+					UpdateCurrentTitle(lTitle);
+					SendMomentUpdateMsg();
+					InternalReturn();
 				});
 
 				Command lReturn				= new Command((o)=> 

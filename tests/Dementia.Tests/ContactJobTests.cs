@@ -16,6 +16,7 @@ public class ContactJobTests : JobTest
         AccountService.Instance.User = _Carer;
         AccountService.Instance.Patient = _Patient;
         AccountService.Instance.Account = new Account { Id = "a1", UserId = _Carer.Id };
+        MomentService.Instance.Clear(); // no album of an earlier test's server
     }
 
     static object Call(object pObject, string pName, params object[] pArgs) => pObject.GetType().GetMethod(pName).Invoke(pObject, pArgs);
@@ -72,24 +73,34 @@ public class ContactJobTests : JobTest
         Assert.Equal("Zee", ((List<MomentViewModel>)lAlbum.GetValue(lPage))[0]._Title);
     }
 
-    [Fact]
-    public async Task APhotoPickedForANewMomentIsUploadedAndSaved()
+    [Theory]
+    [InlineData("MomentsPage")]
+    [InlineData("MobileMomentsPage")]
+    public async Task ANewMomentFromTheAlbumIsSavedUnderTheTypedTitleAndShown(string pAlbum)
     {
+        var lEls = await Pushes(_Patient);
+        await MomentService.Instance.SendMoment(new MemoryStream(new byte[] { 1, 2, 3 }), new List<User> { _Patient }, DateTime.Now, "Strand", "", "strand.jpg");
         string lPhoto = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".jpg");
         File.WriteAllBytes(lPhoto, new byte[] { 255, 216, 1, 2 });
         XLabs.Platform.Services.Media.MediaPicker.Pictures.Enqueue(lPhoto);
         Acr.UserDialogs.UserDialogs.Answers.Enqueue(Strings.SelectPhotoFromLibrary);
-        await OnMain(async () =>
-        {
-            var lPage = await Show(New("MobileMomentEditPage", "Zee", new List<Moment>()));
-            Field<dynamic>(lPage, "mEntryName").ValueText = "Zee";
-            Call(lPage, "MomentImageClicked");
-            return 0;
-        });
-        await Until(() => Rows<Moment>().Result.Count == 1);
-        var lMoment = (await Rows<Moment>()).Single();
-        Assert.Equal("Zee", lMoment.Title);
-        Assert.Equal(new byte[] { 255, 216, 1, 2 }, await _Http.GetByteArrayAsync(lMoment.MomentUrl));
+        var lAlbum = New(pAlbum);
+        Func<int> lShown = () => (lAlbum.GetType().GetProperty("_SourceData", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(lAlbum) as List<MomentViewModel>)?.Count ?? 0;
+        await OnMain(() => Show(lAlbum));
+        await Until(() => lShown() == 1);
+        await OnMain(() => Call(lAlbum, "EditNew")); // "+": a new moment under a unique title
+        await Until(() => Top(lAlbum) != lAlbum);
+        var lPage = Top(lAlbum);
+        await OnMain(() => { lAlbum.SendDisappearing(); lPage.SendAppearing(); return 0; }); // as the navigation does
+        await OnMain(() => { Field<MomentEditViewModel>(lPage, "_Header")._HeaderText = "Zee"; return Call(lPage, "MomentImageClicked"); }); // the title typed in its header row, then a photo
+        await Until(() => OnMain(() => ((System.Collections.IList)All(lPage).OfType<ListView>().Single().ItemsSource).Count == 3).Result); // header, photo, add row
+        await Tap(lPage, Strings.Save);
+        await Until(() => Rows<Moment>().Result.Any(m => m.Title == "Zee"));
+        Assert.Equal(new byte[] { 255, 216, 1, 2 }, await _Http.GetByteArrayAsync((await Rows<Moment>()).Single(m => m.Title == "Zee").MomentUrl));
+        await Until(() => Top(lAlbum) == lAlbum);
+        await OnMain(() => { lAlbum.SendAppearing(); return 0; }); // back in the album
+        await Until(() => lShown() == 2);
+        await Until(() => lEls().Contains("type=moments")); // her tablet reloads its album
     }
 
     [Fact]
