@@ -91,15 +91,12 @@ public class ContactJobTests : JobTest
         await OnMain(() => Call(lAlbum, "EditNew")); // "+": a new moment under a unique title
         await Until(() => Top(lAlbum) != lAlbum);
         var lPage = Top(lAlbum);
-        await OnMain(() => { lAlbum.SendDisappearing(); lPage.SendAppearing(); return 0; }); // as the navigation does
         await OnMain(() => { Field<MomentEditViewModel>(lPage, "_Header")._HeaderText = "Zee"; return Call(lPage, "MomentImageClicked"); }); // the title typed in its header row, then a photo
         await Until(() => OnMain(() => ((System.Collections.IList)All(lPage).OfType<ListView>().Single().ItemsSource).Count == 3).Result); // header, photo, add row
         await Tap(lPage, Strings.Save);
         await Until(() => Rows<Moment>().Result.Any(m => m.Title == "Zee"));
         Assert.Equal(new byte[] { 255, 216, 1, 2 }, await _Http.GetByteArrayAsync((await Rows<Moment>()).Single(m => m.Title == "Zee").MomentUrl));
-        await Until(() => Top(lAlbum) == lAlbum);
-        await OnMain(() => { lAlbum.SendAppearing(); return 0; }); // back in the album
-        await Until(() => lShown() == 2);
+        await Until(() => lShown() == 2); // back in the album
         await Until(() => lEls().Contains("type=moments")); // her tablet reloads its album
     }
 
