@@ -128,9 +128,16 @@ namespace Dementia
             return lChats;
         }
 
-        public Task<List<Chat>> GetChats(string pFromId, string pToId)
+        /// <summary>
+        /// The conversation between the two ids, oldest first: ContactPage shows it in this order
+        /// and takes the chats past its own count as the new ones.
+        /// </summary>
+        public async Task<List<Chat>> GetChats(string pFromId, string pToId)
         {
-            return GetChats(string.Empty, pFromId, pToId);
+            List<Chat> lChats = await GetChats(string.Empty, pFromId, pToId);
+            lChats.Reverse();
+
+            return lChats;
         }
 
         /// <summary>

@@ -219,7 +219,9 @@ namespace Dementia
                     foreach (Chat theChat in _ChatList)
                     {
                         System.Console.WriteLine("***GetChats::FROM:" + theChat.from + " ID:" + theChat.Id + " TEXT:" + theChat.text);
+                        BatchAddChat(new ModelChat(theChat, false), false);
                     }
+                    InternalScrollChat();
                 } else
                 {
                     System.Console.WriteLine("GetChats+NO DATA");
@@ -306,7 +308,7 @@ namespace Dementia
 
 		/// <summary>
 		/// A cached list is drawn at once and then updated from the server. With no cache, it
-		/// fetches the full conversation, sent by the user to the contact.
+		/// fetches the full conversation with the contact and draws it.
 		/// </summary>
 		public void LoadChats()
 		{

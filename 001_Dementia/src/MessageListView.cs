@@ -69,10 +69,10 @@ namespace Dementia
                 FontAttributes = FontAttributes.None,
             });
             // Messages from today show the today label plus the time; older ones show day, month
-            // name and time. "hh" is the 12-hour clock without AM or PM.
+            // name and time, on the 24-hour clock.
             textFormat.Spans.Add(new Span
             {
-                Text = "\n" + ((ModelData.ClearTimeDate(DateTime.Now).CompareTo(ModelData.ClearTimeDate(pChat.Date)) == 0) ? Strings.ChatToday + pChat.Date.ToString("hh:mm", ModelData.Culture) : pChat.Date.ToString("dd MMMM hh:mm", ModelData.Culture)),
+                Text = "\n" + ((ModelData.ClearTimeDate(DateTime.Now).CompareTo(ModelData.ClearTimeDate(pChat.Date)) == 0) ? Strings.ChatToday + pChat.Date.ToString("HH:mm", ModelData.Culture) : pChat.Date.ToString("dd MMMM HH:mm", ModelData.Culture)),
                 ForegroundColor = RxColors.DESKTOP_TEXT_COLOR,
                 FontSize = RxFonts.FontsizeS,
                 FontAttributes = FontAttributes.None,

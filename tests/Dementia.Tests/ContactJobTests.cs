@@ -22,19 +22,31 @@ public class ContactJobTests : JobTest
     static object Call(object pObject, string pName, params object[] pArgs) => pObject.GetType().GetMethod(pName).Invoke(pObject, pArgs);
 
     [Fact]
-    public async Task ChatTypedOnThePhoneIsStoredAndPushedToTheContact()
+    public async Task ChatsTypedOnThePhoneAreStoredPushedAndShownOnTheContactsTablet()
     {
         var lEls = await Pushes(_Patient);
-        await OnMain(async () =>
+        var lPhone = New("MobileChatPage", _Patient);
+        foreach (var lText in new[] { "Hallo Els", "Tot straks" })
         {
-            var lPage = New("MobileChatPage", _Patient);
-            Field<Editor>(lPage, "mEditor").Text = "Hallo Els";
-            Field<dynamic>(lPage, "mSendBtn").Command.Execute(null);
-            return 0;
-        });
-        await Until(() => Rows<Chat>().Result.Count == 1);
-        Assert.Equal("Hallo Els", (await Rows<Chat>()).Single().Message);
+            await OnMain(() => { Field<Editor>(lPhone, "mEditor").Text = lText; Field<dynamic>(lPhone, "mSendBtn").Command.Execute(null); return 0; });
+            await Until(() => Rows<Chat>().Result.Any(c => c.Message == lText));
+        }
         await Until(() => lEls().Contains("cmd=chat"));
+        foreach (var lChat in await Rows<Chat>()) // sent last evening
+        {
+            lChat.Sent = DateTime.Today.AddHours(-3).AddMinutes(lChat.Message == "Hallo Els" ? 53 : 54);
+            await new MobileServiceClient(Preferences.AzureMobileServicesUrl).GetTable<Chat>().UpdateAsync(lChat);
+        }
+        // Els opens Jan's chat on her tablet.
+        (AccountService.Instance.User, AccountService.Instance.Patient, AccountService.Instance.Account) = (_Patient, null, new Account { Id = "a2", UserId = _Patient.Id });
+        var lPage = await OnMain(() => Show(New("ContactPage", new ContactInfoView(_Carer))));
+        Func<string> lShown = () => OnMain(() => string.Concat(All(lPage).OfType<Label>().Select(l => l.FormattedText?.ToString()))).Result.Replace("\n", " ");
+        await Until(() => lShown().Contains("Tot straks"));
+        Assert.Matches("Hallo Els .*21:53.*Tot straks .*21:54", lShown());
+        await ChatService.Instance.SendChat(_Carer.UniqueId, _Carer.FullName, _Patient.UniqueId, _Patient.FullName, "Ben er zo"); // from his phone, while her chat is open
+        RxNotificationHub.SetDeviceInfo();
+        RxNotificationHub.ProcessMessage("", "fid=" + _Carer.UniqueId + ";cmd=chat;"); // as her device's receiver hands on the push
+        await Until(() => lShown().Contains("Ben er zo"));
     }
 
     [Theory]
