@@ -365,7 +365,7 @@ namespace Backend
 				JObject lAccount = AccountOf(pStore, lEmail);
 				if (lAccount == null) return "error=404;";
 				JObject lMail = pStore.All("Outbox").LastOrDefault(m => Tables.Same(Tables.Get(m, "email"), lEmail));
-				if (lMail == null || Tables.Get(lMail, "code") != Decode(pQuery, "code").Trim()) return "error=405;";
+				if (lMail == null || Tables.Get(lMail, "code") != Decode(pQuery, "code").Trim()) return "error=400;";
 				pStore.Update("Account", Tables.Get(lAccount, "id"), new JObject { ["password"] = Decode(pQuery, "pwd") });
 				pStore.Delete("Outbox", Tables.Get(lMail, "id"));
 				return "error=0;";

@@ -126,9 +126,15 @@ public class AccountJobTests : IAsyncLifetime
 		lPage = await WaitFor("WachtwoordPage");
 
 		var lMail = JArray.Parse(await new HttpClient().GetStringAsync(Preferences.AzureMobileServicesUrl + "tables/Outbox"));
-		EntryOf(lPage, Strings.Bevestigingscode).Text = (string)lMail[0]["code"];
+		EntryOf(lPage, Strings.Bevestigingscode).Text = "000000";
 		EntryOf(lPage, Strings.EntryPassword).Text = "nieuw123";
 		EntryOf(lPage, Strings.EntryPasswordVerify).Text = "nieuw123";
+		using (var lPrinted = new Printed())
+		{
+			await Tap(lPage, Strings.Edit);
+			await VideoCallTests.Until(() => lPrinted.Shows(string.Format(Strings.ErrorInvalidConfirmcode, "000000")));
+		}
+		EntryOf(lPage, Strings.Bevestigingscode).Text = (string)lMail[0]["code"];
 		await Tap(lPage, Strings.Edit);
 		await WaitFor("RxInitPage");
 		Assert.True(await AccountService.Instance.Login(new Account { Username = "els@example.nl", Password = "nieuw123" }));
@@ -173,4 +179,17 @@ public class AccountJobTests : IAsyncLifetime
 		await Tap(lSettings, Strings.SubscriptionCodeSend);
 		await VideoCallTests.Until(() => AccountService.Instance.User.ValidUntil > DateTime.Now.AddDays(29));
 	}
+}
+
+// What the app prints (the dialogs stand-in prints each dialog it shows) while this is kept.
+sealed class Printed : StringWriter
+{
+	readonly TextWriter _Old = Console.Out;
+
+	public Printed() { Console.SetOut(this); }
+
+	// Console.Out writes under its own lock.
+	public bool Shows(string pText) { lock (Console.Out) return ToString().Contains(pText); }
+
+	protected override void Dispose(bool pDisposing) { Console.SetOut(_Old); base.Dispose(pDisposing); }
 }
