@@ -569,10 +569,8 @@ namespace Dementia
 					{
 						ReturnToPreviousPage();
 					}
-					else if (mAccount.HasSubscription)
+					else
 					{
-						// A false result without a subscription shows nothing here, so any message
-						// for that case has to come from the login call itself.
 						await UserDialogs.Instance.AlertAsync (string.Format (Strings.InvalidLoginUser, Username), 
 							Strings.ErrorTitle, 
 							Strings.OK);				

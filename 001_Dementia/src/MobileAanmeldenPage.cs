@@ -453,11 +453,7 @@ namespace Dementia
 						// A successful login pops this page.
 						ReturnToPreviousPage();
 				    } else {
-						// A failed login shows an alert only when the account has a subscription.
-						// Otherwise this method shows nothing.
-						if (account.HasSubscription) {
-						    await UserDialogs.Instance.AlertAsync(string.Format(Strings.InvalidLoginUser, Username), Strings.ErrorTitle, Strings.OK);
-						}
+						await UserDialogs.Instance.AlertAsync(string.Format(Strings.InvalidLoginUser, Username), Strings.ErrorTitle, Strings.OK);
 					}
 	        	} else {
 				    await UserDialogs.Instance.AlertAsync(Strings.NoInternetConnection, Strings.ErrorTitle, Strings.OK);

@@ -104,7 +104,18 @@ public class AccountJobTests : IAsyncLifetime
 	[Fact]
 	public async Task TabletSignsInByHandAndAtTheNextStartByItself()
 	{
-		await SignIn();
+		Start("tablet");
+		Page lPage = await WaitFor("AanmeldenPage");
+		EntryOf(lPage, Strings.EntryEmail).Text = "els@example.nl";
+		EntryOf(lPage, Strings.EntryPassword).Text = "fout";
+		using (var lPrinted = new Printed())
+		{
+			await Tap(lPage, Strings.Aanmelden);
+			await VideoCallTests.Until(() => lPrinted.Shows(string.Format(Strings.InvalidLoginUser, "els@example.nl")));
+		}
+		EntryOf(lPage, Strings.EntryPassword).Text = "geheim";
+		await Tap(lPage, Strings.Aanmelden);
+		await WaitFor("MijnDagPage");
 		Assert.Equal("Els", AccountService.Instance.User.Firstname);
 
 		// The next start signs in with the login Akavache keeps, nobody types.
