@@ -186,6 +186,12 @@ public class AccountJobTests : IAsyncLifetime
 		var lSettings = await Settings(await SignIn());
 		var lClient = new Microsoft.WindowsAzure.MobileServices.MobileServiceClient(Preferences.AzureMobileServicesUrl);
 		await new HttpClient().PostAsync(Preferences.AzureMobileServicesUrl + "tables/Subscriptioncode", new StringContent("{\"code\":\"ABCD1234\",\"days\":30}", System.Text.Encoding.UTF8, "application/json"));
+		UserDialogs.Answers.Enqueue("WXYZ9876");
+		using (var lPrinted = new Printed())
+		{
+			await Tap(lSettings, Strings.SubscriptionCodeSend);
+			await VideoCallTests.Until(() => lPrinted.Shows(string.Format(Strings.ErrorCodeOnBekendOpServer, "WXYZ9876")));
+		}
 		UserDialogs.Answers.Enqueue(" abcd-1234");
 		await Tap(lSettings, Strings.SubscriptionCodeSend);
 		await VideoCallTests.Until(() => AccountService.Instance.User.ValidUntil > DateTime.Now.AddDays(29));
