@@ -288,13 +288,18 @@ namespace Backend
 		{
 			string lUser = pKind == "kt" ? pQuery["kt"] : pKind == "useridinit" ? pQuery["userid"] : pQuery["user"];
 			JObject lAccount = pStore.All("Account").Where(a => Same(Get(a, "username"), lUser)).OrderBy(a => Get(a, "createdAt")).LastOrDefault();
+			if (lAccount == null && pKind == "useridinit" && pStore.Find("User", lUser) != null)
+			{
+				// The login named by an existing user's id (temporary patients get theirs from createTempPatient).
+				lAccount = pStore.Insert("Account", new JObject { ["username"] = lUser, ["userId"] = lUser });
+			}
 			if (lAccount == null)
 			{
 				return Results.Problem("Unknown user.", statusCode: 401);
 			}
 			if (pKind == "useridinit")
 			{
-				// A login by user id without password: only the temporary patients (userapi createTempPatient) have an account named by their user id.
+				// A login by user id without password.
 				return Results.Text(ForReading(lAccount).ToString(), "application/json");
 			}
 			string lPassword = pKind == "kt" ? pQuery["zorg"] : pQuery["password"];

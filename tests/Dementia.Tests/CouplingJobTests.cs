@@ -142,9 +142,12 @@ public class CouplingJobTests : JobTest
     }
 
     [Fact]
-    public async Task TheCaregiverLogsInAsHisTemporaryCareReceiverOnThisDevice()
+    public async Task TheCaregiverLogsInAsHisCareReceiverOnThisDevice()
     {
-        await _Http.GetStringAsync("api/userapi?createTempPatient=true&userid=" + _Carer.Id);
+        var (lEls, lClient) = (await ServiceTests.NewUser("PATIENT", "PATI-0001", "els@example.nl"), new MobileServiceClient(Preferences.AzureMobileServicesUrl));
+        _Carer.Patient = lEls.Id;
+        await lClient.GetTable<User>().UpdateAsync(_Carer);
+        await lClient.GetTable<Friendship>().InsertAsync(new Friendship { User1Id = _Carer.UniqueId, User2Id = lEls.UniqueId });
         Assert.True(await AccountService.Instance.Login(new Account { Username = "jan@example.nl", Password = "geheim" }));
         string lPatientId = AccountService.Instance.Patient.Id;
         var lPage = await OnMain(async () => { var p = New("InstellingenPatientPage"); await App.Instance.Navigation.PushAsync(p); return p; });
