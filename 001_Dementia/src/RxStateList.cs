@@ -88,13 +88,16 @@ namespace Dementia
 		}
 
 
+		// A timer whose stop is pending counts as stopped: Start keeps it going.
 		public bool IsRunning()
 		{
-			return _TimerStarted;
+			return _TimerStarted && !mStopFlag;
 		}
 
 		public void Start(int pTimeOutMilliSecs)
 		{
+			// Clears any stop requested before start, so an earlier Stop does not end this timer.
+			mStopFlag = false;
 			if (_TimerStarted)
 			{
 				Console.WriteLine ("RxStateList: Start : already started");
@@ -104,8 +107,6 @@ namespace Dementia
 			// mStopFlag and returns false.
 			_TimerStarted = true;
 			Console.WriteLine ("mTimer.Start:" + this.mStopFlag + ":" + this.GetCurrentState());
-			// Clears any stop requested before start, so an earlier Stop does not end this timer.
-			mStopFlag = false;
 			Device.StartTimer(
 				TimeSpan.FromMilliseconds(pTimeOutMilliSecs), () =>
             {
@@ -390,6 +391,8 @@ namespace Dementia
 
 			if (F != null)
 			{
+				// A request made before is dropped, or the next tick would apply it over this state.
+				mRequestState = null;
 				Set (F);
 				return true;
 			}

@@ -70,9 +70,11 @@ public class CouplingJobTests : JobTest
         SignIn(_Carer);
         var lPage = await Welcome(Strings.WelcomeNew, "RegistrerenZorgontvangerPage");
         bool lCoupled = false;
+        var lStates = RxInitPage.mThis.mStates;
         await OnMain(() =>
         {
-            OnCoupled(lPage, b => lCoupled = b);
+            // Registered soon after the welcome page: the start page's stop, that page's request and StateStop's own, is still pending.
+            OnCoupled(lPage, b => { lCoupled = b; lStates.Start(1000); lStates.Request("StateStop"); lStates.Stop(); });
             Field<RxLabelEntry>(lPage, "mEntryFirstName").ValueText = "Els";
             Field<RxLabelEntry>(lPage, "mEntryLastName").ValueText = "Jansen";
             Field<RxLabelEntry>(lPage, "mEntryEmail").ValueText = "els@example.nl";
@@ -85,6 +87,7 @@ public class CouplingJobTests : JobTest
         Assert.Equal((lEls.Id, _Carer.Id), ((await Rows<User>()).Single(u => u.Id == _Carer.Id).Patient, lEls.Mantelzorger));
         Assert.Single(await Rows<Friendship>(), f => f.User1Id == _Carer.UniqueId && f.User2Id == lEls.UniqueId);
         Assert.True(await AccountService.Instance.AccountExists("els@example.nl"));
+        await Until(() => lStates.GetCurrentState() != "StateInit"); // the start page starts over
     }
 
     [Fact]
