@@ -534,6 +534,9 @@ namespace Dementia
 
 		public async void OnKoppelEvent(bool pSuccess)
 		{
+			// A coupling lost here (the care receiver deleted in her settings) is handled by the main page.
+			if (!pSuccess)
+				MobileMainPage.Instance.OnKoppelUser(AccountService.Instance.User.Patient, false);
 			await Task.Delay(1);
 		}
 

@@ -1109,7 +1109,9 @@ namespace Dementia
 		async public void OnKoppelEvent(bool pSuccess)
 		{
 
-			// Awaits briefly and does nothing else; the linking result is not used here.
+			// A coupling lost here (the care receiver deleted in her settings) is handled by the main page.
+			if (!pSuccess)
+				MobileMainPage.Instance.OnKoppelUser(AccountService.Instance.User.Patient, false);
 			await Task.Delay(1);
 
 		}

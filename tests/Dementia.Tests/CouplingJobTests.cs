@@ -149,6 +149,25 @@ public class CouplingJobTests : JobTest
     }
 
     [Fact]
+    public async Task TheCaregiverDeletesHisCareReceiverOnThePhone()
+    {
+        var lEls = await ServiceTests.NewUser("PATIENT", "PATI-0001", "els@example.nl");
+        _Carer.Patient = lEls.Id;
+        await new MobileServiceClient(Preferences.AzureMobileServicesUrl).GetTable<User>().UpdateAsync(_Carer);
+        SignIn(_Carer, lEls);
+        Assert.True(await FriendService.Instance.CreateFriendshipByCode("PATI-0001"));
+        await FriendService.Instance.RefreshFriendsList();
+        var lMain = (MobileMainPage)await OnMain(() => Show(new MobileMainPage()));
+        await Tap(lMain.Children[0], Strings.PatientInstellingen); // from the agenda tab
+        await Until(() => OnMain(() => (object)Button(lMain.Navigation.NavigationStack.Last(), Strings.ZorgDelete) != null).Result); // her settings
+        Acr.UserDialogs.UserDialogs.Answers.Enqueue(true);
+        await Tap(Top(lMain), Strings.ZorgDelete);
+        await Until(() => Rows<User>().Result.Single(u => u.Id == _Carer.Id).Patient is string p && p != "" && p != lEls.Id); // a temporary care receiver instead
+        Assert.DoesNotContain(await Rows<Friendship>(), f => f.User2Id == lEls.UniqueId);
+        await OnMain(() => { lMain.OnExit(); return 0; });
+    }
+
+    [Fact]
     public async Task TheCaregiverLogsInAsHisCareReceiverOnThisDevice()
     {
         var (lEls, lClient) = (await ServiceTests.NewUser("PATIENT", "PATI-0001", "els@example.nl"), new MobileServiceClient(Preferences.AzureMobileServicesUrl));
