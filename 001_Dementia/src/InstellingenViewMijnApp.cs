@@ -261,6 +261,12 @@ namespace Dementia
                 lIsDirty = true;
             }
 
+            if ((mGameVolume != null) && (mGameVolume.Value != _User.SettingGameVolume))
+            {
+                _User.SettingGameVolume = (int)mGameVolume.Value;
+                lIsDirty = true;
+            }
+
             if ((_SwitchMoments != null) && (_SwitchMoments.Value != _User.SettingScreensaverMomentsOn))
             {
                 _User.SettingScreensaverMomentsOn = _SwitchMoments.Value;

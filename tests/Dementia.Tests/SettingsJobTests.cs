@@ -60,8 +60,9 @@ public class SettingsJobTests : JobTest
         {
             SwitchOn(View(p, "InstellingenViewMijnApp"), Strings.SwitchSpeech);
             Field<RxLabelPicker>(View(p, "InstellingenViewMijnApp"), "mToScreensaverTime").Picker.SelectedIndex = 2;
+            Field<RxLabelSlider>(View(p, "InstellingenViewMijnApp"), "mGameVolume").Value = 40;
         });
-        await Until(() => Rows<User>().Result.Single(u => u.Id == _Patient.Id) is var u && u.SettingSpeechOn && u.SettingToScreensaverTime == 2);
+        await Until(() => Rows<User>().Result.Single(u => u.Id == _Patient.Id) is var u && u.SettingSpeechOn && u.SettingToScreensaverTime == 2 && u.SettingGameVolume == 40);
     }
 
     // Profile, app and rights of the care receiver, all changed at once.
