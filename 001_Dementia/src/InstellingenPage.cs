@@ -235,9 +235,7 @@ namespace Dementia
 					kv.Value.IsVisible = true;
 					kv.Value.Update ();
 				} else {
-					// Hidden views are also updated, so a view that is switched back to already
-					// shows current data.
-					kv.Value.Update ();
+					// A hidden view keeps its edits until they are saved with the others.
 					kv.Value.IsVisible = false;
 				}
 			}

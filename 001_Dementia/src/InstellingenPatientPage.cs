@@ -365,9 +365,7 @@ namespace Dementia
 				}
 				else
 				{
-					// Hidden views are updated before being hidden, the shown view after being
-					// made visible, so every view refreshes on each tab switch.
-					v.Value.Update();
+					// A hidden view keeps its edits until they are saved with the others.
 					v.Value.IsVisible = false;
 				}
 			}

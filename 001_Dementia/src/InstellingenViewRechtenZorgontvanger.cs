@@ -22,7 +22,7 @@ namespace Dementia
             AddRight(Strings.MijnDag + " - " + Strings.Edit, u => u.RechtenAgendaEdit, (u, v) => u.RechtenAgendaEdit = v);
             AddRight(Strings.ChatContact, u => u.RechtenContact, (u, v) => u.RechtenContact = v);
             AddRight(Strings.ChatTitle, u => u.RechtenContactChat, (u, v) => u.RechtenContactChat = v);
-            AddRight(Strings.VideochatCalling, u => u.RechtenContactBellen, (u, v) => u.RechtenContactBellen = v);
+            AddRight(Strings.Videobellen, u => u.RechtenContactBellen, (u, v) => u.RechtenContactBellen = v);
             AddRight(Strings.Spelen, u => u.RechtenSpellen, (u, v) => u.RechtenSpellen = v);
             AddRight(Strings.HELP, u => u.RechtenHelp, (u, v) => u.RechtenHelp = v);
 

@@ -511,6 +511,7 @@ namespace Dementia
 		public static string VersionErrorTitle { get; private set; }
 		public static string VideoCallAlreadyAnswered { get; private set; }
 		public static string VideoCallAlreadyRejected { get; private set; }
+		public static string Videobellen { get; private set; }
 		public static string VideochatCallFailedRetry { get; private set; }
 		public static string VideochatCalling { get; private set; }
 		public static string VideochatMissedCall { get; private set; }

@@ -35,6 +35,13 @@ public class SettingsJobTests : JobTest
 
     static void SwitchOn(Element pView, string pText) => All(pView).OfType<RxLabelSwitch>().First(s => s.Text == pText).Value = true;
 
+    // Taps the tab whose label ends with pName (the tablet's care receiver tabs read "Els's\nrechten"); a face without it has none.
+    static void Tab(Element pPage, string pName)
+    {
+        dynamic lTab = All(pPage).FirstOrDefault(e => (e is RxImageButton || e is RxToggleImage) && ((string)((dynamic)e).Text)?.EndsWith(pName, StringComparison.OrdinalIgnoreCase) == true);
+        lTab?.Command.Execute(lTab.CommandParameter);
+    }
+
     [Theory]
     [InlineData("InstellingenPage", "InstellingenViewGegevens")]
     [InlineData("MobileInstellingenPage", "MobileInstellingenViewGegevens")]
@@ -53,19 +60,22 @@ public class SettingsJobTests : JobTest
         await Until(() => Rows<User>().Result.Single(u => u.Id == _Carer.Id) is var u && u.Name == "Jansen" && u.ProfileImage?.EndsWith(".jpg") == true);
     }
 
+    // With the profile edited on its own tab first: both are saved.
     [Fact]
     public async Task MyAppSettingsAreStoredWithTheUser()
     {
         await SaveSettings("InstellingenPage", _Patient, p =>
         {
+            LastName(View(p, "InstellingenViewGegevens"), "Jansen");
+            Tab(p, Strings.Functies);
             SwitchOn(View(p, "InstellingenViewMijnApp"), Strings.SwitchSpeech);
             Field<RxLabelPicker>(View(p, "InstellingenViewMijnApp"), "mToScreensaverTime").Picker.SelectedIndex = 2;
             Field<RxLabelSlider>(View(p, "InstellingenViewMijnApp"), "mGameVolume").Value = 40;
         });
-        await Until(() => Rows<User>().Result.Single(u => u.Id == _Patient.Id) is var u && u.SettingSpeechOn && u.SettingToScreensaverTime == 2 && u.SettingGameVolume == 40);
+        await Until(() => Rows<User>().Result.Single(u => u.Id == _Patient.Id) is var u && u.SettingSpeechOn && u.SettingToScreensaverTime == 2 && u.SettingGameVolume == 40 && u.Name == "Jansen");
     }
 
-    // Profile, app and rights of the care receiver, all changed at once.
+    // Profile, app and rights of the care receiver, each on its tab, saved at once.
     [Theory]
     [InlineData("InstellingenPatientPage", "InstellingenViewGegevensZorgontvanger", "InstellingenViewRechtenZorgontvanger")]
     [InlineData("MobileInstellingenPatientPage", "MobileInstellingenViewGegevens", "MobileInstellingenViewRechten")]
@@ -74,10 +84,11 @@ public class SettingsJobTests : JobTest
         await SaveSettings(pPage, _Carer, p =>
         {
             LastName(View(p, pProfile), "de Vries");
+            Tab(p, Strings.PatientFuncties);
             SwitchOn(p, Strings.SwitchSpeech);
-            All(p).OfType<RxToggleImage>().FirstOrDefault(t => t.Text == Strings.Rechten)?.Command.Execute(null);
-            SwitchOn(View(p, pRights), Strings.MijnDag);
+            Tab(p, Strings.Rechten);
+            SwitchOn(View(p, pRights), Strings.Videobellen);
         });
-        await Until(() => Rows<User>().Result.Single(u => u.Id == _Patient.Id) is var u && u.Name == "de Vries" && u.SettingSpeechOn && u.RechtenAgenda);
+        await Until(() => Rows<User>().Result.Single(u => u.Id == _Patient.Id) is var u && u.Name == "de Vries" && u.SettingSpeechOn && u.RechtenContactBellen);
     }
 }
