@@ -1131,7 +1131,6 @@ namespace Dementia
 		/// <summary>
 		/// Copies each control value that differs from the User into the User and returns true if
 		/// at least one field changed. Returns false without touching anything when no User is set.
-		/// The game volume is not compared here.
 		/// </summary>
 		public override bool Save()
 		{
@@ -1223,6 +1222,14 @@ namespace Dementia
                 if (mChatVolume.Value != _User.SettingChatVolume)
                 {
                     _User.SettingChatVolume = (int)mChatVolume.Value;
+                    hasChanged = true;
+                }
+            }
+            if (mGameVolume != null)
+            {
+                if (mGameVolume.Value != _User.SettingGameVolume)
+                {
+                    _User.SettingGameVolume = (int)mGameVolume.Value;
                     hasChanged = true;
                 }
             }

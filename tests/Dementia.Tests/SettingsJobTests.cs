@@ -86,9 +86,10 @@ public class SettingsJobTests : JobTest
             LastName(View(p, pProfile), "de Vries");
             Tab(p, Strings.PatientFuncties);
             SwitchOn(p, Strings.SwitchSpeech);
+            All(p).OfType<RxLabelSlider>().Last().Value = 40; // the game volume
             Tab(p, Strings.Rechten);
             SwitchOn(View(p, pRights), Strings.Videobellen);
         });
-        await Until(() => Rows<User>().Result.Single(u => u.Id == _Patient.Id) is var u && u.Name == "de Vries" && u.SettingSpeechOn && u.RechtenContactBellen);
+        await Until(() => Rows<User>().Result.Single(u => u.Id == _Patient.Id) is var u && u.Name == "de Vries" && u.SettingSpeechOn && u.SettingGameVolume == 40 && u.RechtenContactBellen);
     }
 }
