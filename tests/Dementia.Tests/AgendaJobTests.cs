@@ -108,7 +108,7 @@ public class AgendaJobTests : JobTest
     }
 
     [Fact]
-    public async Task TabletAddsAnAppointmentInTwoSteps()
+    public async Task TabletAddsAnAppointmentInTwoStepsAndDeletesIt()
     {
         await OnMain(async () =>
         {
@@ -119,5 +119,18 @@ public class AgendaJobTests : JobTest
             return 0;
         });
         await Until(() => Rows<Appointment>().Result.SingleOrDefault()?.Title == "Kapper");
+
+        // Opened again, as a tap in the week does; delete asks, and yes deletes it.
+        Acr.UserDialogs.UserDialogs.Answers.Enqueue(true);
+        await OnMain(async () =>
+        {
+            var lDay = DateTime.Today.AddDays(1);
+            var lPage = New("AddAgendaPage", lDay);
+            lPage.GetType().GetProperty("Appointment").SetValue(lPage, ModelData.GetAppointments(lDay).Single());
+            await Show(lPage);
+            Button(lPage, Strings.DELETE).Command.Execute(null);
+            return 0;
+        });
+        await Until(() => Rows<Appointment>().Result.Count == 0);
     }
 }

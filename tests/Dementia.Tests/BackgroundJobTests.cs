@@ -102,6 +102,24 @@ public class BackgroundJobTests : JobTest
     }
 
     [Fact]
+    public async Task ALowBatteryOnThePatientsTabletWarnsHerCaregivers()
+    {
+        var lCarers = await Pushes(new User { UniqueId = "mz" + _Patient.UniqueId });
+        SignIn(_Patient);
+        var lBattery = (XLabs.Platform.Device.AndroidDevice.AndroidBattery)XLabs.Ioc.Resolver.Resolve<XLabs.Platform.Device.IDevice>().Battery;
+        (lBattery.Level, lBattery.Charging) = (30, false);
+        try
+        {
+            await OnMain(() => { RxConnectivityChangePage.CheckBattery(); return 0; }); // as the minute timer does
+            await Until(() => lCarers().Contains("cmd=bwarning"));
+        }
+        finally
+        {
+            (lBattery.Level, lBattery.Charging) = (100, true);
+        }
+    }
+
+    [Fact]
     public async Task OnResumeTheUserIsReloadedAndThePatientPinged()
     {
         var lEls = await Pushes(_Patient);
