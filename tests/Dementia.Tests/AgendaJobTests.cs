@@ -31,11 +31,13 @@ public class AgendaJobTests : JobTest
         AgendaService.Instance.AgendaList.Clear();
         await AgendaService.Instance.RefreshList();
 
-        var lPage = await OnMain(() => { var p = new MijnDagPage(); ((IPageController)p).SendAppearing(); return p; });
+        var lPage = await OnMain(() => Show(new MijnDagPage()));
         await Until(() => OnMain(() => All(lPage).OfType<RxDagCarousel>().Single().IsVisible && Shows(All(lPage).OfType<RxDagCarousel>().Single(), "Pillen")).Result);
         var lWeekTab = await OnMain(() => All(lPage).OfType<RxToggleImage>().Single(t => Shows(t, Strings.MijnWeek)));
         await OnMain(() => { lWeekTab.Command.Execute(lWeekTab.CommandParameter); return 0; });
         await Until(() => OnMain(() => All(lPage).OfType<RxWeekCarousel>().Single().IsVisible && Shows(All(lPage).OfType<RxWeekCarousel>().Single(), "Pillen")).Result);
+        // The days are named in the device's language.
+        Assert.True(Shows(All(lPage).OfType<RxWeekCarousel>().Single(), DateTime.Today.ToString("dddd", new System.Globalization.CultureInfo("nl-NL"))));
     }
 
     [Fact]
@@ -106,7 +108,7 @@ public class AgendaJobTests : JobTest
     }
 
     [Fact]
-    public async Task TabletAddsAnAppointmentInTwoSteps()
+    public async Task TabletAddsAnAppointmentInTwoStepsAndDeletesIt()
     {
         await OnMain(async () =>
         {
@@ -117,5 +119,18 @@ public class AgendaJobTests : JobTest
             return 0;
         });
         await Until(() => Rows<Appointment>().Result.SingleOrDefault()?.Title == "Kapper");
+
+        // Opened again, as a tap in the week does; delete asks, and yes deletes it.
+        Acr.UserDialogs.UserDialogs.Answers.Enqueue(true);
+        await OnMain(async () =>
+        {
+            var lDay = DateTime.Today.AddDays(1);
+            var lPage = New("AddAgendaPage", lDay);
+            lPage.GetType().GetProperty("Appointment").SetValue(lPage, ModelData.GetAppointments(lDay).Single());
+            await Show(lPage);
+            Button(lPage, Strings.DELETE).Command.Execute(null);
+            return 0;
+        });
+        await Until(() => Rows<Appointment>().Result.Count == 0);
     }
 }

@@ -102,22 +102,34 @@ public class BackgroundJobTests : JobTest
     }
 
     [Fact]
-    public async Task OnResumeTheUserIsReloadedAndThePatientPinged()
+    public async Task ALowBatteryOnThePatientsTabletWarnsHerCaregivers()
     {
-        var lEls = await Pushes(_Patient);
-        var lPage = await OnMain(() => new MobileMainPage());
+        var lCarers = await Pushes(new User { UniqueId = "mz" + _Patient.UniqueId });
+        SignIn(_Patient);
+        var lBattery = (XLabs.Platform.Device.AndroidDevice.AndroidBattery)XLabs.Ioc.Resolver.Resolve<XLabs.Platform.Device.IDevice>().Battery;
+        (lBattery.Level, lBattery.Charging) = (30, false);
         try
         {
-            var lRow = (await Rows<User>()).Single(u => u.Id == _Carer.Id);
-            lRow.Firstname = "Johan"; // changed on another device
-            await new MobileServiceClient(Preferences.AzureMobileServicesUrl).GetTable<User>().UpdateAsync(lRow);
-            await OnMain(() => { Application.Current.SendResume(); return 0; });
-            await Until(() => AccountService.Instance.User.Firstname == "Johan");
-            await Until(() => lEls().Contains("cmd=ping"));
+            await OnMain(() => { RxConnectivityChangePage.CheckBattery(); return 0; }); // as the minute timer does
+            await Until(() => lCarers().Contains("cmd=bwarning"));
         }
         finally
         {
-            lPage.OnExit();
+            (lBattery.Level, lBattery.Charging) = (100, true);
         }
+    }
+
+    [Fact]
+    public async Task OnResumeTheUserIsReloadedAndThePatientPinged()
+    {
+        var lEls = await Pushes(_Patient);
+        await OnMain(() => Show(new MijnDagPage()));
+        var lRow = (await Rows<User>()).Single(u => u.Id == _Carer.Id);
+        lRow.Firstname = "Johan"; // changed on another device
+        await new MobileServiceClient(Preferences.AzureMobileServicesUrl).GetTable<User>().UpdateAsync(lRow);
+        // The tablet's user leaves the app and comes back, as the host's "pause" and "resume" do.
+        await OnMain(() => { AndroidHost.Program.Step(Dementia.Droid.MainActivity.instance, "OnPause"); AndroidHost.Program.Step(Dementia.Droid.MainActivity.instance, "OnResume"); return 0; });
+        await Until(() => AccountService.Instance.User.Firstname == "Johan");
+        await Until(() => lEls().Contains("cmd=ping"));
     }
 }
