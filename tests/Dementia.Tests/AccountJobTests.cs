@@ -89,6 +89,12 @@ public class AccountJobTests : IAsyncLifetime
 		Start("tablet");
 		Page lPage = await WaitFor("AanmeldenPage");
 		EntryOf(lPage, Strings.EntryEmail).Text = "els@example.nl";
+		// Without a password the page tells her so (she takes the alert away) and takes input again.
+		EntryOf(lPage, Strings.EntryPassword).Text = "";
+		UserDialogs.Answers.Clear();
+		UserDialogs.Answers.Enqueue(true);
+		await Tap(lPage, Strings.Aanmelden);
+		await VideoCallTests.Until(() => UserDialogs.Answers.Count == 0);
 		EntryOf(lPage, Strings.EntryPassword).Text = "geheim";
 		await Tap(lPage, Strings.Aanmelden);
 		return await WaitFor("MijnDagPage");
@@ -104,7 +110,18 @@ public class AccountJobTests : IAsyncLifetime
 	[Fact]
 	public async Task TabletSignsInByHandAndAtTheNextStartByItself()
 	{
-		await SignIn();
+		Start("tablet");
+		Page lPage = await WaitFor("AanmeldenPage");
+		EntryOf(lPage, Strings.EntryEmail).Text = "els@example.nl";
+		EntryOf(lPage, Strings.EntryPassword).Text = "fout";
+		using (var lPrinted = new Printed())
+		{
+			await Tap(lPage, Strings.Aanmelden);
+			await VideoCallTests.Until(() => lPrinted.Shows(string.Format(Strings.InvalidLoginUser, "els@example.nl")));
+		}
+		EntryOf(lPage, Strings.EntryPassword).Text = "geheim";
+		await Tap(lPage, Strings.Aanmelden);
+		await WaitFor("MijnDagPage");
 		Assert.Equal("Els", AccountService.Instance.User.Firstname);
 
 		// The next start signs in with the login Akavache keeps, nobody types.
@@ -126,9 +143,15 @@ public class AccountJobTests : IAsyncLifetime
 		lPage = await WaitFor("WachtwoordPage");
 
 		var lMail = JArray.Parse(await new HttpClient().GetStringAsync(Preferences.AzureMobileServicesUrl + "tables/Outbox"));
-		EntryOf(lPage, Strings.Bevestigingscode).Text = (string)lMail[0]["code"];
+		EntryOf(lPage, Strings.Bevestigingscode).Text = "000000";
 		EntryOf(lPage, Strings.EntryPassword).Text = "nieuw123";
 		EntryOf(lPage, Strings.EntryPasswordVerify).Text = "nieuw123";
+		using (var lPrinted = new Printed())
+		{
+			await Tap(lPage, Strings.Edit);
+			await VideoCallTests.Until(() => lPrinted.Shows(string.Format(Strings.ErrorInvalidConfirmcode, "000000")));
+		}
+		EntryOf(lPage, Strings.Bevestigingscode).Text = (string)lMail[0]["code"];
 		await Tap(lPage, Strings.Edit);
 		await WaitFor("RxInitPage");
 		Assert.True(await AccountService.Instance.Login(new Account { Username = "els@example.nl", Password = "nieuw123" }));
@@ -169,8 +192,27 @@ public class AccountJobTests : IAsyncLifetime
 		var lSettings = await Settings(await SignIn());
 		var lClient = new Microsoft.WindowsAzure.MobileServices.MobileServiceClient(Preferences.AzureMobileServicesUrl);
 		await new HttpClient().PostAsync(Preferences.AzureMobileServicesUrl + "tables/Subscriptioncode", new StringContent("{\"code\":\"ABCD1234\",\"days\":30}", System.Text.Encoding.UTF8, "application/json"));
+		UserDialogs.Answers.Enqueue("WXYZ9876");
+		using (var lPrinted = new Printed())
+		{
+			await Tap(lSettings, Strings.SubscriptionCodeSend);
+			await VideoCallTests.Until(() => lPrinted.Shows(string.Format(Strings.ErrorCodeOnBekendOpServer, "WXYZ9876")));
+		}
 		UserDialogs.Answers.Enqueue(" abcd-1234");
 		await Tap(lSettings, Strings.SubscriptionCodeSend);
 		await VideoCallTests.Until(() => AccountService.Instance.User.ValidUntil > DateTime.Now.AddDays(29));
 	}
+}
+
+// What the app prints (the dialogs stand-in prints each dialog it shows) while this is kept.
+sealed class Printed : StringWriter
+{
+	readonly TextWriter _Old = Console.Out;
+
+	public Printed() { Console.SetOut(this); }
+
+	// Console.Out writes under its own lock.
+	public bool Shows(string pText) { lock (Console.Out) return ToString().Contains(pText); }
+
+	protected override void Dispose(bool pDisposing) { Console.SetOut(_Old); base.Dispose(pDisposing); }
 }

@@ -74,9 +74,11 @@ public class CouplingJobTests : JobTest
         SignIn(_Carer);
         var lPage = await Welcome(Strings.WelcomeNew, "RegistrerenZorgontvangerPage");
         bool lCoupled = false;
+        var lStates = RxInitPage.mThis.mStates;
         await OnMain(() =>
         {
-            OnCoupled(lPage, b => lCoupled = b);
+            // Registered soon after the welcome page: the start page's stop, that page's request and StateStop's own, is still pending.
+            OnCoupled(lPage, b => { lCoupled = b; lStates.Start(1000); lStates.Request("StateStop"); lStates.Stop(); });
             Field<RxLabelEntry>(lPage, "mEntryFirstName").ValueText = "Els";
             Field<RxLabelEntry>(lPage, "mEntryLastName").ValueText = "Jansen";
             Field<RxLabelEntry>(lPage, "mEntryEmail").ValueText = "els@example.nl";
@@ -89,6 +91,7 @@ public class CouplingJobTests : JobTest
         Assert.Equal((lEls.Id, _Carer.Id), ((await Rows<User>()).Single(u => u.Id == _Carer.Id).Patient, lEls.Mantelzorger));
         Assert.Single(await Rows<Friendship>(), f => f.User1Id == _Carer.UniqueId && f.User2Id == lEls.UniqueId);
         Assert.True(await AccountService.Instance.AccountExists("els@example.nl"));
+        await Until(() => lStates.GetCurrentState() != "StateInit"); // the start page starts over
     }
 
     [Fact]
@@ -146,9 +149,31 @@ public class CouplingJobTests : JobTest
     }
 
     [Fact]
-    public async Task TheCaregiverLogsInAsHisTemporaryCareReceiverOnThisDevice()
+    public async Task TheCaregiverDeletesHisCareReceiverOnThePhone()
     {
-        await _Http.GetStringAsync("api/userapi?createTempPatient=true&userid=" + _Carer.Id);
+        var lEls = await ServiceTests.NewUser("PATIENT", "PATI-0001", "els@example.nl");
+        _Carer.Patient = lEls.Id;
+        await new MobileServiceClient(Preferences.AzureMobileServicesUrl).GetTable<User>().UpdateAsync(_Carer);
+        SignIn(_Carer, lEls);
+        Assert.True(await FriendService.Instance.CreateFriendshipByCode("PATI-0001"));
+        await FriendService.Instance.RefreshFriendsList();
+        var lMain = (MobileMainPage)await OnMain(() => Show(new MobileMainPage()));
+        await Tap(lMain.Children[0], Strings.PatientInstellingen); // from the agenda tab
+        await Until(() => OnMain(() => (object)Button(lMain.Navigation.NavigationStack.Last(), Strings.ZorgDelete) != null).Result); // her settings
+        Acr.UserDialogs.UserDialogs.Answers.Enqueue(true);
+        await Tap(Top(lMain), Strings.ZorgDelete);
+        await Until(() => Rows<User>().Result.Single(u => u.Id == _Carer.Id).Patient is string p && p != "" && p != lEls.Id); // a temporary care receiver instead
+        Assert.DoesNotContain(await Rows<Friendship>(), f => f.User2Id == lEls.UniqueId);
+        await OnMain(() => { lMain.OnExit(); return 0; });
+    }
+
+    [Fact]
+    public async Task TheCaregiverLogsInAsHisCareReceiverOnThisDevice()
+    {
+        var (lEls, lClient) = (await ServiceTests.NewUser("PATIENT", "PATI-0001", "els@example.nl"), new MobileServiceClient(Preferences.AzureMobileServicesUrl));
+        _Carer.Patient = lEls.Id;
+        await lClient.GetTable<User>().UpdateAsync(_Carer);
+        await lClient.GetTable<Friendship>().InsertAsync(new Friendship { User1Id = _Carer.UniqueId, User2Id = lEls.UniqueId });
         Assert.True(await AccountService.Instance.Login(new Account { Username = "jan@example.nl", Password = "geheim" }));
         string lPatientId = AccountService.Instance.Patient.Id;
         var lPage = await OnMain(async () => { var p = New("InstellingenPatientPage"); await App.Instance.Navigation.PushAsync(p); return p; });
