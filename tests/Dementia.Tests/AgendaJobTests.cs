@@ -67,15 +67,21 @@ public class AgendaJobTests : JobTest
         await OnMain(() => { RxAlarmPage.RefreshList(); return 0; });
         RxAlarmPage lAlarm = null;
         await Until(() => (lAlarm = OnMain(() => Application.Current.MainPage.Navigation.NavigationStack.OfType<RxAlarmPage>().LastOrDefault()).Result) != null);
+        await OnMain(() => { RxAlarmPage.CheckAlarm(); return 0; }); // the next minute's check comes while it shows
+        Assert.Single(await OnMain(() => Application.Current.MainPage.Navigation.NavigationStack.OfType<RxAlarmPage>().ToList()));
         await OnMain(() => { ((IButtonController)All(All(lAlarm).OfType<AlarmAgendaView>().Single()).OfType<Button>().First()).SendClicked(); return 0; });
         var lClient = new Microsoft.WindowsAzure.MobileServices.MobileServiceClient(Preferences.AzureMobileServicesUrl);
         await Until(() => lClient.GetTable<Appointmentlog>().ToListAsync().Result.Any(l => l.AppointmentId == lAppointment.TemplateId && l.DateConfirm.Date == DateTime.Today));
     }
 
-    // Opens the phone's appointment page on pDay for pAppointment (null: a new one), lets pEdit change it and taps pButton.
-    static Task OnPhonePage(DateTime pDay, ModelAppointment pAppointment, string pTitle, string pButton) => OnMain(async () =>
+    static void PickStart(Page pPage, string pView, DateTime pDay) => Field<RxLabelDatePicker>(All(pPage).First(e => e.GetType().Name == pView), "mStartDate").DatePicker.Date = pDay;
+
+    // Opens the phone's appointment page on pDay for pAppointment (null: a new one), gives it pTitle (and pMoveTo as start day) and taps pButton.
+    static Task OnPhonePage(DateTime pDay, ModelAppointment pAppointment, string pTitle, string pButton, DateTime? pMoveTo = null) => OnMain(async () =>
     {
         var lPage = await Show(New("MobileAddAgendaPage", pDay, pAppointment));
+        if (pMoveTo != null)
+            PickStart(lPage, "MobileAppointmentDate", pMoveTo.Value);
         if (pTitle != null)
             Field<RxLabelEntry>(All(lPage).First(e => e.GetType().Name == "MobileAppointmentTitleDescription"), "mTitle").ValueText = pTitle;
         Button(lPage, pButton).Command.Execute(null);
@@ -93,9 +99,9 @@ public class AgendaJobTests : JobTest
         var lDay = DateTime.Today.AddDays(1);
         await OnPhonePage(lDay, null, "Kapper", Strings.Save);
         await Until(() => Rows<Appointment>().Result.SingleOrDefault()?.Title == "Kapper");
-        await OnPhonePage(lDay, OnMain(() => ModelData.GetAppointments(lDay).Single()).Result, "Tandarts", Strings.Save);
-        await Until(() => Rows<Appointment>().Result.Single().Title == "Tandarts");
-        await OnPhonePage(lDay, OnMain(() => ModelData.GetAppointments(lDay).Single()).Result, null, Strings.DELETE);
+        await OnPhonePage(lDay, OnMain(() => ModelData.GetAppointments(lDay).Single()).Result, "Tandarts", Strings.Save, lDay.AddDays(1));
+        await Until(() => Rows<Appointment>().Result.Single() is { Title: "Tandarts" } a && a.TimeStart.Date == lDay.AddDays(1) && a.TimeEnd == a.TimeStart.AddHours(1));
+        await OnPhonePage(lDay, OnMain(() => ModelData.GetAppointments(lDay.AddDays(1)).Single()).Result, null, Strings.DELETE);
         await Until(() => Rows<Appointment>().Result.Count == 0);
 
         var lSeries = new ModelAppointment(TAgendaType.Medicijnen, "Pillen", DateTime.Today.AddHours(23), DateTime.Today.AddHours(23.5)) { RepeatType = TRepeatType.Dagelijks_herhalen, ExpireDate = DateTime.Today.AddDays(5) };
@@ -108,16 +114,30 @@ public class AgendaJobTests : JobTest
     }
 
     [Fact]
-    public async Task TabletAddsAnAppointmentInTwoSteps()
+    public async Task TabletAddsAnAppointmentInTwoStepsAndDeletesIt()
     {
+        var lDay = DateTime.Today.AddDays(1);
         await OnMain(async () =>
         {
-            var lPage = await Show(New("AddAgendaPage", DateTime.Today.AddDays(1)));
+            var lPage = await Show(New("AddAgendaPage", DateTime.Today)); // "+" on today's day view, then tomorrow as start day
+            PickStart(lPage, "AppointmentDate", lDay);
             Button(lPage, Strings.NEXT).Command.Execute(null);
             Field<RxLabelEntry>(All(lPage).First(e => e.GetType().Name == "AppointmentTitleDescription"), "mTitle").ValueText = "Kapper";
             Button(lPage, Strings.Save).Command.Execute(null);
             return 0;
         });
-        await Until(() => Rows<Appointment>().Result.SingleOrDefault()?.Title == "Kapper");
+        await Until(() => Rows<Appointment>().Result.SingleOrDefault() is { Title: "Kapper" } a && a.TimeStart.Date == lDay && a.TimeEnd == a.TimeStart.AddHours(1));
+
+        // Opened again, as a tap in the week does; delete asks, and yes deletes it.
+        Acr.UserDialogs.UserDialogs.Answers.Enqueue(true);
+        await OnMain(async () =>
+        {
+            var lPage = New("AddAgendaPage", lDay);
+            lPage.GetType().GetProperty("Appointment").SetValue(lPage, ModelData.GetAppointments(lDay).Single());
+            await Show(lPage);
+            Button(lPage, Strings.DELETE).Command.Execute(null);
+            return 0;
+        });
+        await Until(() => Rows<Appointment>().Result.Count == 0);
     }
 }

@@ -16,24 +16,37 @@ public class ContactJobTests : JobTest
         AccountService.Instance.User = _Carer;
         AccountService.Instance.Patient = _Patient;
         AccountService.Instance.Account = new Account { Id = "a1", UserId = _Carer.Id };
+        MomentService.Instance.Clear(); // no album of an earlier test's server
     }
 
     static object Call(object pObject, string pName, params object[] pArgs) => pObject.GetType().GetMethod(pName).Invoke(pObject, pArgs);
 
     [Fact]
-    public async Task ChatTypedOnThePhoneIsStoredAndPushedToTheContact()
+    public async Task ChatsTypedOnThePhoneAreStoredPushedAndShownOnTheContactsTablet()
     {
         var lEls = await Pushes(_Patient);
-        await OnMain(async () =>
+        var lPhone = New("MobileChatPage", _Patient);
+        foreach (var lText in new[] { "Hallo Els", "Tot straks" })
         {
-            var lPage = New("MobileChatPage", _Patient);
-            Field<Editor>(lPage, "mEditor").Text = "Hallo Els";
-            Field<dynamic>(lPage, "mSendBtn").Command.Execute(null);
-            return 0;
-        });
-        await Until(() => Rows<Chat>().Result.Count == 1);
-        Assert.Equal("Hallo Els", (await Rows<Chat>()).Single().Message);
+            await OnMain(() => { Field<Editor>(lPhone, "mEditor").Text = lText; Field<dynamic>(lPhone, "mSendBtn").Command.Execute(null); return 0; });
+            await Until(() => Rows<Chat>().Result.Any(c => c.Message == lText));
+        }
         await Until(() => lEls().Contains("cmd=chat"));
+        foreach (var lChat in await Rows<Chat>()) // sent last evening
+        {
+            lChat.Sent = DateTime.Today.AddHours(-3).AddMinutes(lChat.Message == "Hallo Els" ? 53 : 54);
+            await new MobileServiceClient(Preferences.AzureMobileServicesUrl).GetTable<Chat>().UpdateAsync(lChat);
+        }
+        // Els opens Jan's chat on her tablet.
+        (AccountService.Instance.User, AccountService.Instance.Patient, AccountService.Instance.Account) = (_Patient, null, new Account { Id = "a2", UserId = _Patient.Id });
+        var lPage = await OnMain(() => Show(New("ContactPage", new ContactInfoView(_Carer))));
+        Func<string> lShown = () => OnMain(() => string.Concat(All(lPage).OfType<Label>().Select(l => l.FormattedText?.ToString()))).Result.Replace("\n", " ");
+        await Until(() => lShown().Contains("Tot straks"));
+        Assert.Matches("Hallo Els .*21:53.*Tot straks .*21:54", lShown());
+        await ChatService.Instance.SendChat(_Carer.UniqueId, _Carer.FullName, _Patient.UniqueId, _Patient.FullName, "Ben er zo"); // from his phone, while her chat is open
+        RxNotificationHub.SetDeviceInfo();
+        RxNotificationHub.ProcessMessage("", "fid=" + _Carer.UniqueId + ";cmd=chat;"); // as her device's receiver hands on the push
+        await Until(() => lShown().Contains("Ben er zo"));
     }
 
     [Theory]
@@ -41,16 +54,23 @@ public class ContactJobTests : JobTest
     [InlineData("MobileLogbookEditPage")]
     public async Task ANoteWrittenInTheLogbookIsStoredForThePatient(string pPage)
     {
-        await OnMain(async () =>
+        // Opens the page on pItem (null: a new note), types pText, picks category pCategory (if any) and saves.
+        Task Write(MijnLogItem pItem, string pText, int pCategory = -1) => OnMain(async () =>
         {
-            var lPage = await Show(New(pPage, DateTime.Today, new List<MijnLogItem>(), null, false));
-            Field<RxLabelEditor>(lPage, "mEditor").Entry.Text = "Goed geslapen";
+            var lPage = await Show(New(pPage, DateTime.Today, new List<MijnLogItem>(), pItem, false));
+            Field<RxLabelEditor>(lPage, "mEditor").Entry.Text = pText;
+            if (pCategory >= 0)
+                Field<RxLabelPicker>(lPage, "mCategorie").Picker.SelectedIndex = pCategory;
             Button(lPage, Strings.Save).Command.Execute(null);
             return 0;
         });
+        await Write(null, "Goed geslapen", 3);
         await Until(() => Rows<Userlog>().Result.Count == 1);
         var lLog = (await Rows<Userlog>()).Single();
-        Assert.Equal(("Goed geslapen", _Patient.Id, _Carer.Id), (lLog.Comments, lLog.UserId, lLog.OwnerId));
+        Assert.Equal(("Goed geslapen", _Patient.Id, _Carer.Id, 3), (lLog.Comments, lLog.UserId, lLog.OwnerId, lLog.Category));
+        await Write(new MijnLogItem(lLog), "Slecht geslapen"); // the edited note keeps its category
+        await Until(() => Rows<Userlog>().Result.Single().Comments == "Slecht geslapen");
+        Assert.Equal(3, (await Rows<Userlog>()).Single().Category);
     }
 
     [Theory]
@@ -72,24 +92,31 @@ public class ContactJobTests : JobTest
         }
     }
 
-    [Fact]
-    public async Task APhotoPickedForANewMomentIsUploadedAndSaved()
+    [Theory]
+    [InlineData("MomentsPage")]
+    [InlineData("MobileMomentsPage")]
+    public async Task ANewMomentFromTheAlbumIsSavedUnderTheTypedTitleAndShown(string pAlbum)
     {
+        var lEls = await Pushes(_Patient);
+        await MomentService.Instance.SendMoment(new MemoryStream(new byte[] { 1, 2, 3 }), new List<User> { _Patient }, DateTime.Now, "Strand", "", "strand.jpg");
         string lPhoto = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".jpg");
         File.WriteAllBytes(lPhoto, new byte[] { 255, 216, 1, 2 });
         XLabs.Platform.Services.Media.MediaPicker.Pictures.Enqueue(lPhoto);
         Acr.UserDialogs.UserDialogs.Answers.Enqueue(Strings.SelectPhotoFromLibrary);
-        await OnMain(async () =>
-        {
-            var lPage = await Show(New("MobileMomentEditPage", "Zee", new List<Moment>()));
-            Field<dynamic>(lPage, "mEntryName").ValueText = "Zee";
-            Call(lPage, "MomentImageClicked");
-            return 0;
-        });
-        await Until(() => Rows<Moment>().Result.Count == 1);
-        var lMoment = (await Rows<Moment>()).Single();
-        Assert.Equal("Zee", lMoment.Title);
-        Assert.Equal(new byte[] { 255, 216, 1, 2 }, await _Http.GetByteArrayAsync(lMoment.MomentUrl));
+        var lAlbum = New(pAlbum);
+        Func<int> lShown = () => (lAlbum.GetType().GetProperty("_SourceData", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(lAlbum) as List<MomentViewModel>)?.Count ?? 0;
+        await OnMain(() => Show(lAlbum));
+        await Until(() => lShown() == 1);
+        await OnMain(() => Call(lAlbum, "EditNew")); // "+": a new moment under a unique title
+        await Until(() => Top(lAlbum) != lAlbum);
+        var lPage = Top(lAlbum);
+        await OnMain(() => { Field<MomentEditViewModel>(lPage, "_Header")._HeaderText = "Zee"; return Call(lPage, "MomentImageClicked"); }); // the title typed in its header row, then a photo
+        await Until(() => OnMain(() => ((System.Collections.IList)All(lPage).OfType<ListView>().Single().ItemsSource).Count == 3).Result); // header, photo, add row
+        await Tap(lPage, Strings.Save);
+        await Until(() => Rows<Moment>().Result.Any(m => m.Title == "Zee"));
+        Assert.Equal(new byte[] { 255, 216, 1, 2 }, await _Http.GetByteArrayAsync((await Rows<Moment>()).Single(m => m.Title == "Zee").MomentUrl));
+        await Until(() => lShown() == 2); // back in the album
+        await Until(() => lEls().Contains("type=moments")); // her tablet reloads its album
     }
 
     [Fact]
