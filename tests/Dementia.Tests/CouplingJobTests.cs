@@ -10,7 +10,6 @@ public class CouplingJobTests : JobTest
     public override async Task InitializeAsync()
     {
         await base.InitializeAsync();
-        await Quiet();
         _Carer = await ServiceTests.NewUser("MANTELZORGER", "CARE-0001", "jan@example.nl");
         await new MobileServiceClient(Preferences.AzureMobileServicesUrl).GetTable<Account>().InsertAsync(new Account { Username = "jan@example.nl", Email = "jan@example.nl", Password = "geheim", UserId = _Carer.Id });
     }
@@ -21,16 +20,6 @@ public class CouplingJobTests : JobTest
         await OnMain(async () => { await App.Instance.Navigation.PopToRootAsync(); return 0; }); // the pages the jobs left
         (AccountService.Instance.User, AccountService.Instance.Patient, AccountService.Instance.Account) = (null, null, null);
         await base.DisposeAsync();
-    }
-
-    // Lets the start page's states that a job set going (sign-in, home page) run out, then holds them, so that no test's steps run into the next.
-    static async Task Quiet()
-    {
-        var lStates = RxInitPage.mThis.mStates;
-        for (int i = 0; i < 300 && lStates.IsRunning() && lStates.GetCurrentState() != "StateWaitLoginPage"; i++)
-            await Task.Delay(100);
-        lStates.Stop();
-        await Until(() => !lStates.IsRunning());
     }
 
     [Fact]

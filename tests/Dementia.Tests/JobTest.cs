@@ -24,6 +24,17 @@ public abstract class JobTest : IAsyncLifetime
         _OldUrl = Environment.GetEnvironmentVariable("DEMENTIA_SERVICE_URL");
         Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", lUrl);
         await VideoCallTests.StartApp();
+        await Quiet();
+    }
+
+    // Lets the start page's states that a job set going (sign-in, home page) run out, then holds them, so that no test's steps run into the next.
+    protected static async Task Quiet()
+    {
+        var lStates = RxInitPage.mThis.mStates;
+        for (int i = 0; i < 300 && lStates.IsRunning() && lStates.GetCurrentState() != "StateWaitLoginPage"; i++)
+            await Task.Delay(100);
+        lStates.Stop();
+        await Until(() => !lStates.IsRunning());
     }
 
     public virtual async Task DisposeAsync()
