@@ -1116,7 +1116,7 @@ namespace Dementia
                     Device.BeginInvokeOnMainThread(async () =>
                     {
                         DateTime lEndTime = item.UserTask.GetRealEndTime();
-                        if ((lEndTime.TimeOfDay < DateTime.Now.TimeOfDay) || ModelData.ClearTimeDate(lEndTime) < ModelData.ClearTimeDate(DateTime.Now))
+                        if (lEndTime < DateTime.Now)
                         {
                             DialogService.Alert(Strings.WMTitle, Strings.WMVerlopen);
                         }

@@ -97,7 +97,7 @@ public class LeisureJobTests : JobTest
         var lUser = AccountService.Instance.User;
         (lUser.SettingScreensaverAppointmentsOn, lUser.SettingScreensaverMomentsOn) = (true, true);
         AccountService.Instance.Account = new Account { Id = "a1", UserId = lUser.Id };
-        var lStart = DateTime.Now.AddHours(1);
+        var lStart = DateTime.Now.AddMinutes(1); // later today
         Assert.True(await new ModelAppointment(TAgendaType.Medicijnen, "Pillen", lStart, lStart.AddMinutes(30)).SaveToDatabase(false));
         await MomentService.Instance.SendMoment(new MemoryStream(new byte[] { 1, 2, 3 }), new List<User> { lUser }, DateTime.Now, "Zee", "", "zee.jpg");
         try

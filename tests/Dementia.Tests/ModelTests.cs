@@ -100,7 +100,7 @@ public class AgendaModelTests : IAsyncLifetime
     {
         Xamarin.Forms.Forms.Init(new Android.App.Activity(), null);
         AccountService.Instance.User = null;
-        var user = new User { Firstname = "Els", Name = "de Boer", Role = "PATIENT" };
+        var user = new User { Firstname = "Els", Name = "de Boer", Role = "PATIENT", ProfileImage = GravatarService.CalculateUrl("els@example.nl") };
         var account = new Account { Username = "els@example.nl", Password = "geheim", Email = "els@example.nl", UserId = user.Id };
         Assert.True(await AccountService.Instance.Register(account, user));
         Assert.Equal(user.Id, AccountService.Instance.User.Id);

@@ -24,7 +24,7 @@ public class ResearchJobTests : JobTest
         var lClient = new MobileServiceClient(Preferences.AzureMobileServicesUrl);
         await lClient.GetTable<WMResearch>().InsertAsync(_Research = new WMResearch { Title = "Geheugen", Published = true, Url = Preferences.StandardWMURL + "dementiawm.html", Duration = 7 * 24 * 3600 });
         await lClient.GetTable<WMQuestion>().InsertAsync(new WMQuestion { Id = "q1", Question = "Hoe voelt u zich?", QType = "open" });
-        await lClient.GetTable<WMTask>().InsertAsync(_Task = new WMTask { WMResearchId = _Research.Id, Title = "Vraag", Type = "open", WMQuestionId = "q1", Url = Preferences.StandardWMURL + "wmtaak.html", Duration = 3600 });
+        await lClient.GetTable<WMTask>().InsertAsync(_Task = new WMTask { WMResearchId = _Research.Id, Title = "Vraag", Type = "open", WMQuestionId = "q1", Url = Preferences.StandardWMURL + "wmtaak.html", Duration = 24 * 3600 - 60 }); // ends tomorrow, just before this time of day
     }
 
     public override Task DisposeAsync()
