@@ -195,21 +195,24 @@ namespace Dementia
 
 					if (App.Instance.CheckInternet()) 
 					{
-						DialogService.Confirm(Strings.Confirm, Strings.MomentConfirmDelete, (pConfirm) =>
+						DialogService.Confirm(Strings.Confirm, Strings.MomentConfirmDelete, async (pConfirm) =>
 							{
 								if(!pConfirm)
 								{
 									_IsReturning = false;
 									return;
 								}
-								// All moments stored under the title in the name field are queued
-								// for deletion. Contains() stops the same moment from being added
-								// twice.
+								// All moments stored under the title in the name field are deleted.
+								// Contains() stops the same moment from being added twice.
 								List<Moment> llist = MomentService.Instance.GetThisMoment(mEntryName.ValueText);
 								foreach(Moment lm in llist)
 								{
 									if(!_MomentDeleteList.Contains(lm))  _MomentDeleteList.Add(lm);
 								}
+								foreach(Moment lm in _MomentDeleteList)
+									await MomentService.Instance.Delete(lm);
+								MomentsPage._IsDirty = true;
+								SendMomentUpdateMsg();
 
 	                            _IsReturning = false;
 								InternalReturn();

@@ -120,6 +120,16 @@ public class ContactJobTests : JobTest
     }
 
     [Fact]
+    public async Task AMomentDeletedOnTheTabletIsGoneFromTheServer()
+    {
+        await MomentService.Instance.SendMoment(new MemoryStream(new byte[] { 1, 2, 3 }), new List<User> { _Patient }, DateTime.Now, "Zee", "", "zee.jpg");
+        await MomentService.Instance.GetMomentsDb(true);
+        Acr.UserDialogs.UserDialogs.Answers.Enqueue(true); // yes, delete it
+        await OnMain(async () => { var p = await Show(New("MomentEditPage", "Zee", MomentService.Instance.GetThisMoment("Zee"))); await Tap(p, Strings.DELETE); return 0; });
+        await Until(() => Rows<Moment>().Result.Count == 0);
+    }
+
+    [Fact]
     public async Task TheTabletContactListShowsThePatientItsCaregiver()
     {
         Assert.True(await FriendService.Instance.CreateFriendshipByCode(_Patient.CouplingCode));
