@@ -57,13 +57,14 @@ namespace Acr.UserDialogs
 		/// <summary>The user's next answers, in order: a bool for a confirm, the typed text for a prompt, the chosen button for an action sheet. Empty means cancel.</summary>
 		public static readonly Queue<object> Answers = new Queue<object>();
 
-		static object NextAnswer()
+		// The next of the user's answers, or null (cancel); the Forms platform stand-in's page dialogs take theirs here too.
+		public static object NextAnswer()
 		{
 			lock (Answers)
 				return Answers.Count > 0 ? Answers.Dequeue() : null;
 		}
 
-		static void Print(string pKind, string pText)
+		public static void Print(string pKind, string pText)
 		{
 			Console.WriteLine("[dialog] " + pKind + ": " + pText);
 		}

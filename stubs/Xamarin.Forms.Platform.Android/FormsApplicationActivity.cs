@@ -26,9 +26,8 @@ namespace Xamarin.Forms.Platform.Android
 		// The user's answer: the next one in the dialogs stand-in's queue, else none (cancel).
 		static object Answer(string kind, string text)
 		{
-			Console.WriteLine("[dialog] " + kind + ": " + text);
-			lock (Acr.UserDialogs.UserDialogs.Answers)
-				return Acr.UserDialogs.UserDialogs.Answers.Count > 0 ? Acr.UserDialogs.UserDialogs.Answers.Dequeue() : null;
+			Acr.UserDialogs.UserDialogs.Print(kind, text);
+			return Acr.UserDialogs.UserDialogs.NextAnswer();
 		}
 
 		protected void LoadApplication(Application application)
@@ -73,8 +72,7 @@ namespace Xamarin.Forms.Platform.Android
 			if (page == null)
 				return;
 			Attach(page);
-			var lMetrics = global::Android.Content.Res.Resources.System.DisplayMetrics;
-			page.Layout(new Rectangle(0, 0, lMetrics.WidthPixels / lMetrics.Density, lMetrics.HeightPixels / lMetrics.Density));
+			page.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
 			page.SendAppearing();
 		}
 
@@ -102,14 +100,14 @@ namespace Xamarin.Forms.Platform.Android
 				return;
 			if (element is NavigationPage lNavigation)
 			{
-				lNavigation.Pushed += (s, e) => { lNavigation.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault()?.SendDisappearing(); Attach(e.Page); e.Page.SendAppearing(); };
+				lNavigation.Pushed += (s, e) => { lNavigation.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault()?.SendDisappearing(); e.Page.SendAppearing(); };
 				lNavigation.Popped += (s, e) => { e.Page.SendDisappearing(); lNavigation.CurrentPage?.SendAppearing(); };
 				lNavigation.PoppedToRoot += (s, e) => lNavigation.CurrentPage?.SendAppearing();
 			}
 			else if (element is TabbedPage lTabbed)
 			{
 				Page lShown = lTabbed.CurrentPage;
-				lTabbed.CurrentPageChanged += (s, e) => { lShown?.SendDisappearing(); lShown = lTabbed.CurrentPage; Attach(lShown); lShown?.SendAppearing(); };
+				lTabbed.CurrentPageChanged += (s, e) => { lShown?.SendDisappearing(); lShown = lTabbed.CurrentPage; lShown?.SendAppearing(); };
 			}
 		}
 	}
