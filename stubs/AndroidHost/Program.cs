@@ -31,6 +31,8 @@ namespace AndroidHost
 				lMetrics.Density = 1.5f;
 			}
 			Resources.System.Configuration.SmallestScreenWidthDp = (int)(Math.Min(lMetrics.WidthPixels, lMetrics.HeightPixels) / lMetrics.Density);
+			// Android gives each app a files folder: here it is under $HOME, where Personal resolves.
+			Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create);
 			Java.Util.Locale.Default = new Java.Util.Locale("nl", "NL");
 			// .NET's culture follows the device's locale, as on Android.
 			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo(Java.Util.Locale.Default.ToString().Replace('_', '-'));

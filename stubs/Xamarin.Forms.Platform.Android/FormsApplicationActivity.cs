@@ -33,12 +33,12 @@ namespace Xamarin.Forms.Platform.Android
 		protected void LoadApplication(Application application)
 		{
 			_Application = application;
-			application.PageAppearing += (s, page) => { Attach(page); if (!(page is IPageContainer<Page>)) Console.WriteLine("Page shown: " + page.GetType().Name + " \"" + page.Title + "\""); };
+			application.PageAppearing += (s, page) => { Platform.Attach(page); if (!(page is IPageContainer<Page>)) Console.WriteLine("Page shown: " + page.GetType().Name + " \"" + page.Title + "\""); };
 			application.PropertyChanging += (s, e) => { if (e.PropertyName == "MainPage") application.MainPage?.SendDisappearing(); };
 			application.PropertyChanged += (s, e) => { if (e.PropertyName == "MainPage") Show(application.MainPage); };
 			application.ModalPushed += (s, e) => { Below(e.Modal)?.SendDisappearing(); Show(e.Modal); };
 			application.ModalPopped += (s, e) => { e.Modal.SendDisappearing(); Top()?.SendAppearing(); };
-			application.DescendantAdded += (s, e) => { Hook(e.Element); if (e.Element.Parent is VisualElement lParent && Platform.GetRenderer(lParent) != null) Attach(e.Element); };
+			application.DescendantAdded += (s, e) => { Hook(e.Element); if (e.Element.Parent is VisualElement lParent && Platform.GetRenderer(lParent) != null) Platform.Attach(e.Element); };
 			foreach (var lElement in application.Descendants())
 				Hook(lElement);
 			Show(application.MainPage);
@@ -71,18 +71,9 @@ namespace Xamarin.Forms.Platform.Android
 		{
 			if (page == null)
 				return;
-			Attach(page);
+			Platform.Attach(page);
 			page.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
 			page.SendAppearing();
-		}
-
-		// The element and each element under it get their renderer, as the renderers of their parents make them.
-		static void Attach(Element element)
-		{
-			if (element is VisualElement lVisual && Platform.GetRenderer(lVisual) == null)
-				Platform.SetRenderer(lVisual, Platform.CreateRenderer(lVisual));
-			foreach (var lChild in ((IElementController)element).LogicalChildren.ToList())
-				Attach(lChild);
 		}
 
 		Page Top() { return _Application.MainPage?.Navigation.ModalStack.LastOrDefault() ?? _Application.MainPage; }

@@ -1,16 +1,21 @@
 // Stand-in for Xamarin.Forms' Android renderers: the base classes keep element and native control and pass on element changes; nothing is drawn.
 using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
+using System.Linq;
 using Android.Content;
 using Android.Views;
 using Android.Webkit;
 using Android.Widget;
 using Xamarin.Forms.Internals;
+using AListView = Android.Widget.ListView;
 using AView = Android.Views.View;
 using AWebView = Android.Webkit.WebView;
 using WebView = Xamarin.Forms.WebView;
 
 [assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.WebView), typeof(Xamarin.Forms.Platform.Android.WebViewRenderer))]
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.ListView), typeof(Xamarin.Forms.Platform.Android.ListViewRenderer))]
 
 namespace Xamarin.Forms
 {
@@ -54,15 +59,47 @@ namespace Xamarin.Forms.Platform.Android
 		{
 			var lOld = Element;
 			if (lOld != null)
+			{
 				lOld.PropertyChanged -= OnElementPropertyChanged;
+				lOld.PropertyChanged -= OnBoundsChanged;
+				lOld.FocusChangeRequested -= OnFocusChangeRequested;
+			}
 			Element = (TElement)element;
 			if (Element != null)
+			{
 				Element.PropertyChanged += OnElementPropertyChanged;
+				Element.PropertyChanged += OnBoundsChanged;
+				Element.FocusChangeRequested += OnFocusChangeRequested;
+			}
 			OnElementChanged(new ElementChangedEventArgs<TElement>(lOld, Element));
+			UpdateLayout();
 		}
 
 		protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e) { }
 		protected virtual void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e) { }
+
+		void OnBoundsChanged(object sender, PropertyChangedEventArgs e)
+		{
+			if (e.PropertyName == "X" || e.PropertyName == "Y" || e.PropertyName == "Width" || e.PropertyName == "Height")
+				UpdateLayout();
+		}
+
+		// As Forms' renderers do, the native view takes the element's laid-out bounds, in pixels.
+		void UpdateLayout()
+		{
+			if (Element == null || Element.Width < 0 || Element.Height < 0)
+				return;
+			float lDensity = global::Android.Content.Res.Resources.System.DisplayMetrics.Density;
+			var lBounds = Element.Bounds;
+			Layout((int)(lBounds.X * lDensity), (int)(lBounds.Y * lDensity), (int)(lBounds.Right * lDensity), (int)(lBounds.Bottom * lDensity));
+		}
+
+		// The native view takes or leaves focus at once, and the element's IsFocused follows.
+		void OnFocusChangeRequested(object sender, VisualElement.FocusRequestArgs e)
+		{
+			e.Result = true;
+			((IVisualElementController)Element).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, e.Focus);
+		}
 	}
 
 	public abstract class ViewRenderer<TView, TNativeView> : VisualElementRenderer<TView> where TView : View where TNativeView : AView
@@ -73,7 +110,11 @@ namespace Xamarin.Forms.Platform.Android
 		{
 			Control = control;
 			AddView(control);
+			control.Layout(0, 0, Width, Height);
 		}
+
+		// The native control fills the renderer.
+		protected override void OnLayout(bool changed, int l, int t, int r, int b) { Control?.Layout(0, 0, r - l, b - t); }
 	}
 
 	// The renderers that make their own native control do so when they get their element.
@@ -188,6 +229,74 @@ namespace Xamarin.Forms.Platform.Android
 		}
 	}
 
+	// As Android's list adapter does: the list's header, its items' cells (made from its templated items, grouped or not) and its footer,
+	// their views given renderers and laid out as rows, one under the other; made again when the items, the header or the footer change.
+	public class ListViewRenderer : ViewRenderer<ListView, AListView>
+	{
+		readonly List<(Cell Cell, View View)> _Rows = new List<(Cell, View)>();
+
+		protected override void OnElementChanged(ElementChangedEventArgs<ListView> e)
+		{
+			base.OnElementChanged(e);
+			if (Control == null)
+				SetNativeControl(new AListView(Context));
+			if (e.OldElement != null)
+				((ITemplatedItemsView<Cell>)e.OldElement).TemplatedItems.CollectionChanged -= OnItemsChanged;
+			if (e.NewElement != null)
+				((ITemplatedItemsView<Cell>)e.NewElement).TemplatedItems.CollectionChanged += OnItemsChanged;
+			MakeRows();
+		}
+
+		protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+		{
+			if (e.PropertyName == "HeaderElement" || e.PropertyName == "FooterElement")
+				MakeRows();
+			else if (e.PropertyName == "Width" || e.PropertyName == ListView.RowHeightProperty.PropertyName || e.PropertyName == ListView.HasUnevenRowsProperty.PropertyName)
+				LayoutRows();
+		}
+
+		void OnItemsChanged(object sender, NotifyCollectionChangedEventArgs e) { MakeRows(); }
+
+		void MakeRows()
+		{
+			Control.RemoveAllViews();
+			_Rows.Clear();
+			var lItems = ((ITemplatedItemsView<Cell>)Element).TemplatedItems;
+			var lCells = new List<Cell>();
+			for (int i = 0; i < lItems.Count; i++)
+			{
+				lCells.Add(lItems[i]);
+				if (Element.IsGroupingEnabled)
+					lCells.AddRange(lItems.GetGroup(i));
+			}
+			if (Element.HeaderElement is View lHeader)
+				_Rows.Add((null, lHeader));
+			_Rows.AddRange(lCells.OfType<ViewCell>().Where(c => c.View != null).Select(c => ((Cell)c, c.View)));
+			if (Element.FooterElement is View lFooter)
+				_Rows.Add((null, lFooter));
+			foreach (var lRow in _Rows)
+			{
+				Platform.Attach(lRow.View);
+				Control.AddView(Platform.GetRenderer(lRow.View).ViewGroup);
+			}
+			LayoutRows();
+		}
+
+		// A row is as high as its cell's height, else the list's row height, else as its view asks.
+		void LayoutRows()
+		{
+			double lY = 0;
+			foreach (var lRow in _Rows.Where(r => Element.Width >= 0))
+			{
+				double lHeight = lRow.Cell?.RenderHeight ?? -1;
+				if (lHeight <= 0)
+					lHeight = lRow.View.Measure(Element.Width, double.PositiveInfinity, MeasureFlags.IncludeMargins).Request.Height;
+				lRow.View.Layout(new Rectangle(0, lY, Element.Width, lHeight));
+				lY += lHeight;
+			}
+		}
+	}
+
 	public class FrameRenderer : VisualElementRenderer<Frame>
 	{
 	}
@@ -235,6 +344,15 @@ namespace Xamarin.Forms.Platform.Android
 			var lRenderer = Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(element) ?? new DefaultRenderer();
 			lRenderer.SetElement(element);
 			return lRenderer;
+		}
+
+		// The element and each element under it get their renderer, as the renderers of their parents make them.
+		internal static void Attach(Element element)
+		{
+			if (element is VisualElement lVisual && GetRenderer(lVisual) == null)
+				SetRenderer(lVisual, CreateRenderer(lVisual));
+			foreach (var lChild in ((IElementController)element).LogicalChildren.ToList())
+				Attach(lChild);
 		}
 
 		public static IVisualElementRenderer GetRenderer(VisualElement bindable)

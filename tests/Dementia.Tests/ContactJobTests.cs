@@ -110,7 +110,7 @@ public class ContactJobTests : JobTest
         await OnMain(() => Call(lAlbum, "EditNew")); // "+": a new moment under a unique title
         await Until(() => Top(lAlbum) != lAlbum);
         var lPage = Top(lAlbum);
-        await OnMain(() => { Field<MomentEditViewModel>(lPage, "_Header")._HeaderText = "Zee"; return Call(lPage, "MomentImageClicked"); }); // the title typed in its header row, then a photo
+        await OnMain(() => { All(lPage).OfType<RxLabelEntry>().Single(e => e.Text == Strings.MomentSetUniqueTitle).Entry.Text = "Zee"; return Call(lPage, "MomentImageClicked"); }); // the title typed in its header row, then a photo
         await Until(() => OnMain(() => ((System.Collections.IList)All(lPage).OfType<ListView>().Single().ItemsSource).Count == 3).Result); // header, photo, add row
         await Tap(lPage, Strings.Save);
         await Until(() => Rows<Moment>().Result.Any(m => m.Title == "Zee"));

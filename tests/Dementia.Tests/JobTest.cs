@@ -72,8 +72,11 @@ public abstract class JobTest : IAsyncLifetime
 
     protected static Task Until(Func<bool> pDone) => VideoCallTests.Until(pDone);
 
-    // Every element under pRoot, pRoot first.
-    protected static IEnumerable<Element> All(Element pRoot) => new[] { pRoot }.Concat(((IElementController)pRoot).LogicalChildren.SelectMany(All));
+    // Every element under pRoot, pRoot first, the rows that the platform made for a list among them.
+    protected static IEnumerable<Element> All(Element pRoot) => new[] { pRoot }.Concat(((IElementController)pRoot).LogicalChildren.Concat(Rows(pRoot)).SelectMany(All));
+
+    static IEnumerable<Element> Rows(Element pList) => pList is ListView l && Platform.GetRenderer(l) is ListViewRenderer r
+        ? Enumerable.Range(0, r.Control.ChildCount).Select(i => ((IVisualElementRenderer)r.Control.GetChildAt(i)).Element) : Enumerable.Empty<Element>();
 
     protected static bool Shows(Element pRoot, string pText) => All(pRoot).Any(e => (e as Label)?.Text?.Contains(pText) == true);
 

@@ -17,7 +17,9 @@ namespace Android.Views
 	public class MotionEvent : Java.Lang.Object
 	{
 		readonly float _X, _Y;
-		public MotionEvent(MotionEventActions pAction, float pX, float pY) { Action = pAction; _X = pX; _Y = pY; }
+		MotionEvent(MotionEventActions pAction, float pX, float pY) { Action = pAction; _X = pX; _Y = pY; }
+		// A touch at (x, y) in the view's pixels.
+		public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState) { return new MotionEvent(action, x, y); }
 		public MotionEventActions Action { get; }
 		public float GetX() { return _X; }
 		public float GetY() { return _Y; }
@@ -30,6 +32,8 @@ namespace Android.Views
 
 		public Context Context { get; }
 		public int Id { get; set; }
+		public int Left { get; private set; }
+		public int Top { get; private set; }
 		public int Width { get; private set; }
 		public int Height { get; private set; }
 		public int MeasuredWidth { get; private set; }
@@ -52,6 +56,22 @@ namespace Android.Views
 		public void SetBackgroundColor(Color pColor) { }
 
 		public virtual bool OnTouchEvent(MotionEvent e) { return false; }
+
+		// A touch on the view goes to its OnTouchEvent, as Android's dispatch does.
+		public virtual bool DispatchTouchEvent(MotionEvent e) { return OnTouchEvent(e); }
+
+		// The parent places the view (in pixels); a new size reaches OnSizeChanged, then the view lays out its own children.
+		public void Layout(int l, int t, int r, int b)
+		{
+			int lOldWidth = Width, lOldHeight = Height;
+			(Left, Top, Width, Height) = (l, t, r - l, b - t);
+			bool lChanged = Width != lOldWidth || Height != lOldHeight;
+			if (lChanged)
+				OnSizeChanged(Width, Height, lOldWidth, lOldHeight);
+			OnLayout(lChanged, l, t, r, b);
+		}
+
+		protected virtual void OnLayout(bool changed, int l, int t, int r, int b) { }
 
 		// Without text metrics the view takes the room the spec offers.
 		public void Measure(int widthMeasureSpec, int heightMeasureSpec)
@@ -97,7 +117,10 @@ namespace Android.Views
 
 		public event EventHandler<ChildViewRemovedEventArgs> ChildViewRemoved;
 
+		public int ChildCount { get { return _Children.Count; } }
+		public View GetChildAt(int index) { return _Children[index]; }
 		public void AddView(View child) { _Children.Add(child); }
+		public void RemoveAllViews() { foreach (var lChild in _Children.ToArray()) RemoveView(lChild); }
 
 		public void RemoveView(View child)
 		{

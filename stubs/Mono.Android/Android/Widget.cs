@@ -1,4 +1,4 @@
-// Stand-in for Android.Widget: text, image, scroll and video views that keep their state and draw nothing.
+// Stand-in for Android.Widget: text, image, list, scroll and video views that keep their state and draw nothing.
 using System;
 using Android.Content;
 using Android.Graphics;
@@ -45,6 +45,12 @@ namespace Android.Widget
 	public class FrameLayout : ViewGroup
 	{
 		public FrameLayout(Context context) : base(context) { }
+	}
+
+	// A list's rows: the views its renderer puts in it.
+	public class ListView : ViewGroup
+	{
+		public ListView(Context context) : base(context) { }
 	}
 
 	public class ScrollView : FrameLayout
