@@ -74,7 +74,15 @@ public class AgendaJobTests : JobTest
         await Until(() => lClient.GetTable<Appointmentlog>().ToListAsync().Result.Any(l => l.AppointmentId == lAppointment.TemplateId && l.DateConfirm.Date == DateTime.Today));
     }
 
-    static void PickStart(Page pPage, string pView, DateTime pDay) => Field<RxLabelDatePicker>(All(pPage).First(e => e.GetType().Name == pView), "mStartDate").DatePicker.Date = pDay;
+    // The user taps the start day's picker, and picks pDay in its dialog.
+    static RxLabelDatePicker PickStart(Page pPage, string pView, DateTime pDay)
+    {
+        var lStart = Field<RxLabelDatePicker>(All(pPage).First(e => e.GetType().Name == pView), "mStartDate");
+        lStart.DatePicker.Focus();
+        lStart.DatePicker.Date = pDay;
+        lStart.DatePicker.Unfocus();
+        return lStart;
+    }
 
     // Opens the phone's appointment page on pDay for pAppointment (null: a new one), gives it pTitle (and pMoveTo as start day) and taps pButton.
     static Task OnPhonePage(DateTime pDay, ModelAppointment pAppointment, string pTitle, string pButton, DateTime? pMoveTo = null) => OnMain(async () =>
@@ -111,6 +119,13 @@ public class AgendaJobTests : JobTest
         AgendaService.Instance.AgendaList.Clear();
         await AgendaService.Instance.RefreshList();
         Assert.Equal(new[] { 1, 0, 1, 1, 1, 1, 0 }, Enumerable.Range(0, 7).Select(i => Day(DateTime.Today.AddDays(i)).Result.Count));
+    }
+
+    [Fact]
+    public async Task PhoneMarksAPastStartDayPickedForANewAppointment()
+    {
+        var lStart = await OnMain(async () => PickStart(await Show(New("MobileAddAgendaPage", DateTime.Today, null)), "MobileAppointmentDate", DateTime.Today.AddDays(-1)));
+        Assert.Equal(Color.Blue, lStart.TextColor);
     }
 
     [Fact]

@@ -122,13 +122,18 @@ public class CouplingJobTests : JobTest
         await FriendService.Instance.RefreshFriendsList();
         Acr.UserDialogs.UserDialogs.Answers.Enqueue(true);
         await _Http.PostAsync("push/register", new StringContent("{\"installationId\":\"els\",\"tags\":[\"" + lEls.UniqueId + "\"]}", System.Text.Encoding.UTF8, "application/json"));
-        await OnMain(async () =>
+        var lPage = await OnMain(async () =>
         {
-            var lPage = await Show(New("InstellingenPage"));
-            var lTab = Button(lPage, Strings.MijnZorgcirkels);
+            var p = await Show(New("InstellingenPage"));
+            var lTab = Button(p, Strings.MijnZorgcirkels);
             lTab.Command.Execute(lTab.CommandParameter);
-            var lList = (IEnumerable<CouplingContactViewModel>)All(lPage).OfType<ListView>().Single().ItemsSource;
-            lList.Single(c => c._Item.Id == lEls.Id).Delete();
+            return p;
+        });
+        // Her row in the coupling list, and its delete button.
+        await OnMain(() =>
+        {
+            var lRow = All(All(lPage).OfType<ListView>().Single()).Single(e => e.Parent is ViewCell && Shows(e, lEls.FullName));
+            All(lRow).OfType<RxImageButton>().Single().Command.Execute(null);
             return 0;
         });
         string lPushed = "";
