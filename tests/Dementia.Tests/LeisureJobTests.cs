@@ -1,6 +1,10 @@
 using Dementia;
+using Dementia.Droid;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
+using MotionEvent = Android.Views.MotionEvent;
+using MotionEventActions = Android.Views.MotionEventActions;
 
 // Jobs F28-F33 and H36 driven through the pages as a user does, against the server stand-in.
 [Collection("ServiceUrl")]
@@ -51,6 +55,34 @@ public class LeisureJobTests : JobTest
         var lTable = Field<RxWoordzoekerTable>(lGame, "_GameTable");
         await Until(() => lTable._WordList.Count > 0 && lTable.GetWordsLeft() > 0); // the words are hidden in the board
         Assert.Contains("<string>" + lTable._WordList[0] + "</string>", await _Http.GetStringAsync("content/wordlists.xml"));
+        await Leave(lGame);
+    }
+
+    [Fact]
+    public async Task AWordSearchDragOverAHiddenWordFindsItAndOverOtherLettersNot()
+    {
+        var lGame = await StartGame(Strings.GamesWordSearch);
+        var lTable = Field<RxWoordzoekerTable>(lGame, "_GameTable");
+        await Until(() => Field<RxStateList>(lGame, "mStates").GetCurrentState() == "State1PGameBeurt"); // the board is ready
+        var lImage = Field<RxDrawableImage>(lTable, "_DrawingImage");
+        var lView = ((ViewRenderer<RxDrawableImage, RxDrawView>)Platform.GetRenderer(lImage)).Control;
+        // A finger down on the first tile's centre, moving over each tile, up on the last, in the drawing surface's pixels.
+        bool Touch(MotionEventActions pAction, RxLetterTile pTile) =>
+            lView.DispatchTouchEvent(MotionEvent.Obtain(0, 0, pAction, (float)(pTile.Bounds.Center.X * lView.Width / lImage.Width), (float)(pTile.Bounds.Center.Y * lView.Height / lImage.Height), 0));
+        Task Drag(List<RxLetterTile> pPath) => OnMain(() => { Touch(MotionEventActions.Down, pPath[0]); pPath.ForEach(t => Touch(MotionEventActions.Move, t)); return Touch(MotionEventActions.Up, pPath.Last()); });
+        // A word still to be found, read off the board's letters in one of the eight directions.
+        var lWord = (from w in Field<List<string>>(lTable, "_ScoreList") from t in Field<List<RxLetterTile>>(lTable, "_TileList")
+            from d in new[] { (1, 0), (0, 1), (1, 1), (1, -1), (-1, 0), (0, -1), (-1, 1), (-1, -1) }
+            let p = Enumerable.Range(0, w.Length).Select(i => lTable.GetTile(t._X + i * d.Item1, t._Y + i * d.Item2)).ToList()
+            where string.Concat(p.Select(x => x?._CharStr)) == w select p).First();
+        var (lTitle, lLeft) = (Field<Label>(lGame, "_TitleLabel"), lTable.GetWordsLeft());
+        await Drag(lWord);
+        await Until(() => lTitle.Text == Strings.GamesPlayCorrect);
+        await Until(() => Field<int>(lGame, "_ScoreP1") == lWord.Count && lTitle.Text == "Ronde 2, " + (lLeft - 1) + " woorden over");
+        await Drag(new List<RxLetterTile> { lTable.GetTile(0, 0), lTable.GetTile(1, 0) }); // two letters: no word is that short
+        await Until(() => lTitle.Text == Strings.GamesPlayFault);
+        await Until(() => lTitle.Text == "Ronde 3, " + (lLeft - 1) + " woorden over");
+        Assert.Equal(lWord.Count, Field<int>(lGame, "_ScoreP1"));
         await Leave(lGame);
     }
 

@@ -4,7 +4,7 @@ using Dementia.Droid;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
-
+[assembly: ExportRenderer(typeof(Dementia.RxDrawableImage), typeof(RxDrawableImageRenderer))]
 namespace Dementia.Droid
 {
     public class RxDrawableImageRenderer : ViewRenderer<RxDrawableImage, RxDrawView>
