@@ -214,6 +214,7 @@ namespace Dementia
 				{
 					mConfirmImage.IsVisible = false;
 				}
+				mRepeat.IsVisible = mAppointment.IsRepeatInstance;
 			}
 		}
 

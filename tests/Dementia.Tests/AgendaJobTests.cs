@@ -41,6 +41,26 @@ public class AgendaJobTests : JobTest
     }
 
     [Fact]
+    public async Task TabletDayShowsTheRepeatMarkOnlyOnTheRepeatedAppointment()
+    {
+        var lStart = DateTime.Now.AddMinutes(1);
+        // The day's first appointment takes the large view; the one-time and the daily one after it the tiles.
+        Assert.True(await new ModelAppointment(TAgendaType.Anders, "Koffie", lStart, lStart.AddMinutes(30)).SaveToDatabase(false));
+        Assert.True(await new ModelAppointment(TAgendaType.Anders, "Kapper", lStart.AddMinutes(1), lStart.AddMinutes(30)).SaveToDatabase(false));
+        Assert.True(await new ModelAppointment(TAgendaType.Medicijnen, "Pillen", lStart.AddMinutes(2), lStart.AddMinutes(30)) { RepeatType = TRepeatType.Dagelijks_herhalen, ExpireDate = DateTime.Today.AddDays(5) }.SaveToDatabase(false));
+        AgendaService.Instance.AgendaList.Clear();
+        await AgendaService.Instance.RefreshList();
+
+        var lPage = await OnMain(() => Show(new MijnDagPage()));
+        var lDay = await OnMain(() => All(lPage).OfType<RxDagCarousel>().Single());
+        await Until(() => OnMain(() => lDay.IsVisible && Shows(lDay, "Pillen") && Shows(lDay, "Kapper")).Result);
+        // The tiles by whether they show the mark ↻.
+        var lMarked = await OnMain(() => All(lDay).OfType<MijnDagAgendaView>().ToLookup(t => Field<ContentView>(t, "mRepeat").IsVisible, t => t.Appointment.Title));
+        Assert.Equal(new[] { "Pillen" }, lMarked[true].Distinct());
+        Assert.Equal(new[] { "Kapper" }, lMarked[false].Distinct());
+    }
+
+    [Fact]
     public async Task PhoneAgendaShowsTheDayWithItsConfirmation()
     {
         var lStart = DateTime.Now.AddMinutes(1);
