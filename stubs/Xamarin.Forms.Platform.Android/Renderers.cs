@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Forms' Android renderers: the base classes keep element and native control and pass on element changes; nothing is drawn.
+// Stand-in for Xamarin.Forms' Android renderers: the base classes keep element and native control, pass on element changes, lay the native view out to the element's bounds and grant focus; a list makes its rows; nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -286,7 +286,9 @@ namespace Xamarin.Forms.Platform.Android
 		void LayoutRows()
 		{
 			double lY = 0;
-			foreach (var lRow in _Rows.Where(r => Element.Width >= 0))
+			if (Element.Width < 0)
+				return;
+			foreach (var lRow in _Rows)
 			{
 				double lHeight = lRow.Cell?.RenderHeight ?? -1;
 				if (lHeight <= 0)

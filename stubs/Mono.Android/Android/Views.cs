@@ -1,4 +1,4 @@
-// Stand-in for Android.Views: views that keep their size, scroll and touch state but draw nothing; the window's flags.
+// Stand-in for Android.Views: views that keep their size, scroll and touch state but draw nothing, laid out by their parents and handed touches; the window's flags.
 using System;
 using System.Collections.Generic;
 using Android.Content;
