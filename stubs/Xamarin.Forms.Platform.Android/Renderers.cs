@@ -60,15 +60,13 @@ namespace Xamarin.Forms.Platform.Android
 			var lOld = Element;
 			if (lOld != null)
 			{
-				lOld.PropertyChanged -= OnElementPropertyChanged;
-				lOld.PropertyChanged -= OnBoundsChanged;
+				lOld.PropertyChanged -= OnPropertyChanged;
 				lOld.FocusChangeRequested -= OnFocusChangeRequested;
 			}
 			Element = (TElement)element;
 			if (Element != null)
 			{
-				Element.PropertyChanged += OnElementPropertyChanged;
-				Element.PropertyChanged += OnBoundsChanged;
+				Element.PropertyChanged += OnPropertyChanged;
 				Element.FocusChangeRequested += OnFocusChangeRequested;
 			}
 			OnElementChanged(new ElementChangedEventArgs<TElement>(lOld, Element));
@@ -78,10 +76,11 @@ namespace Xamarin.Forms.Platform.Android
 		protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e) { }
 		protected virtual void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e) { }
 
-		void OnBoundsChanged(object sender, PropertyChangedEventArgs e)
+		void OnPropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
 			if (e.PropertyName == "X" || e.PropertyName == "Y" || e.PropertyName == "Width" || e.PropertyName == "Height")
 				UpdateLayout();
+			OnElementPropertyChanged(sender, e);
 		}
 
 		// As Forms' renderers do, the native view takes the element's laid-out bounds, in pixels.
@@ -110,7 +109,6 @@ namespace Xamarin.Forms.Platform.Android
 		{
 			Control = control;
 			AddView(control);
-			control.Layout(0, 0, Width, Height);
 		}
 
 		// The native control fills the renderer.
@@ -285,9 +283,9 @@ namespace Xamarin.Forms.Platform.Android
 		// A row is as high as its cell's height, else the list's row height, else as its view asks.
 		void LayoutRows()
 		{
-			double lY = 0;
 			if (Element.Width < 0)
 				return;
+			double lY = 0;
 			foreach (var lRow in _Rows)
 			{
 				double lHeight = lRow.Cell?.RenderHeight ?? -1;
