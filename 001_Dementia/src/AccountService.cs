@@ -178,7 +178,10 @@ namespace Dementia
 					}
 
 					// Registreer de tags voor notificaties
-					RegisterTags();
+					if (User != null)
+					{
+						RegisterTags();
+					}
 
 					_IsAccountCreated = true;
 
@@ -301,12 +304,9 @@ namespace Dementia
                         {
                             if (friend.Id != AccountService.Instance.User.Id)
                             {
-                                if (AccountService.Instance.Mantelzorger != null)
+                                if (AccountService.Instance.Mantelzorger == null || friend.Id != AccountService.Instance.Mantelzorger.Id)
                                 {
-                                    if (friend.Id != AccountService.Instance.Mantelzorger.Id)
-                                    {
-                                        ModelData.AddContact(friend);
-                                    }
+                                    ModelData.AddContact(friend);
                                 }
                             }
                         }
