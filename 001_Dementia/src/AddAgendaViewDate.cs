@@ -90,11 +90,10 @@ namespace Dementia
                     mAppointmentTime.StartTime = value;
 
                     // Keeps the end later than the start by pushing it to one hour after. For
-                    // example, a start of 23:30 gives an end of 24:30, a TimeSpan of one day plus
-                    // 30 minutes, not 00:30.
+                    // example, a start of 23:30 wraps to an end of 00:30, staying a time of day.
                     if (mAppointmentTime.StartTime >= mAppointmentTime.EndTime)
                     {
-                        mAppointmentTime.EndTime = new TimeSpan( value.Hours + 1, value.Minutes, value.Seconds);
+                        mAppointmentTime.EndTime = new TimeSpan((value.Hours + 1) % 24, value.Minutes, value.Seconds);
                     }
                 }
             }
@@ -117,8 +116,8 @@ namespace Dementia
                     if (mAppointmentTime.StartTime >= mAppointmentTime.EndTime)
                     {
                         // Pulls the start back to one hour before the end. For an end of 00:30
-                        // this gives -00:30, a negative TimeSpan.
-                        mAppointmentTime.StartTime = new TimeSpan(value.Hours - 1, value.Minutes, value.Seconds);
+                        // this wraps to 23:30, staying a time of day.
+                        mAppointmentTime.StartTime = new TimeSpan((value.Hours + 23) % 24, value.Minutes, value.Seconds);
                     }
                 }
             }
