@@ -116,9 +116,8 @@ namespace Dementia
                 VerticalOptions = LayoutOptions.Center,
                 Command = new Command(async (o) =>
                 {
-                    // The screensaver stays blocked while saving; it is only unblocked inside the
-                    // online branch, so without internet it remains blocked and the page stays
-                    // open.
+                    // The screensaver stays blocked while saving. Without internet it is
+                    // unblocked at once and the page stays open.
                     ScreensaverPage.Block();
 
                     if (App.Instance.CheckInternet())
@@ -127,6 +126,8 @@ namespace Dementia
                         // OnAppearing.
                         Acr.UserDialogs.UserDialogs.Instance.ShowLoading(Strings.Saving);
 
+                        try
+                        {
                         if (mCurLog != null)
                         {
                             // The edits were made on the clone, so they are copied back field by
@@ -151,6 +152,13 @@ namespace Dementia
                             pLogList.Add(mNewLog);
                             pLogList.Sort(MijnLogItem.Sort);
                         }
+                        }
+                        catch (Exception)
+                        {
+                            Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                            ScreensaverPage.Unblock();
+                            return;
+                        }
 
                         // Other screens showing the logbook are told to refresh after the list has
                         // changed.
@@ -167,6 +175,10 @@ namespace Dementia
                             await Acr.UserDialogs.UserDialogs.Instance.AlertAsync(Strings.LogDisclaimer, Strings.GeenPatientGekoppeld, Strings.OK);
 
                         InternalReturn();
+                    }
+                    else
+                    {
+                        ScreensaverPage.Unblock();
                     }
                 })
             };
@@ -249,6 +261,8 @@ namespace Dementia
             };
             mStartTime.Picker.PropertyChanged += (sender, e) =>
             {
+                if (e.PropertyName != TimePicker.TimeProperty.PropertyName)
+                    return;
                 // The picker supplies only the time of day; the date part is always taken from the
                 // page's day, so editing an entry never moves it to another day. Seconds are
                 // zeroed, e.g. 14:05 on the page's day becomes that day at 14:05:00.
