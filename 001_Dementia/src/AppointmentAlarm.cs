@@ -222,11 +222,13 @@ namespace Dementia
                 if (mToggleAlarm != null)
                 {
                     mToggleAlarm.IsSelected = value.AlarmEnabled;
+                    mToggleAlarm.Text = value.AlarmEnabled ? Strings.AlarmOn : Strings.AlarmOff;
                 }
 
                 if (mToggleConfirmationDlg != null)
                 {
                     mToggleConfirmationDlg.IsSelected = value.AskConfirmation;
+                    mToggleConfirmationDlg.Text = value.AskConfirmation ? Strings.AlertSoundOn : Strings.AlertSoundOff;
                 }
 
                 if (mItemList != null)
