@@ -195,6 +195,7 @@ namespace Dementia
             mTitleLabel.TextColor = RxColors.DESKTOP_TEXT_COLOR;
             mTitleLabel.IsVisible = true;
             mDescLabel.IsVisible = true;
+            mIconImage.IsVisible = true;
             mIconImage.Source = itemVM.Appointment.GetTypeImage();
             mIconImage.Opacity = isExpired ? 0.5 : 1.0;
             mIconSmallImage.Source = typeImage;
