@@ -170,6 +170,8 @@ namespace Dementia
 
 					// upload the file
 					UserDialogs.Instance.ShowLoading(Strings.ProfielPhotoChange);
+					try
+					{
 
 					// get the moments already uploaded
 					if (aMomentList == null)
@@ -217,6 +219,12 @@ namespace Dementia
 					// again only after the upload ends.
 					UserDialogs.Instance.HideLoading();
 					ScreensaverPage.Unblock();
+					}
+					catch (Exception)
+					{
+						UserDialogs.Instance.HideLoading();
+						ScreensaverPage.Unblock();
+					}
 				})
 			};
 
