@@ -83,9 +83,10 @@ namespace Dementia
 				{
 					// Setting the pickers raises their change events, which write back into
 					// mAppointment while it is being loaded.
+					DateTime lExpireDate = mAppointment.ExpireDate;
 					Date = mAppointment.StartDate;
-					ExpireDate = mAppointment.ExpireDate;
 					RepeatType = mAppointment.RepeatType;
+					ExpireDate = lExpireDate;
 				}
 			}
 		}
