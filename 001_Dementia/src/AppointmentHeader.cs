@@ -65,7 +65,10 @@ namespace Dementia
                         {
                             mUserImageNameStr = AccountService.Instance.User.ProfileImage;
 
-                            mUserImage.Source = RxImageSource.FromUri( new Uri(mUserImageNameStr) );
+                            if (String.IsNullOrEmpty(mUserImageNameStr))
+                                mUserImage.Source = Dementia.ModelData.PatienProfileImg;
+                            else
+                                mUserImage.Source = RxImageSource.FromUri( new Uri(mUserImageNameStr) );
                             mUserImage.IsVisible = true;
                         }
                         else if (mUserImage.Source == null)

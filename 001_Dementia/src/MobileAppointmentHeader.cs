@@ -63,7 +63,10 @@ namespace Dementia
                         if (String.Compare(mUserImageNameStr, AccountService.Instance.User.ProfileImage) != 0)
                         {
                             mUserImageNameStr = AccountService.Instance.User.ProfileImage;
-                            mUserImage.Source = RxImageSource.FromUri(new Uri(mUserImageNameStr));
+                            if (String.IsNullOrEmpty(mUserImageNameStr))
+                                mUserImage.Source = ModelData.PatienProfileImg;
+                            else
+                                mUserImage.Source = RxImageSource.FromUri(new Uri(mUserImageNameStr));
                             mUserImage.IsVisible = true;
                         }
                         else if (mUserImage.Source == null)

@@ -158,7 +158,10 @@ namespace Dementia
                     {
                         mUserImageNameStr = AccountService.Instance.User.ProfileImage;
 
-                        mUserImage.Source = RxImageSource.FromUri( new Uri(mUserImageNameStr) );
+                        if (String.IsNullOrEmpty(mUserImageNameStr))
+                            mUserImage.Source = ModelData.PatienProfileImg;
+                        else
+                            mUserImage.Source = RxImageSource.FromUri( new Uri(mUserImageNameStr) );
                         mUserImage.IsVisible = true;
                     }
                 }
