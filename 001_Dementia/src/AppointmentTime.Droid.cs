@@ -134,7 +134,7 @@ namespace Dementia
 						{
 							if( this.mEndTime != null )
 							{
-								this.mEndTime.Time = this.mStartTime.Time;
+								this.mEndTime.Time = new TimeSpan(23, 59, 59);
 							}
 						} else
 						{
