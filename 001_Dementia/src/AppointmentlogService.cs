@@ -209,6 +209,8 @@ namespace Dementia
 
             Device.BeginInvokeOnMainThread(async () =>
             {
+                try
+                {
                 if (lLog == null)
                 {
                     // Logs belong to the patient: the user if they are one, else the linked
@@ -241,6 +243,11 @@ namespace Dementia
                 // lLog is still null after the create branch, so Update only runs for an existing
                 // log whose DateConfirm was just set.
                 if (lLog != null && !await Update(lLog)) System.Console.WriteLine("Could not update Confirmtime");
+                }
+                catch (Exception ex)
+                {
+                    System.Console.WriteLine("Could not store Confirmtime: " + ex.Message);
+                }
             });
         }
 
