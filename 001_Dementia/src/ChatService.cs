@@ -61,7 +61,7 @@ namespace Dementia
             MobileServiceClient lClient = new MobileServiceClient(Constants.ApplicationURL, AzureCustomAuth.Handlers.ZumoAuthHeaderHandler.Current);
             IMobileServiceTableQuery<Chat> lQuery = lClient.GetTable<Chat>().Where(x => x.Deleted == false);
 
-            var lChats = await lQuery.Where(lChat => (lChat.FromId == pFromId && lChat.ToId == pToId) || ((lChat.FromId == pToId && lChat.ToId == pFromId) && (ChatConstants.StatusMessage == lChat.Status))).ToEnumerableAsync();
+            var lChats = await lQuery.Where(lChat => ((lChat.FromId == pFromId && lChat.ToId == pToId) && (ChatConstants.StatusMessage == lChat.Status)) || ((lChat.FromId == pToId && lChat.ToId == pFromId) && (ChatConstants.StatusMessage == lChat.Status))).ToEnumerableAsync();
 
             return lChats.Count();
         }
