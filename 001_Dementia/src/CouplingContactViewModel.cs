@@ -69,6 +69,9 @@ namespace Dementia
             }
             BackgroundColor = RxColors.FRIENDS_ACTIVE_PATIENT;
             TextColor = RxColors.HEADER_TEXT_COLOR;
+            OnPropertyChanged("Selected");
+            OnPropertyChanged("BackgroundColor");
+            OnPropertyChanged("TextColor");
         }
 
         public void Unselect()
@@ -77,6 +80,9 @@ namespace Dementia
             // This is the same background colour the constructor sets.
             BackgroundColor = RxColors.FRIENDS_ACCEPTED;
             TextColor = RxColors.DESKTOP_TEXT_COLOR;
+            OnPropertyChanged("Selected");
+            OnPropertyChanged("BackgroundColor");
+            OnPropertyChanged("TextColor");
         }
 
     }
