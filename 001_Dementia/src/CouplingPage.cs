@@ -216,13 +216,13 @@ namespace Dementia
 
                 if (ModelSettings.HasInternet)
                 {
-                    // Submit and Next sit in the same cell. After this step both are hidden.
+                    // Submit and Next sit in the same cell. After this step only Submit is shown.
                     await Task.Delay(10);
 
                     if (NextBtn != null)
                         NextBtn.IsVisible = false;
                     if (SubmitBtn != null)
-                        SubmitBtn.IsVisible = false;
+                        SubmitBtn.IsVisible = true;
                 }
                 else
                     DialogService.ShowError(Strings.NoInternetConnection);
