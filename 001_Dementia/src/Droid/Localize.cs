@@ -22,7 +22,21 @@ namespace Dementia.Droid
             // Java locale strings use underscores ("nl_NL"), while .NET culture names need hyphens
             // ("nl-NL").
             var netLanguage = androidLocale.ToString().Replace("_", "-");
-            return new CultureInfo(netLanguage);
+            try
+            {
+                return new CultureInfo(netLanguage);
+            }
+            catch (CultureNotFoundException)
+            {
+                try
+                {
+                    return new CultureInfo(androidLocale.Language);
+                }
+                catch (CultureNotFoundException)
+                {
+                    return CultureInfo.InvariantCulture;
+                }
+            }
         }
         /// <summary>
         /// True means the device may sleep, so keep-screen-on is cleared.
