@@ -19,6 +19,7 @@ namespace Dementia.Droid {
 		string _RecordingPath;//path where file will be saved
 		string _RecordingFileName = "test.3gpp";
 		string _FilePath;
+		bool _IsRecording;
 		Action<bool> OnFinishedCallback;
 
 		public RxAudioRecorderDroid() {
@@ -36,7 +37,9 @@ namespace Dementia.Droid {
 			_Player=new Android.Media.MediaPlayer();  
 			// _FilePath starts as test.3gpp, so playing before any recording points at that file.
 			_RecordingPath =System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-			_FilePath = System.IO.Path.Combine(_RecordingPath,_RecordingFileName);
+			if(_FilePath == null) {
+				_FilePath = System.IO.Path.Combine(_RecordingPath,_RecordingFileName);
+			}
 			// Init creates a new player each time, so this handler is attached once per player;
 			// Exit detaches it before release.
 			_Player.Completion += OnFinishedPlayback;
@@ -54,6 +57,7 @@ namespace Dementia.Droid {
 				_Recorder.Release();
 				_Recorder.Dispose();
 				_Recorder = null;
+				_IsRecording = false;
 			}
             Console.WriteLine("RxAudioRecorderDroid:Exit");
 		}
@@ -90,6 +94,7 @@ namespace Dementia.Droid {
 					_Recorder.Prepare();
 
 					_Recorder.Start();
+					_IsRecording = true;
 
                 Console.WriteLine("RxAudioRecorderDroid:Start (Recording), done");
 			} catch(Exception ex) {
@@ -102,8 +107,12 @@ namespace Dementia.Droid {
 		public void Stop() {
 			Console.WriteLine("RxAudioRecorderDroid:Stop (Recording), begin");
 			// Reset returns the recorder to its idle state so Start can configure it again.
-			_Recorder.Stop();
-			_Recorder.Reset();
+			if(_Recorder != null) {
+				if(_IsRecording)
+					_Recorder.Stop();
+				_Recorder.Reset();
+			}
+			_IsRecording = false;
 			Console.WriteLine("RxAudioRecorderDroid:Stop (Recording), end");
 		}
 
