@@ -53,7 +53,7 @@ namespace Dementia.Droid
             // The selection is recomputed 200 ms after release, once the smooth scroll has mostly
             // settled.
             _scrollStopTimer = new Timer(200) { AutoReset = false };
-            _scrollStopTimer.Elapsed += (sender, args) => UpdateSelectedIndex();
+            _scrollStopTimer.Elapsed += (sender, args) => Device.BeginInvokeOnMainThread(() => UpdateSelectedIndex());
             e.NewElement.PropertyChanged += ElementPropertyChanged;
         }
 
@@ -171,7 +171,7 @@ namespace Dementia.Droid
                                 ? Java.Lang.Math.Floor(fIndex)
                                 : _deltaX > 0 ? Java.Lang.Math.Ceil(fIndex) : Java.Lang.Math.Round(fIndex);
             
-            var fPosition = fIndex % 1;
+            var fPosition = _deltaX < 0 ? 1 - fIndex % 1 : fIndex % 1;
             // Snapping to the new page needs the scroll to sit more than 30% past a page boundary.
             // Otherwise it returns to the current selection. For example, fIndex 1.2 returns to
             // the selected page.
