@@ -115,7 +115,7 @@ namespace Dementia.Droid
 				_ClearFlag = false;
 				CanvasPaint.Reset ();
 				DrawPath.Reset ();
-				DrawPaint.Reset ();
+				DrawCanvas.DrawColor (Color.Transparent, PorterDuff.Mode.Clear);
 			}
 
             // The bitmap is drawn first so the stroke in progress appears above committed strokes.

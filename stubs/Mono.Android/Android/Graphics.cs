@@ -70,6 +70,12 @@ namespace Android.Graphics
 		public Canvas(Bitmap bitmap) { }
 		public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint) { }
 		public void DrawPath(Path path, Paint paint) { }
+		public void DrawColor(Color color, PorterDuff.Mode mode) { }
+	}
+
+	public class PorterDuff : Java.Lang.Object
+	{
+		public enum Mode { Clear }
 	}
 
 	public class Matrix : Java.Lang.Object
