@@ -22,6 +22,7 @@ namespace Dementia.Droid
             {
                 var view = new RxDrawView(Context, Element);
                 SetNativeControl(view);
+                UpdateControl();
             }
         }
         protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
