@@ -49,7 +49,7 @@ namespace Dementia.Droid
                 {
 
                     // get the original size
-                    Xamarin.Forms.Size OriginalSize = new Xamarin.Forms.Size(src.GetBitmapInfo().Height, src.GetBitmapInfo().Width);
+                    Xamarin.Forms.Size OriginalSize = new Xamarin.Forms.Size(src.GetBitmapInfo().Width, src.GetBitmapInfo().Height);
 
                     // determine the correct aspect ratio
                     double ratio = Math.Min(maxWidth / OriginalSize.Width, maxHeight / OriginalSize.Height);
