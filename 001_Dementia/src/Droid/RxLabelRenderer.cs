@@ -76,8 +76,14 @@ namespace Dementia.Droid
                 {
                     font = font + ".ttf";
                 }
-                var typeface = Typeface.CreateFromAsset(Xamarin.Forms.Forms.Context.Assets, font);
-                view.Typeface = typeface;
+                try
+                {
+                    var typeface = Typeface.CreateFromAsset(Xamarin.Forms.Forms.Context.Assets, font);
+                    view.Typeface = typeface;
+                } catch (System.Exception x)
+                {
+                    System.Console.WriteLine("Exception creating font:"+x.ToString());
+                }
             }
         }
     }
