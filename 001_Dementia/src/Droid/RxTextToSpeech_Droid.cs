@@ -33,8 +33,8 @@ namespace Dementia.Droid
 
         public void SetLanguage(string pLanguage)
         {
-            // _Language stays null when no available locale has this display language.
-            _Language = Java.Util.Locale.GetAvailableLocales().FirstOrDefault(t => t.DisplayLanguage == pLanguage); // some variation of "nl"
+            // _Language stays null when no available locale has this language code.
+            _Language = Java.Util.Locale.GetAvailableLocales().FirstOrDefault(t => t.Language == pLanguage); // some variation of "nl"
             var intent = new global::Android.Content.Intent();
             intent.SetAction("android.speech.tts.engine.CHECK_TTS_DATA");
 
@@ -86,6 +86,8 @@ namespace Dementia.Droid
                 if (speaker != null && speaker.Engines != null)
                     foreach (var engine in speaker.Engines)
                         _DebugStr += "[Engione:" + engine.Name + "," + engine.Label;
+                if (_Language != null)
+                    speaker.SetLanguage(_Language);
                 speaker.Speak(toSpeak, QueueMode.Flush, null);
             }
         }

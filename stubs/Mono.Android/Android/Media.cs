@@ -88,6 +88,8 @@ namespace Android.Speech.Tts
 
 		public IList<EngineInfo> Engines { get { return new List<EngineInfo> { new EngineInfo { Name = _Engine, Label = _Engine } }; } }
 
+		public OperationResult SetLanguage(Java.Util.Locale loc) { return OperationResult.Success; }
+
 		public OperationResult Speak(string text, QueueMode queueMode, IDictionary<string, string> @params)
 		{
 			Console.WriteLine("TextToSpeech: " + text);
