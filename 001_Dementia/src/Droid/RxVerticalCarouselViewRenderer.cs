@@ -46,7 +46,7 @@ namespace Dementia.Droid
             _deltaYResetTimer.Elapsed += (sender, args) => { _deltaY = 0; };
 
             _scrollStopTimer = new Timer(200) { AutoReset = false };
-            _scrollStopTimer.Elapsed += (sender, args) => UpdateSelectedIndex();
+            _scrollStopTimer.Elapsed += (sender, args) => Device.BeginInvokeOnMainThread(UpdateSelectedIndex);
             e.NewElement.PropertyChanged += ElementPropertyChanged;
         }
 
