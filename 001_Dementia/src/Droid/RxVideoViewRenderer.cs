@@ -119,6 +119,10 @@ namespace Dementia.Droid
             if (videoview != null && videoview.IsPlaying)
             {
                 videoview.StopPlayback();
+                if (_TopLevel != null)
+                {
+                    videoview.SetVideoURI(Android.Net.Uri.Parse(_TopLevel.FileSource));
+                }
             }
         }
         public void Play()
