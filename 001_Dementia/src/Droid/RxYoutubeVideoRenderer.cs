@@ -44,6 +44,9 @@ namespace Dementia.Droid
         {
             base.OnElementChanged(e);
 
+            if (e.NewElement == null)
+                return;
+
             // Lets shared code stop playback through the native control.
             Element.StopAction = () =>
                 {
@@ -73,6 +76,9 @@ namespace Dementia.Droid
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing && Control != null)
+                Control.Holder.RemoveCallback(this);
+            base.Dispose(disposing);
         }
         public void OnVideoPause(object sender, EventArgs e)
         {
