@@ -741,6 +741,7 @@ namespace Dementia
 			
 		public override void Appear()
 		{
+			Content = DesktopMainGrid;
 			Update();
 		}
 

@@ -333,6 +333,7 @@ namespace Dementia
 						#endregion
 					}
 				}
+				_Layout = lGrid;
 				Content = lGrid;
 			}
 			catch (Exception e)
@@ -374,6 +375,7 @@ namespace Dementia
 		private CouplingContactViewModel _SelectedItem;
 
 		private InstellingenPage _Parent;
+		private Grid _Layout;
 
 		/// <summary>
 		/// Rebuilds the contact list from scratch. The primary link is added first and selected,
@@ -520,12 +522,13 @@ namespace Dementia
 		}
 		public override void Appear()
 		{
+			Content = _Layout;
 			Update();
 		}
 		public override void Disappear()
 		{
-			// The view tree is released when the page disappears. Update in Appear fills in the
-			// data again, but not the layout.
+			// The view tree is released when the page disappears. Appear puts the layout back and
+			// Update fills in the data again.
 			Content = null;
 			base.Disappear();
 			GC.Collect();

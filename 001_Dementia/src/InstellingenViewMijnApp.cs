@@ -36,6 +36,7 @@ namespace Dementia
 
         private InstellingenPage _Parent;
         private User _User;
+        private Grid _Layout;
 
         public InstellingenViewMijnApp(InstellingenPage pParent)
         {
@@ -129,6 +130,7 @@ namespace Dementia
                 }
             }, 1, 0);
 
+            _Layout = screenContent;
             Content = screenContent;
         }
 
@@ -176,13 +178,14 @@ namespace Dementia
         /// </summary>
         public override void Appear()
         {
+            Content = _Layout;
             Update();
         }
 
         public override void Disappear()
         {
-            // Clearing Content lets go of the view tree before the base cleanup runs. The forced
-            // collection then frees that tree while the page is hidden.
+            // Clearing Content detaches the view tree before the base cleanup runs; Appear puts it
+            // back.
             Content = null;
             base.Disappear();
 

@@ -49,6 +49,7 @@ namespace Dementia
         private Button                                                   mSubscriptioncodeSendBtn          = null;
 
 		private StackLayout                                              DesktopMainLayout                = null;
+		private View                                                     _Layout                          = null;
 
 		private RxOptionContentView                                      _OptionSound                     = null;
 		private RxOptionContentView                                      _OptionScreenSaver               = null;
@@ -938,6 +939,7 @@ namespace Dementia
 				VerticalOptions = LayoutOptions.Start,
 				Content = DesktopMainLayout
 			};
+			_Layout = Content;
 
 			Update();
 		}
@@ -1116,13 +1118,14 @@ namespace Dementia
 
 		public override void Appear()
 		{
+            Content = _Layout;
             Update();
 		}
 
         public override void Disappear()
         {
-            // Dropping Content detaches the view tree when the view is hidden; Update alone does
-            // not rebuild it.
+            // Dropping Content detaches the view tree when the view is hidden; Appear puts it
+            // back.
             Content = null;
 
             base.Disappear();
