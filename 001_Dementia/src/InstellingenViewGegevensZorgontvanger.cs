@@ -886,12 +886,13 @@ namespace Dementia
 		}
 		public override void Appear()
 		{
+			Content = DesktopMainGrid;
 			Update();
 		}
 		public override void Disappear()
 		{
-			// Content is dropped on leaving; Appear only calls Update, which re-adds the grid's
-			// children but not Content.
+			// Content is dropped on leaving; Appear restores it and calls Update, which re-adds
+			// the grid's children.
 			Content = null;
 			base.Disappear();
 		}
