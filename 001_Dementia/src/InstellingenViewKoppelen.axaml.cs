@@ -892,7 +892,7 @@ namespace Dementia
 			foreach (var lUser in FriendService.Instance.Friends)
 			{
 				if (lUser.IsMantelzorger
-					|| (lUser.IsPatient && !string.IsNullOrEmpty(lUser.Mantelzorger)))
+					|| (lUser.IsPatient && string.IsNullOrEmpty(lUser.Mantelzorger)))
 				{
 					// IS MZ
 					if ((lUser.IsMantelzorger && lUser.Mantelzorger != AccountService.Instance.User.Id)
