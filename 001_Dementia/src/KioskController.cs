@@ -36,9 +36,10 @@ namespace Dementia {
       _IsBusy = true;
       _ResultIsGood = false;
       bool error = false;
-      // When the reader reports failure, parsing is skipped but error stays false, so
-      // _ResultIsGood still ends up true.
+      // When the reader reports failure, parsing is skipped and error is set, so
+      // _ResultIsGood ends up false.
       bool result = await _Reader.Load(_URLStr,string.Empty);
+      error = !result;
       if(result) {
         try {
           XmlSerializer s = new XmlSerializer(typeof(KioskContainer));
@@ -58,7 +59,8 @@ namespace Dementia {
         }
       }
       _IsBusy = false;
-      // True whenever deserialisation did not throw, even if _Container came back null.
+      // True whenever the download succeeded and deserialisation did not throw, even if
+      // _Container came back null.
       _ResultIsGood = error ? false : true;
     }
     
