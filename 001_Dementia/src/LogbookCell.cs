@@ -165,6 +165,8 @@ namespace Dementia
                         if (this.mCurrentImageName != iData._Item.Userlog.OwnerImage)
                         {
                             this.mCurrentImageName = iData._Item.Userlog.OwnerImage;
+                            this.mIconImage.IsVisible = true;
+                            this.mIconView.IsVisible = false;
                             // OwnerImage must be an absolute URI; the Uri constructor throws
                             // otherwise.
                             this.mIconImage.Source = RxImageSource.FromUri(new Uri(iData._Item.Userlog.OwnerImage));
@@ -181,6 +183,8 @@ namespace Dementia
                     {
                         // Clearing the name makes OnImageFail ignore failures of the default logo.
                         mCurrentImageName = string.Empty;
+                        mIconImage.IsVisible = true;
+                        mIconView.IsVisible = false;
                         Color iColor = ModelData.ConvertToDefaultColor(iData._Item.Appointment.Type);
                         mIconImage.Source = ModelData.ConvertToDefaultLogo(iData._Item.Appointment.Type);
                         mTitleLabel.Text = iData._Item.Appointment.Title;
@@ -215,7 +219,7 @@ namespace Dementia
         private void OnImageFail(object sender)
         {
             // Only failures of the circle image with a non-empty name switch to the web view; the
-            // view stays switched for later bindings of this cell.
+            // view stays switched until the cell is bound to a different image.
             if (sender != null && sender == this.mIconImage && this.mIconView != null && (!string.IsNullOrEmpty(mCurrentImageName)))
             {
                 this.mIconImage.IsVisible = false;
