@@ -186,13 +186,13 @@ namespace Dementia
 
 			if (mUserImage != null)
 			{
-				// new Uri requires an absolute URI string, so ProfileImage must hold one whenever
-				// it differs from the cached name.
+				// new Uri requires an absolute URI string, so a non-empty ProfileImage must hold one
+				// whenever it differs from the cached name.
 				if (AccountService.Instance.User != null && string.Compare (mUserImageNameStr, AccountService.Instance.User.ProfileImage) != 0) 
 				{					
 					mUserImageNameStr = AccountService.Instance.User.ProfileImage;
-					mUserImage.Source = RxImageSource.FromUri (new System.Uri (mUserImageNameStr));
-					mUserImage.IsVisible = true;
+					mUserImage.Source = string.IsNullOrEmpty (mUserImageNameStr) ? null : RxImageSource.FromUri (new System.Uri (mUserImageNameStr));
+					mUserImage.IsVisible = !string.IsNullOrEmpty (mUserImageNameStr);
 				} 
 				else if (mUserImage.Source == null) 
 				{					
@@ -209,7 +209,7 @@ namespace Dementia
 					// The name is cached before the Uri is built, so if that constructor throws,
 					// the same name is not retried on the next refresh.
 					mPatientImageNameStr = AccountService.Instance.Patient.ProfileImage;
-					mPatientImage.Source = RxImageSource.FromUri (new System.Uri (mPatientImageNameStr));
+					mPatientImage.Source = string.IsNullOrEmpty (mPatientImageNameStr) ? ModelData.PatienProfileImg : RxImageSource.FromUri (new System.Uri (mPatientImageNameStr));
 					mPatientImage.IsVisible = true;
 				} 
 				else if (mUserImage.Source == null) 

@@ -228,8 +228,8 @@ namespace Dementia
                 {
                     mUserImageNameStr = AccountService.Instance.User.ProfileImage;
 
-                    mUserImage.Source = RxImageSource.FromUri(new Uri(mUserImageNameStr)) ;
-                    mUserImage.IsVisible = true;
+                    mUserImage.Source = mUserImageNameStr == null ? null : RxImageSource.FromUri(new Uri(mUserImageNameStr)) ;
+                    mUserImage.IsVisible = mUserImageNameStr != null;
                 }
                 else if (mUserImage.Source == null)
                 {
@@ -244,8 +244,8 @@ namespace Dementia
                 {
                     mPatientImageNameStr = AccountService.Instance.Patient.ProfileImage;
 
-                    mPatientImage.Source = RxImageSource.FromUri( new Uri(mPatientImageNameStr) );
-                    mPatientImage.IsVisible = true;
+                    mPatientImage.Source = mPatientImageNameStr == null ? null : RxImageSource.FromUri( new Uri(mPatientImageNameStr) );
+                    mPatientImage.IsVisible = mPatientImageNameStr != null;
                 }
                 else if (mUserImage.Source == null)
                 {

@@ -298,7 +298,7 @@ namespace Dementia
                 if (String.Compare(mUserImageNameStr, AccountService.Instance.User.ProfileImage) != 0)
                 {
                     mUserImageNameStr = AccountService.Instance.User.ProfileImage;
-                    mUserImage.Source = RxImageSource.FromUri(new Uri(mUserImageNameStr));
+                    mUserImage.Source = String.IsNullOrEmpty(mUserImageNameStr) ? ModelData.PatienProfileImg : RxImageSource.FromUri(new Uri(mUserImageNameStr));
                     mUserImage.IsVisible = true;
                 }
                 else if (mUserImage.Source == null)
@@ -320,7 +320,7 @@ namespace Dementia
                 else if (String.Compare(mPatientImageNameStr, AccountService.Instance.Patient.ProfileImage) != 0)
                 {
                     mPatientImageNameStr = AccountService.Instance.Patient.ProfileImage;
-                    mPatientImage.Source = RxImageSource.FromUri(new Uri(mPatientImageNameStr));
+                    mPatientImage.Source = String.IsNullOrEmpty(mPatientImageNameStr) ? ModelData.PatienProfileImg : RxImageSource.FromUri(new Uri(mPatientImageNameStr));
                     mPatientImage.IsVisible = true;
                 }
                 else if (mPatientImage.Source == null)
