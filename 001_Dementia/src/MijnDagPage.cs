@@ -1972,8 +1972,8 @@ namespace Dementia
                     await Task.Delay(1000);
                 }
 
-                // Without internet after the wait, the synchronize dialog is not hidden in this
-                // method.
+                // Without internet after the wait, the synchronize dialog is hidden again at
+                // once.
                 DialogService.ShowLoading(Strings.Synchronize);
                 if (ModelSettings.HasInternet)
                 {
@@ -1998,6 +1998,10 @@ namespace Dementia
 
                         DialogService.HideLoading();
                     }
+                }
+                else
+                {
+                    DialogService.HideLoading();
                 }
             });
         }
