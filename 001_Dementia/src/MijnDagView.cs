@@ -305,10 +305,10 @@ namespace Dementia
                     {
                         if (_FirstAppointment.Appointment != null && _SecondAppointment.Appointment != null)
                         {
-                            // With a main view and a row, the day is rebuilt while the main
-                            // appointment is still running or once the second has started, so the
+                            // With a main view and a row, the day is rebuilt once the main
+                            // appointment has ended or once the second has started, so the
                             // large slot moves forward.
-                            if ((_FirstAppointment.Appointment.EndDate > now) || (_SecondAppointment.Appointment.StartDate < now.AddMilliseconds(TIME_OVERLAP)))
+                            if ((_FirstAppointment.Appointment.EndDate < now) || (_SecondAppointment.Appointment.StartDate < now.AddMilliseconds(TIME_OVERLAP)))
                             {
                                 Unload();
                                 Load(mToday);
