@@ -25,8 +25,8 @@ namespace Dementia
             double X = ModelSettings.ScaleY(334) - RxFonts.LabelSizeXL;
 
             double heading = RxFonts.LabelSizeXL;
-            // Column widths are absolute 50 units each, while each tile requests half the desktop
-            // page width; the tile size does not follow from these column values.
+            // Column widths are equal star shares, so each column takes half the grid width,
+            // matching each tile's requested half of the desktop page width.
             var grid = new Grid
             {
                 ColumnSpacing = ModelSettings.ScaleY(10),
@@ -41,8 +41,8 @@ namespace Dementia
                     new RowDefinition {Height = new GridLength(X, GridUnitType.Absolute)}, // games
                 },
                 ColumnDefinitions = {
-                    new ColumnDefinition { Width = new GridLength (50, GridUnitType.Absolute) },
-                    new ColumnDefinition { Width = new GridLength (50, GridUnitType.Absolute) } ,
+                    new ColumnDefinition { Width = new GridLength (1, GridUnitType.Star) },
+                    new ColumnDefinition { Width = new GridLength (1, GridUnitType.Star) } ,
                 }
             };
 
