@@ -578,6 +578,7 @@ namespace Dementia
 				}
 				else
 				{
+					DialogService.HideLoading ();
 					await UserDialogs.Instance.AlertAsync (Strings.NoInternetConnection, 
 						Strings.ErrorTitle, 
 						Strings.OK);

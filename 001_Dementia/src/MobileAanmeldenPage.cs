@@ -456,12 +456,14 @@ namespace Dementia
 						await UserDialogs.Instance.AlertAsync(string.Format(Strings.InvalidLoginUser, Username), Strings.ErrorTitle, Strings.OK);
 					}
 	        	} else {
+				    DialogService.HideLoading();
 				    await UserDialogs.Instance.AlertAsync(Strings.NoInternetConnection, Strings.ErrorTitle, Strings.OK);
 	        	}
             }
             catch(Exception exc) {
                 // Exceptions are reported to Insights and not rethrown, so the calling command
                 // continues and unblocks the screensaver.
+                DialogService.HideLoading();
                 Insights.Report(exc);
             }
 
