@@ -149,7 +149,7 @@ namespace Dementia
 				lOptions.Label.VerticalOptions = LayoutOptions.End;
 				lOptions.Label.HorizontalOptions = LayoutOptions.Center;
 
-				if (AccountService.Instance.User.IsMantelzorger)
+				if (AccountService.Instance.User != null && AccountService.Instance.User.IsMantelzorger)
 				{
 					lZorgOptions = new RxImageButton()
 					{
@@ -465,10 +465,11 @@ namespace Dementia
 				if (MobileMainPage.Instance.CurrentPage == this && this.IsVisible)
 				{
 					// Only the first 10 characters of the notification text are compared with the
-					// missed-appointment and missed-alarm strings. The Substring calls require
-					// every one of these strings to be at least 10 characters long.
-					if (String.Compare(pArgs._Value.Substring(0, 10), Strings.AlarmMissedAppointment.Substring(0, 10)) == 0 ||
-						String.Compare(pArgs._Value.Substring(0, 10), Strings.AlarmMissedAlarm.Substring(0, 10)) == 0)
+					// missed-appointment and missed-alarm strings. Shorter notification text is
+					// skipped, and both alarm strings must be at least 10 characters long.
+					if (pArgs._Value.Length >= 10 &&
+						(String.Compare(pArgs._Value.Substring(0, 10), Strings.AlarmMissedAppointment.Substring(0, 10)) == 0 ||
+						String.Compare(pArgs._Value.Substring(0, 10), Strings.AlarmMissedAlarm.Substring(0, 10)) == 0))
 					{
 						OnMainMenuAppear();
 					}
