@@ -190,9 +190,15 @@ namespace Dementia
                 // Assigning a null value throws here, since AlarmEnabled is read without a check.
                 mAppointment = value;
                 if (mToggleAlarm != null)
+                {
                     mToggleAlarm.IsSelected = value.AlarmEnabled;
+                    mToggleAlarm.Text = value.AlarmEnabled ? Strings.AlarmOn : Strings.AlarmOff;
+                }
                 if (this.mToggleConfirmationDlg != null)
+                {
                     this.mToggleConfirmationDlg.IsSelected = value.AskConfirmation;
+                    this.mToggleConfirmationDlg.Text = value.AskConfirmation ? Strings.AlertSoundOn : Strings.AlertSoundOff;
+                }
                 if (this.mItemList != null)
                 {
                     if (value.AlarmEnabled)
