@@ -121,6 +121,8 @@ namespace Dementia
                 else
                 {
                     UserDialogs.Instance.ShowLoading(Strings.ProfielPhotoChange);
+                    try
+                    {
 
                     // Always null here, so the moment list is fetched from the service on every
                     // selection.
@@ -164,9 +166,14 @@ namespace Dementia
                         }
                     }
 
-                    // If fetching or uploading throws, the loading dialog stays visible and the
-                    // screensaver stays blocked.
+                    // If fetching or uploading throws, the catch hides the loading dialog and the
+                    // screensaver is unblocked below.
                     UserDialogs.Instance.HideLoading();
+                    }
+                    catch (Exception)
+                    {
+                        UserDialogs.Instance.HideLoading();
+                    }
                 }
 
                 ScreensaverPage.Unblock();
