@@ -139,9 +139,12 @@ namespace Dementia
 				// are read back, so the handlers see a partly updated form.
 				if(mAppointment != null)
 				{
+					var expireDate = mAppointment.ExpireDate;
 					Date = mAppointment.StartDate;
 					ExpireDate = mAppointment.ExpireDate;
 					RepeatType = mAppointment.RepeatType;
+					ExpireDate = expireDate;
+					mAppointment.ExpireDate = expireDate;
 				}
 			}
 		}
