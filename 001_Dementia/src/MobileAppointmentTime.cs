@@ -166,12 +166,11 @@ namespace Dementia
 				{
 	                if(mStartTime.Picker.IsFocused)
 	                {
-                        // In whole-day mode the end time follows the start time, so loading later
-                        // sees a zero span again.
+                        // In whole-day mode the end stays at 23:59 on the start day.
                         if(mToggleDay.IsSelected)
                         {
 							if(mEndTime != null)
-			                    mEndTime.Time = mStartTime.Time;
+			                    mEndTime.Time = new TimeSpan(23, 59, 59);
                         }
                         else
                         {
@@ -237,8 +236,9 @@ namespace Dementia
 				// The appointment must not be null here; it is dereferenced without a check.
 				StartTime = new TimeSpan(mAppointment.StartDate.Hour, mAppointment.StartDate.Minute, 0);
 				EndTime = new TimeSpan(mAppointment.EndDate.Hour, mAppointment.EndDate.Minute, 0);
-				// A zero span between start and end is the stored sign of a whole-day appointment.
-				WholeDay = (EndTime - StartTime).TotalMinutes == 0; 
+				// An end at 23:59 more than 3 hours after the start (as the tablet reads it), or an
+				// older zero span, is the stored sign of a whole-day appointment.
+				WholeDay = (EndTime - StartTime).TotalMinutes == 0 || ((mAppointment.EndDate.Hour == 23) && (mAppointment.EndDate.Minute == 59) && ((EndTime - StartTime).TotalMinutes > (3 * 60))); 
 				mEndTime.IsVisible = !WholeDay;
 			}
 		}
