@@ -432,16 +432,17 @@ namespace Dementia
 		}
 
 		/// <summary>
-		/// Calling with true twice subscribes the tick handler twice and adds the clock child
-		/// again.
+		/// Calling with true again keeps a single tick handler and a single clock child.
 		/// </summary>
 		public void EnableClock(bool pEnable = true)
 		{
 			if (pEnable)
 			{
+				mClock.OnClockTick -= OnHeaderTimer;
 				mClock.OnClockTick += OnHeaderTimer;
 				mClock.IsVisible = true;
 
+				Children.Remove(mClock);
 				Children.Add(mClock, 2, 0);
 
 				if (mHelpButton != null)
@@ -475,7 +476,7 @@ namespace Dementia
 
 				var _WebViewSource = new HtmlWebViewSource
 				{
-					Html = ModelData._ProfileHTMLStr.Replace("##CONTENT##", new Uri(mUserImageNameStr).AbsoluteUri).Replace("#c1e4d7", "#0cb693")
+					Html = ModelData._ProfileHTMLStr.Replace("##CONTENT##", Uri.TryCreate(mUserImageNameStr, UriKind.Absolute, out Uri lUri) ? lUri.AbsoluteUri : mUserImageNameStr).Replace("#c1e4d7", "#0cb693")
 				};
 
 				// Non-iOS platforms need a base URL from the platform service to resolve local
@@ -513,10 +514,14 @@ namespace Dementia
 					if (String.Compare(mUserImageNameStr, AccountService.Instance.Patient.ProfileImage) != 0)
 					{
 						mUserImageNameStr = AccountService.Instance.Patient.ProfileImage;
-						// Throws UriFormatException if the profile image string isn't an absolute
-						// URI, and ArgumentNullException if it is null.
-						mUserImage.Source = RxImageSource.FromUri(new Uri(mUserImageNameStr));
-						mUserImage.IsVisible = true;
+						// Leaves the photo as it is if the profile image string is null or isn't
+						// an absolute URI.
+						Uri pPatientUri;
+						if (Uri.TryCreate(mUserImageNameStr, UriKind.Absolute, out pPatientUri))
+						{
+							mUserImage.Source = RxImageSource.FromUri(pPatientUri);
+							mUserImage.IsVisible = true;
+						}
 					}
 				}
 				else
@@ -524,8 +529,12 @@ namespace Dementia
 					if (String.Compare(mUserImageNameStr, AccountService.Instance.User.ProfileImage) != 0)
 					{
 						mUserImageNameStr = AccountService.Instance.User.ProfileImage;
-						mUserImage.Source = RxImageSource.FromUri(new Uri(mUserImageNameStr));
-						mUserImage.IsVisible = true;
+						Uri pUserUri;
+						if (Uri.TryCreate(mUserImageNameStr, UriKind.Absolute, out pUserUri))
+						{
+							mUserImage.Source = RxImageSource.FromUri(pUserUri);
+							mUserImage.IsVisible = true;
+						}
 					}
 				}
 			}

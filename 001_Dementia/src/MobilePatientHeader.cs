@@ -40,7 +40,11 @@ namespace Dementia
 						if (AccountService.Instance.Patient != null && String.Compare(mUserImageNameStr, AccountService.Instance.Patient.ProfileImage) != 0)
 						{
 							mUserImageNameStr = AccountService.Instance.Patient.ProfileImage;
-							mUserImage.Source = RxImageSource.FromUri(new Uri(mUserImageNameStr));
+							Uri lUri;
+							if (Uri.TryCreate(mUserImageNameStr, UriKind.Absolute, out lUri))
+								mUserImage.Source = RxImageSource.FromUri(lUri);
+							else
+								mUserImage.Source = ModelData.PatienProfileImg;
 							mUserImage.IsVisible = true;
 						}
 					}
@@ -49,7 +53,11 @@ namespace Dementia
 						if (String.Compare(mUserImageNameStr, AccountService.Instance.User.ProfileImage) != 0)
 						{
 							mUserImageNameStr = AccountService.Instance.User.ProfileImage;
-							mUserImage.Source = RxImageSource.FromUri(new Uri(mUserImageNameStr));
+							Uri lUri;
+							if (Uri.TryCreate(mUserImageNameStr, UriKind.Absolute, out lUri))
+								mUserImage.Source = RxImageSource.FromUri(lUri);
+							else
+								mUserImage.Source = ModelData.PatienProfileImg;
 							mUserImage.IsVisible = true;
 						}
 						else if (mUserImage.Source == null)
