@@ -42,6 +42,7 @@ namespace Dementia
 
 		bool _IsClosing;
 		bool _Android;
+		bool _ChatsShown;
 
 		/// <summary>
 		/// Time the load state waits before LoadChats. StateInit sets it to 0 when a cached list
@@ -124,10 +125,25 @@ namespace Dementia
 
             // Sends as the signed-in user to the contact. The push notice goes out only once the
             // server has returned the stored chat and its id.
-            Chat chat = await ChatService.Instance.SendChat(RxNotificationHub.GetUniqueUserID(), AccountService.Instance.User.FullName, mContact.UniqueId, mContact.FullName, pStr );
+            // SendChat throws when the server does not store the chat; the text then goes back
+            // into the editor when it is still empty, so it can be sent again.
+            Chat chat = null;
+            try
+            {
+                chat = await ChatService.Instance.SendChat(RxNotificationHub.GetUniqueUserID(), AccountService.Instance.User.FullName, mContact.UniqueId, mContact.FullName, pStr );
+            }
+            catch (Exception pException)
+            {
+                System.Console.WriteLine("PushChat: " + pException.Message);
+            }
             if (chat != null)
             {
                 RxNotificationHub.SendChat(pTagStr, chat.Id, pStr);
+            }
+            else
+            {
+                Device.BeginInvokeOnMainThread(() => { if (string.IsNullOrEmpty(mEditor.Text)) mEditor.Text = pStr; });
+                return;
             }
 
             ModelChat theModelChat = new ModelChat(chat, false);
@@ -312,12 +328,17 @@ namespace Dementia
 		/// </summary>
 		public void LoadChats()
 		{
+			// The cached chats are put in the message list only on the first load of this page.
+			bool lReplay = !_ChatsShown;
+			_ChatsShown = true;
+
 			string theContactUniqueId = RxNotificationHub.GetUniqueUserID(mContact.Id);
 			
 			if ( _ChatList.Count > 0 )
 			{
 				Device.BeginInvokeOnMainThread(() => 
 				{
+					if (lReplay)
 					foreach ( Chat chat in _ChatList )
 					{
 						ModelChat modelChat = new ModelChat( chat, false );

@@ -149,13 +149,13 @@ namespace Dementia
 		void OnImageFail(object sender) {
 			// The fallback only acts for this cell's own image and only once a user is bound. It
 			// hides the failed image and shows the web view instead, with the profile image URI
-			// substituted into the shared profile HTML. new Uri throws if ProfileImage is not an
-			// absolute URI.
+			// substituted into the shared profile HTML. A ProfileImage that is not an absolute
+			// URI is put in as it is.
 			if (sender != null && sender == mUserImage && _User != null) {
 				mUserImage.IsVisible = false;
 				mUserView.IsVisible = true;
 				mUserView.Source = new HtmlWebViewSource {
-					Html = ModelData._ProfileHTMLStr.Replace ("##CONTENT##", new Uri(_User.ProfileImage).AbsoluteUri),
+					Html = ModelData._ProfileHTMLStr.Replace ("##CONTENT##", Uri.TryCreate(_User.ProfileImage, UriKind.Absolute, out Uri lUri) ? lUri.AbsoluteUri : _User.ProfileImage ?? string.Empty),
 				};	
 			}
 		}

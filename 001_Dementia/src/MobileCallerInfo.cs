@@ -114,9 +114,9 @@ namespace Dementia {
 				_UserView.IsVisible = true;
 
 				// The profile image URI is made absolute and substituted for the ##CONTENT##
-				// marker in the shared HTML template. A relative or malformed ProfileImage makes
-				// the Uri constructor throw here.
-				_UserView.Source = new HtmlWebViewSource { Html = ModelData._ProfileHTMLStr.Replace("##CONTENT##", new Uri(_User.ProfileImage).AbsoluteUri) };
+				// marker in the shared HTML template. A relative or malformed ProfileImage is put
+				// in as it is.
+				_UserView.Source = new HtmlWebViewSource { Html = ModelData._ProfileHTMLStr.Replace("##CONTENT##", Uri.TryCreate(_User.ProfileImage, UriKind.Absolute, out Uri lUri) ? lUri.AbsoluteUri : _User.ProfileImage ?? string.Empty) };
 			}
 		}
 	}

@@ -56,6 +56,7 @@ namespace Dementia
 		bool _RestoreIOSOverscroll = false;
 
         bool _IsClosing = false;
+        bool _ChatsShown = false;
 
 		double _LoadWaitTime = 0.15;
 		double _FocusWaitTime = 1.0;
@@ -132,8 +133,16 @@ namespace Dementia
 		{
             System.Console.WriteLine("********PushChat:" + pTagStr + ":" + pStr);
 
-			// Maak een chat aan
-			Chat lChat = await ChatService.Instance.SendChat(RxNotificationHub.GetUniqueUserID(), AccountService.Instance.User.FullName, mContact.UniqueId, mContact.FullName, pStr);
+			// Maak een chat aan; SendChat throws when the server does not store it.
+			Chat lChat = null;
+			try
+			{
+				lChat = await ChatService.Instance.SendChat(RxNotificationHub.GetUniqueUserID(), AccountService.Instance.User.FullName, mContact.UniqueId, mContact.FullName, pStr);
+			}
+			catch (Exception pException)
+			{
+				System.Console.WriteLine("PushChat: " + pException.Message);
+			}
 
 			// The notification to the other side is sent only after the server created the chat,
 			// so it can carry the server's chat id.
@@ -142,10 +151,17 @@ namespace Dementia
 				RxNotificationHub.SendChat(pTagStr, lChat.Id, pStr);
 			}
 
-			// A null result means the message was not stored. Nothing is shown and the editor has
-			// already been cleared by the caller, so the text is lost.
+			// A null result means the message was not stored. The text is put back in the editor
+			// when it is still empty, so it can be sent again.
 			if (lChat == null)
 			{
+				Device.BeginInvokeOnMainThread(() =>
+				{
+					if (string.IsNullOrEmpty(mEditor.Text))
+					{
+						mEditor.Text = pStr;
+					}
+				});
 				return;
 			}
 
@@ -297,9 +313,10 @@ namespace Dementia
 				{
 					ModelChat lChatModel = new ModelChat(lChat);
 
-					AddChat(lChatModel, false);
-
-					AddToChatList(lChat);
+					if (AddToChatList(lChat))
+					{
+						AddChat(lChatModel, false);
+					}
 				}
 
 				mMessageList.GotoLastChats();
@@ -320,6 +337,10 @@ namespace Dementia
         // ---------------------------------------------------------------------------
         public void LoadChats()
 		{
+			// The cached chats are put in the message list only on the first load of this page.
+			bool lReplay = !_ChatsShown;
+			_ChatsShown = true;
+
 			// Unique ID contactpage
 			string uniqueIDSenderReceiverStr = RxNotificationHub.GetUniqueUserID(mContact.Id);
 
@@ -330,6 +351,7 @@ namespace Dementia
 			{
 				Device.BeginInvokeOnMainThread(() =>
 				{
+					if (lReplay)
 					foreach (Chat lChat in _ChatList)
 					{
 						ModelChat lChatModel = new ModelChat(lChat, false);
@@ -803,7 +825,7 @@ namespace Dementia
 		// ---------------------------------------------------------------------------
 		public async void ShowHelp()
 		{
-			await Task.Run(async () => {
+			Device.BeginInvokeOnMainThread(async () => {
 				// HELP OPENEN
 				string lHelpTitleStr = "Help";
 
@@ -831,7 +853,7 @@ namespace Dementia
 		{
             // Fallback when the native image fails: the profile picture is shown through a WebView
             // by putting its absolute URI into the shared HTML template. A ProfileImage that is
-            // not an absolute URI makes new Uri throw.
+            // not an absolute URI is put in as it is.
             if (sender != null && sender == mUserImage && mUser != null)
             {
                 mUserImage.IsVisible = false;
@@ -839,7 +861,7 @@ namespace Dementia
                 mUserView.Source =
                     new HtmlWebViewSource()
                     {
-                        Html = ModelData._ProfileHTMLStr.Replace("##CONTENT##", new Uri(mUser.ProfileImage).AbsoluteUri)
+                        Html = ModelData._ProfileHTMLStr.Replace("##CONTENT##", GetProfileUrl(mUser.ProfileImage))
                     };
             }
 
@@ -850,9 +872,19 @@ namespace Dementia
                 mFriendView.Source =
                     new HtmlWebViewSource()
                     {
-                        Html = ModelData._ProfileHTMLStr.Replace("##CONTENT##", new Uri(mContact.ProfileImage).AbsoluteUri)
+                        Html = ModelData._ProfileHTMLStr.Replace("##CONTENT##", GetProfileUrl(mContact.ProfileImage))
                     };
             }
+        }
+        private static string GetProfileUrl(string pUrlStr)
+        {
+            Uri lUri;
+            if (Uri.TryCreate(pUrlStr, UriKind.Absolute, out lUri))
+            {
+                return lUri.AbsoluteUri;
+            }
+
+            return pUrlStr ?? string.Empty;
         }
 		/// <summary>
 		/// The first state. It shows the loading dialog, which StateFocus or StateStopTimer hide.
