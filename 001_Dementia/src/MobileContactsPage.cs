@@ -826,7 +826,7 @@ namespace Dementia
 
 			if (pForce)
 			{
-				_IsDirty = true;
+				_mIsDirty = true;
 				_FriendsList.Clear();
 				_ContactRefreshTime = DateTime.Now;
 			}
