@@ -127,7 +127,7 @@ namespace Dementia
                             // The patient flag takes the running result, so a change saved on the
                             // profile tab alone also triggers the patient update and the
                             // notification below.
-                            bool __Dirty = _Dirty || (_Views.ContainsKey(t) && _Views[t].Save());
+                            bool __Dirty = (_Views.ContainsKey(t) && _Views[t].Save()) || _Dirty;
                             _Dirty = __Dirty;
                             _PatientDirty = __Dirty;
                             break;
