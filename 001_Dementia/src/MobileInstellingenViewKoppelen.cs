@@ -27,6 +27,8 @@ namespace Dementia
 
         private RxOptionContentView sectionFriends;
 
+        private View _HiddenContent;
+
         private CouplingContactViewModel _SelectedItem;
 
         public MobileInstellingenViewKoppelen()
@@ -520,13 +522,18 @@ namespace Dementia
 
         public override void Appear()
         {
+            if (this.Content == null && _HiddenContent != null)
+                this.Content = _HiddenContent;
+
             Update();
         }
 
         public override void Disappear()
         {
-            // Dropping the content and forcing a collection frees the view tree while the screen
-            // is hidden; Appear only calls Update and does not restore Content.
+            // Dropping the content and forcing a collection detaches the view tree while the screen
+            // is hidden; Appear puts the kept content back before calling Update.
+            if (this.Content != null)
+                _HiddenContent = this.Content;
             this.Content = null;
 
             base.Disappear();
