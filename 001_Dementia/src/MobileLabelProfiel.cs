@@ -211,6 +211,8 @@ namespace Dementia
 					// Only a changed URL is reloaded; CurImageName remembers the last one applied.
 					if (_User.ProfileImage != mImage.CurImageName)
 					{
+						mImage.IsVisible = true;
+						mWebImage.IsVisible = false;
 						mImage.Source = RxImageSource.FromUri(new Uri(_User.ProfileImage));
 						mImage.CurImageName = _User.ProfileImage;
 					}
@@ -219,6 +221,8 @@ namespace Dementia
 				{
 					// Empty or null ProfileImage shows the bundled "profiel" picture and resets
 					// the remembered name.
+					mImage.IsVisible = true;
+					mWebImage.IsVisible = false;
 					mImage.Source = RxImageSource.FromFile("profiel");
 					mImage.CurImageName = string.Empty;
 				}
@@ -234,11 +238,13 @@ namespace Dementia
 			// Swap to the embedded web view only when this panel's own photo failed to load.
 			if (sender != null && sender == mImage)
 			{
+				if (_User == null || String.IsNullOrEmpty(_User.ProfileImage))
+					return;
 				mImage.IsVisible = false;
 				mWebImage.IsVisible = true;
 				HtmlWebViewSource source = new HtmlWebViewSource();
-				// new Uri requires _User set with an absolute ProfileImage; otherwise this throws
-				// inside the failure handler.
+				// new Uri requires an absolute ProfileImage; a missing user or image skips the swap
+				// above.
 				source.Html = ModelData._ProfileHTMLStr.Replace("##CONTENT##", new Uri(_User.ProfileImage).AbsoluteUri).Replace("#c1e4d7", "#e4f3ed");
 				if (Device.OS != TargetPlatform.iOS)
 				{
