@@ -155,6 +155,8 @@ namespace Dementia
             };
             mStartTime.Picker.PropertyChanged += (sender, e) =>
             {
+                if (e.PropertyName == VisualElement.IsEnabledProperty.PropertyName)
+                    return;
                 // Only hour and minute come from the picker. The day always comes from pToday and
                 // seconds are zeroed. For example, a picker value of 09:30 gives pToday's date at
                 // 09:30:00, whatever day the page is opened on.
@@ -235,12 +237,17 @@ namespace Dementia
                     do
                     {
                         if (!App.Instance.CheckInternet())
+                        {
+                            ScreensaverPage.Unblock();
                             break;
+                        }
 
                         UserDialogs.Instance.ShowLoading(Strings.Saving);
                         // A non-null mCurLog means an existing entry is being edited. Its fields
                         // are overwritten on the object already in pLogList, so the caller's list
                         // updates without replacing the item.
+                        try
+                        {
                         if (mCurLog != null)
                         {
                             mCurLog.Userlog.Date     = mNewLog.Userlog.Date;
@@ -259,6 +266,13 @@ namespace Dementia
                             await UserlogService.Instance.Create(mNewLog.Userlog);
                             pLogList.Add(mNewLog);
                             pLogList.Sort(MijnLogItem.Sort);
+                        }
+                        }
+                        catch (Exception)
+                        {
+                            UserDialogs.Instance.HideLoading();
+                            ScreensaverPage.Unblock();
+                            break;
                         }
                         // Sent after the caller's list is updated, so listeners that rebuild from
                         // it see the saved entry.
