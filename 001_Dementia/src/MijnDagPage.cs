@@ -1115,6 +1115,7 @@ namespace Dementia
                 }
             }
             this.DisableHandlers();
+            App.Instance.OnResumeEvent -= OnResume;
 
             RxImageSource.Clear();
 
@@ -1982,8 +1983,8 @@ namespace Dementia
                     await AccountService.Instance.RefreshCurrentUser();
 
                     // Fatal error of account is corrupt, logging out
-                    if ((AccountService.Instance.User.IsMantelzorger && AccountService.Instance.Mantelzorger != null && string.IsNullOrEmpty(AccountService.Instance.User.Mantelzorger)) ||
-                        (AccountService.Instance.User.IsPatient && AccountService.Instance.Patient != null && string.IsNullOrEmpty(AccountService.Instance.User.Patient)))
+                    if ((AccountService.Instance.User.IsMantelzorger && AccountService.Instance.Patient != null && string.IsNullOrEmpty(AccountService.Instance.User.Patient)) ||
+                        (AccountService.Instance.User.IsPatient && AccountService.Instance.Mantelzorger != null && string.IsNullOrEmpty(AccountService.Instance.User.Mantelzorger)))
                     {
                         DialogService.HideLoading();
                         App.ForceSignOut();

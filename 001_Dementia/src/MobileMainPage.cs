@@ -147,6 +147,7 @@ namespace Dementia
 		public void OnExit()
 		{
             DisableHandlers();
+            App.Instance.OnResumeEvent -= OnResume;
             RxImageSource.Clear();
             _Instance = null;
 		}
@@ -392,10 +393,10 @@ namespace Dementia
                         // A linked record still loaded while the user's own link field is empty
                         // means the link was removed elsewhere while the app was paused, so the
                         // session is ended.
-                        if((AccountService.Instance.User.IsMantelzorger && AccountService.Instance.Mantelzorger != null && String.IsNullOrEmpty(AccountService.Instance.User.Mantelzorger))
+                        if((AccountService.Instance.User.IsMantelzorger && AccountService.Instance.Patient != null && String.IsNullOrEmpty(AccountService.Instance.User.Patient))
                             ||
 
-                            (AccountService.Instance.User.IsPatient && AccountService.Instance.Patient != null && String.IsNullOrEmpty(AccountService.Instance.User.Patient)))
+                            (AccountService.Instance.User.IsPatient && AccountService.Instance.Mantelzorger != null && String.IsNullOrEmpty(AccountService.Instance.User.Mantelzorger)))
 						{
                             DialogService.HideLoading();
                             App.ForceSignOut();
@@ -482,6 +483,8 @@ namespace Dementia
 
                             Device.BeginInvokeOnMainThread(async () =>
                             {
+                                try
+                                {
                                 if (AccountService.Instance._IsSignedIn)
                                 {
                                     if (lCanShowProgress)
@@ -504,10 +507,12 @@ namespace Dementia
                                     {
                                         DialogService.HideLoading();
                                     }
-
-                                    // The flag is cleared only inside the signed-in branch, so a
-                                    // refresh that runs while signed out leaves it set and blocks
-                                    // later agenda refreshes.
+                                }
+                                }
+                                finally
+                                {
+                                    // Cleared however the refresh ends, also when signed out or
+                                    // when a refresh call throws.
                                     IsHandlingAgendaUpdate = false;
                                 }
                             });
@@ -549,12 +554,11 @@ namespace Dementia
                                     {
                                         DialogService.HideLoading();
                                     }
-
-                                    // As with the agenda flag, this is cleared only when signed
-                                    // in; a failed moments load is caught and logged so the flag
-                                    // is still cleared.
-                                    IsHandlingMomentsUpdate = false;
                                 }
+
+                                // Cleared also when signed out; a failed moments load is caught
+                                // and logged, so the flag is still cleared.
+                                IsHandlingMomentsUpdate = false;
                             });
                         }
                     }

@@ -58,6 +58,7 @@ public abstract class JobTest : IAsyncLifetime
         _Patient = await ServiceTests.NewUser("PATIENT", "PATI-0001", "els@example.nl");
         _Carer = await ServiceTests.NewUser("MANTELZORGER", "CARE-0001", "jan@example.nl");
         _Carer.Patient = _Patient.Id;
+        await new MobileServiceClient(Preferences.AzureMobileServicesUrl).GetTable<User>().UpdateAsync(_Carer);
     }
 
     // Runs a step on the app's main thread and waits for it.
