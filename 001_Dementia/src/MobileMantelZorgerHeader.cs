@@ -101,12 +101,16 @@ namespace Dementia
                         if (AccountService.Instance.Patient != null)
                         { 
                             // The image is reloaded only when the file name changes, so repeated
-                            // refreshes do not fetch the same photo again. new Uri requires an
-                            // absolute URI string.
+                            // refreshes do not fetch the same photo again. A name that is not an
+                            // absolute URI string shows the built-in profile picture.
                             if (String.Compare(mUserImageNameStr, AccountService.Instance.Patient.ProfileImage) != 0)
                             {
                                 mUserImageNameStr = AccountService.Instance.Patient.ProfileImage;
-                                mUserImage.Source = RxImageSource.FromUri(new Uri(mUserImageNameStr));
+                                Uri lUri;
+                                if (Uri.TryCreate(mUserImageNameStr, UriKind.Absolute, out lUri))
+                                    mUserImage.Source = RxImageSource.FromUri(lUri);
+                                else
+                                    mUserImage.Source = ModelData.PatienProfileImg;
                             }
                             mUserImage.IsVisible = true;
                         }
@@ -122,7 +126,11 @@ namespace Dementia
                         if (String.Compare(mUserImageNameStr, AccountService.Instance.User.ProfileImage) != 0)
                         {
                             mUserImageNameStr = AccountService.Instance.User.ProfileImage;
-                            mUserImage.Source = RxImageSource.FromUri(new Uri(mUserImageNameStr));
+                            Uri lUri;
+                            if (Uri.TryCreate(mUserImageNameStr, UriKind.Absolute, out lUri))
+                                mUserImage.Source = RxImageSource.FromUri(lUri);
+                            else
+                                mUserImage.Source = ModelData.PatienProfileImg;
                             mUserImage.IsVisible = true;
                         }
                         else if (mUserImage.Source == null)
