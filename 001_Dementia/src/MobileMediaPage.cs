@@ -145,6 +145,7 @@ namespace Dementia
             if (_IsClosing == true)
                 return;
             _IsClosing                  = true;
+            DialogService.HideLoading   ();
             mStates.Request             ("StateStopTimer");
         }
         //-------------------------------------------------------------------------	

@@ -139,6 +139,7 @@ namespace Dementia
 
 			_IsClosing = true;
 
+			DialogService.HideLoading();
 			mStates.Request("StateStopTimer");
 		}
 

@@ -103,6 +103,7 @@ namespace Dementia
 				return;
 			}
 			_IsClosing		= true;
+			DialogService.HideLoading();
 			mStates.Request("StateStopTimer");
 		}
 
