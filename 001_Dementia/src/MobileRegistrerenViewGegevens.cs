@@ -430,6 +430,7 @@ namespace Dementia
 						}
 						catch(Exception lEx)
 						{
+							UserDialogs.Instance.HideLoading();
 							// The alert is posted to the main thread because the exception can
 							// surface after an await.
 							Xamarin.Forms.Device.BeginInvokeOnMainThread(async () => await UserDialogs.Instance.AlertAsync (string.Format (Strings.ErrorStopUsingAppAndTryAgain, lEx.Message), Strings.ErrorTitle, Strings.OK));
