@@ -822,7 +822,7 @@ namespace Dementia
     {
       try
       {
-        Regex tRegex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+        Regex tRegex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
         Match tMatch = tRegex.Match(pStr);
         if (tMatch.Success)
         {
