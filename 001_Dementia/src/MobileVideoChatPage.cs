@@ -427,8 +427,9 @@ namespace Dementia
                     lUserImage.IsVisible = false;
                     mUserView.IsVisible = true;
                     HtmlWebViewSource lSource = new HtmlWebViewSource();
-                    // new Uri throws if ProfileImage is not an absolute URI.
-                    lSource.Html = ModelData._ProfileHTMLStr.Replace("##CONTENT##", new Uri(lUser.ProfileImage).AbsoluteUri);
+                    // A ProfileImage that is not an absolute URI leaves the content empty.
+                    Uri lUri;
+                    lSource.Html = ModelData._ProfileHTMLStr.Replace("##CONTENT##", Uri.TryCreate(lUser.ProfileImage, UriKind.Absolute, out lUri) ? lUri.AbsoluteUri : string.Empty);
                     mUserView.Source = lSource;
 
                 }
@@ -442,7 +443,8 @@ namespace Dementia
                     lContactImage.IsVisible = false;
                     mFriendView.IsVisible = true;
                     HtmlWebViewSource lSource = new HtmlWebViewSource();
-                    lSource.Html = ModelData._ProfileHTMLStr.Replace("##CONTENT##", new Uri(lContact.ProfileImage).AbsoluteUri);
+                    Uri lUri;
+                    lSource.Html = ModelData._ProfileHTMLStr.Replace("##CONTENT##", Uri.TryCreate(lContact.ProfileImage, UriKind.Absolute, out lUri) ? lUri.AbsoluteUri : string.Empty);
                     mFriendView.Source = lSource;
 
                 }
