@@ -61,6 +61,7 @@ namespace Dementia
         //-------------------------------------------------------------------
         protected override void OnDisappearing()
         {
+            _VideoPlayer.Stop();
             base.OnDisappearing();
         }
         //-------------------------------------------------------------------
@@ -71,6 +72,7 @@ namespace Dementia
             // The source is assigned again each time the page appears, so a _URLStr changed after
             // construction is picked up when the page is shown.
             _VideoPlayer.FileSource = _URLStr;
+            _VideoPlayer.Start();
         }
     }
 }

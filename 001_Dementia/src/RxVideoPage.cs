@@ -55,6 +55,7 @@ namespace Dementia
 
 		protected override void OnDisappearing() 
 		{
+			_VideoPlayer.Stop();
 			base.OnDisappearing();
 		}
             
@@ -67,6 +68,7 @@ namespace Dementia
             // The source is assigned again on every appearance, so coming back to this page
             // reloads the same address.
             _VideoPlayer.FileSource = _URLStr;
+            _VideoPlayer.Start();
 		}
     }
 }
