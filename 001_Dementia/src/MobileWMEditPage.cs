@@ -81,6 +81,8 @@ namespace Dementia
                         if (pConfirm)
                         {
                             DialogService.ShowLoading(Strings.SignOut);
+                            try
+                            {
                             // The do-not-ask registration is awaited first, so the account is
                             // signed off before any navigation starts.
                             await WMService.Instance.WMAccountRegisterDoNotAsk(AccountService.Instance.Account, AccountService.Instance.User);
@@ -102,8 +104,16 @@ namespace Dementia
                                 await Navigation.PopAsync();
                             }
 
-                            // The loading indicator stays up until all navigation is done.
-                            DialogService.HideLoading();
+                            }
+                            catch (Exception ex)
+                            {
+                                Console.WriteLine(ex.ToString());
+                            }
+                            finally
+                            {
+                                // The loading indicator stays up until all navigation is done.
+                                DialogService.HideLoading();
+                            }
                         }
 
                     });
@@ -402,16 +412,25 @@ namespace Dementia
                     if (pConfirm && AccountService.Instance.WMUser != null)
                     {
                         UserDialogs.Instance.ShowLoading(String.Empty);
+                        try
+                        {
 
                         // Awaited so the list is rebuilt from the cache only after the deletion
                         // has finished.
                         await WMService.Instance.DeleteSubscription(AccountService.Instance.WMUser.Id, pItem.Subscription);
 
-                        FillAgenda();
                         // Tells InternalReturn to refresh the task view when the page is left.
                         TaskView.IsDirty = true;
-
-                        UserDialogs.Instance.HideLoading();
+                        }
+                        catch (Exception ex)
+                        {
+                            Console.WriteLine(ex.ToString());
+                        }
+                        finally
+                        {
+                            FillAgenda();
+                            UserDialogs.Instance.HideLoading();
+                        }
                     }
                 });
 

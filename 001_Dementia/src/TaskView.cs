@@ -742,6 +742,8 @@ namespace Dementia
                     if (pConfirm)
                     {
                         DialogService.ShowLoading(Strings.SignOut);
+                        try
+                        {
                         await WMService.Instance.WMAccountRegisterDoNotAsk(AccountService.Instance.Account, AccountService.Instance.User);
                         if (RxInitPage.mThis._MijnDagPage != null)
                         {
@@ -749,7 +751,15 @@ namespace Dementia
                             RxInitPage.mThis._MijnDagPage.GotoMijnDag();
                         }
                         if (RxInitPage.mThis._MobileMainPage != null) await Navigation.PopAsync();
-                        DialogService.HideLoading();
+                        }
+                        catch (Exception ex)
+                        {
+                            Console.WriteLine(ex.ToString());
+                        }
+                        finally
+                        {
+                            DialogService.HideLoading();
+                        }
                     }
                 });
             });
