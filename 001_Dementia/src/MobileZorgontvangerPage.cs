@@ -43,6 +43,7 @@ namespace Dementia
         CouplingContactViewModel _SelectedItem;
 
         bool _IsBusy;
+        bool _SignUpFailed;
 
         public RxBoolChangedHandler OnRegisterUser;
         List<CouplingContactViewModel> _Contacts = new List<CouplingContactViewModel>();
@@ -389,7 +390,10 @@ namespace Dementia
                             // sign-up itself shows its own errors.
                             UserDialogs.Instance.HideLoading();
                             // En retour
-                            InternalReturn();
+                            if (!_SignUpFailed)
+                            {
+                                InternalReturn();
+                            }
                         }
                     }
                     else
@@ -397,6 +401,7 @@ namespace Dementia
                         // Input fout
                         await UserDialogs.Instance.AlertAsync(Strings.ErrorGegevensNietCompleet, Strings.Aanmelden, Strings.OK);
                     }
+                    ScreensaverPage.Unblock();
                 })
             };
 
@@ -696,7 +701,7 @@ namespace Dementia
         {
             try
             {
-                Regex pattern = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+                Regex pattern = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
                 System.Text.RegularExpressions.Match match = pattern.Match(pStr);
                 if (match.Success)
                 {
@@ -835,6 +840,7 @@ namespace Dementia
                 return;
             }
             _IsBusy = true;
+            _SignUpFailed = false;
             // Patiënt, dus jongere dan 18
             ModelSettings.ApplicationType = TApplicationType.PATIENT;
             string tRole = ModelSettings.ApplicationType.ToString();
@@ -945,9 +951,12 @@ namespace Dementia
             }
             catch (Exception e)
             {
-                // Exceptions are only reported to Insights. The caller still hides the loading
-                // dialog and returns to the previous page, whatever happened here.
+                // Exceptions are reported to Insights and shown to the user. The caller still
+                // hides the loading dialog but stays on this page so the input is kept.
                 Insights.Report(e);
+                _SignUpFailed = true;
+                UserDialogs.Instance.HideLoading();
+                await UserDialogs.Instance.AlertAsync(e.Message, Strings.ErrorTitle, Strings.OK);
             }
             finally
             {
