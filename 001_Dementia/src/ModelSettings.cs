@@ -58,9 +58,9 @@ namespace Dementia
 
 		public static void InitScreen()
 		{
-			// Tablets switch to a 640x960 portrait design. Example: 800 px wide at density 2 gives
+			// Phones switch to a 640x960 portrait design. Example: 800 px wide at density 2 gives
 			// X ratio 1600/640 = 2.5.
-			if (Device.Idiom == TargetIdiom.Tablet)
+			if (Device.Idiom == TargetIdiom.Phone)
 			{
 				DesignScreenWidth = 640;
 				DesignScreenHeight = 960;
