@@ -500,6 +500,7 @@ namespace Dementia
 		protected override void OnAppearing() 
 		{
 			base.OnAppearing();
+			this.IsVisible = true;
 			DoUpdateAppearing();
 		}
 
