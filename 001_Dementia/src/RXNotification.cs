@@ -103,7 +103,7 @@ namespace Dementia
 		//=============================================================
 		public string ToSendStr(string pMessageStr = "")
 		{
-			return "?tags=" + this._ToID + "&msg=" + pMessageStr + "&cmd=" + ToVarStr();
+			return "?tags=" + this._ToID + "&msg=" + Uri.EscapeDataString(pMessageStr ?? string.Empty) + "&cmd=" + Uri.EscapeDataString(ToVarStr());
 		}
 
 		//=============================================================
