@@ -190,6 +190,7 @@ namespace Dementia
 							}
 						}
 					}
+					ScreensaverPage.Unblock();
 				})
 			};
 

@@ -61,8 +61,8 @@ namespace Dementia
                 VerticalOptions = LayoutOptions.Start,
                 
                 Command = new Command(async (object o) => {
-                    // Holds the screensaver off while the prompt and server calls run. This
-                    // handler never calls Unblock, on any path.
+                    // Holds the screensaver off while the prompt and server calls run. The
+                    // handler calls Unblock when it reaches the end.
                     ScreensaverPage.Block();
                     
                     PromptResult dlg = await UserDialogs.Instance.PromptAsync(
@@ -179,6 +179,7 @@ namespace Dementia
                                 }
                             }
                         }
+                        ScreensaverPage.Unblock();
                     })
 			};
 
