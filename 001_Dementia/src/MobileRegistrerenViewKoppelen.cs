@@ -37,6 +37,7 @@ namespace Dementia
         private ListView _ContactsView;
 
         private CouplingContactViewModel _SelectedItem;
+        private View _Layout;
 
         public MobileRegistrerenViewKoppelen()
         {
@@ -296,6 +297,7 @@ namespace Dementia
 
                 BatchCommit();
 
+                _Layout = QL;
                 Content = QL;
             }
             catch (Exception e)
@@ -484,13 +486,15 @@ namespace Dementia
 
         public override void Appear()
         {
+            if (this.Content == null)
+                this.Content = _Layout;
             Update();
         }
 
         public override void Disappear()
         {
             // Dropping Content releases the whole view tree before the forced collection frees it;
-            // Appear runs Update but does not rebuild Content.
+            // Appear puts the kept layout back.
             this.Content = null;
 
             base.Disappear();

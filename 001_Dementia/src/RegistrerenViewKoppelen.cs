@@ -33,6 +33,7 @@ namespace Dementia
 		List<CouplingContactViewModel> _Contacts = new List<CouplingContactViewModel> ();
 		Xamarin.Forms.ListView _ContactsView;
 		CouplingContactViewModel _SelectedItem;
+		Grid _Layout;
 
 		public RegistrerenViewKoppelen () : base ()
 		{
@@ -262,6 +263,7 @@ namespace Dementia
 					}
 				}
 
+				_Layout = content;
 				base.Content = content;
 			} catch( Exception e){
 				// Any failure while the view is built is only logged. In that case Content is
@@ -424,12 +426,14 @@ namespace Dementia
 		}
 
 		public override void Appear(){
+			if (base.Content == null)
+				base.Content = _Layout;
 			Update ();
 		}
 
 		public override void Disappear() {
 			// Content is dropped when the page is hidden. The constructor builds the layout only
-			// once and Update does not rebuild it.
+			// once and Appear puts it back.
 			base.Content = null;
 			base.Disappear();
 			GC.Collect ();
