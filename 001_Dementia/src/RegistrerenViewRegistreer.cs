@@ -743,7 +743,7 @@ namespace Dementia
         {
             try
             {
-                Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,4})+)$");
+                Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
                 Match match = regex.Match(pStr);
                 if (match.Success)
                     Console.WriteLine("match results: " + match.Groups[1].Value);
