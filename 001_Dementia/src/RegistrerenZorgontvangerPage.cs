@@ -846,7 +846,7 @@ namespace Dementia
         {
             try
             {
-                System.Text.RegularExpressions.Regex reg = new System.Text.RegularExpressions.Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+                System.Text.RegularExpressions.Regex reg = new System.Text.RegularExpressions.Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
                 System.Text.RegularExpressions.Match match = reg.Match(pStr);
                 if (match.Success)
                     System.Console.WriteLine("match results: " + match.Groups[1].Value);
