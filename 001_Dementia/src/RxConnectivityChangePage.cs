@@ -151,12 +151,16 @@ namespace Dementia
                 {
                     Console.WriteLine("Is charging:"+ battery.Charging);
                     Console.WriteLine("Level:" + battery.Level);
-                    // The threshold drops by one after each warning: 40%, then 39%, then 38%. So
-                    // one warning fires per percent of discharge instead of on every check. The
-                    // counter is never reset here, not even when charging.
+                    // After each warning the threshold drops to one below the warned level: 40%,
+                    // then 39%, then 38%. So one warning fires per percent of discharge instead of
+                    // on every check. The counter is reset while charging.
+                    if (battery.Charging)
+                    {
+                        BatteryWarningState = 0;
+                    }
                     if (!battery.Charging && battery.Level <= (40- BatteryWarningState))
                     {
-                        BatteryWarningState++;
+                        BatteryWarningState = (40 - battery.Level) + 1;
 
                         //Check if patient 
                         if (AccountService.Instance.User.IsPatient)
