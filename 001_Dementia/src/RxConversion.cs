@@ -806,7 +806,7 @@ namespace Dementia
 			StringBuilder sb = new StringBuilder();
 			foreach (byte b in lBytes)
 			{
-				sb.Append(b.ToString("x4").PadLeft(4, '0').ToLower());
+				sb.Append(b.ToString("x2").PadLeft(2, '0').ToLower());
 			}
 			return sb.ToString();
 		}
