@@ -108,8 +108,8 @@ namespace Dementia
 
                 },
                 ColumnDefinitions = {
-                    new ColumnDefinition { Width = new GridLength (45, GridUnitType.Absolute) },
-                    new ColumnDefinition { Width = new GridLength (55, GridUnitType.Absolute) }
+                    new ColumnDefinition { Width = new GridLength (45, GridUnitType.Star) },
+                    new ColumnDefinition { Width = new GridLength (55, GridUnitType.Star) }
                 }
             };
 
