@@ -1,5 +1,6 @@
 using System;
 using System.Security.Cryptography;
+using System.Globalization;
 using Xamarin.Forms;
 using Xamarin;
 
@@ -16,8 +17,8 @@ namespace Dementia
 			int lRedValue = (int)(pColor.R * 255.0);
 			int lGreenValue = (int)(pColor.G * 255.0);
 			int lBlueValue = (int)(pColor.B * 255.0);
-			int lAlphaValue = (int)(pColor.A * 255.0);
-			return "rgba(" + lRedValue + "," + lGreenValue + "," + lBlueValue + "," + lAlphaValue + ")";
+			double lAlphaValue = pColor.A;
+			return "rgba(" + lRedValue + "," + lGreenValue + "," + lBlueValue + "," + lAlphaValue.ToString(CultureInfo.InvariantCulture) + ")";
 		}
 
 		public static string TableStart(int pBorderSize)
