@@ -177,7 +177,7 @@ namespace Dementia
 
 			//Reset Locations
 			_KioskController = new KioskController( Preferences.StandardBackendURL + "kiosk.xml" );
-			_KioskHtmlController = new MediaHtmlController( Preferences.DebugBackendURL + "KioskPage.html", "KioskPage.html" );
+			_KioskHtmlController = new MediaHtmlController( Preferences.StandardBackendURL + "KioskPage.html", "KioskPage.html" );
 			// StateWaitLoading polls both _IsBusy flags until both loads are done.
 			_KioskController.Load();
 			_KioskHtmlController.Load();
