@@ -155,7 +155,7 @@ namespace Dementia
                 else
                 {
                     // Stop before swapping the file so the old clip does not keep playing.
-                    _HelpPlayer.Stop();
+                    Stop();
                     _HelpPlayer.FileSource = value;
 
                     if (_HelpPlayer.Autoplay)
