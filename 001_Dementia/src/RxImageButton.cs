@@ -81,12 +81,11 @@ namespace Dementia
 					await this.FadeTo (1.0, 50, Easing.CubicIn);
 
 					// Command takes priority: when it is set, Clicked is not raised. The sender
-					// passed to Clicked is the internal Button's command parameter, not this
-					// control.
+					// passed to Clicked is this control.
 					if (Command != null) {
 						Command.Execute (this.CommandParameter);
 					} else if (Clicked != null) {
-						Clicked (o, new EventArgs ());
+						Clicked (this, new EventArgs ());
 					}
 				})
 			};

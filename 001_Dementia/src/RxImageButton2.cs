@@ -81,9 +81,8 @@ namespace Dementia
 					if (Command != null) {
 						Command.Execute(CommandParameter);
 					} else if (Clicked != null) {
-						// The sender is the button's own command parameter, which is null here,
-						// not this control.
-						Clicked(o, new EventArgs());
+						// The sender is this control.
+						Clicked(this, new EventArgs());
 					}
 				})
 			};
