@@ -25,11 +25,11 @@ namespace Dementia
 
         /// <summary>
         /// Each call wraps the same _Buffer in a new stream, so callers may dispose it
-        /// independently. The result is null until a load has succeeded.
+        /// independently. The result is null until a load has filled _Buffer.
         /// </summary>
         public System.IO.Stream GetStream()
         {
-            if (_ResultIsGood)
+            if (_ResultIsGood && _Buffer != null)
                 return new System.IO.MemoryStream(_Buffer);
             else return null;
         }
@@ -257,12 +257,12 @@ namespace Dementia
 
                 // start request
                 var uri = new Uri(pURLStr);
-                // The URL is split. pURLStr becomes the client's BaseAddress and pParameterStr is
+                // The URL is split. pURLStr is the base and pParameterStr is
                 // resolved against it as a relative address. An empty pParameterStr requests the
                 // base itself.
-                _WebClient.BaseAddress = uri;
+                var requestUri = new Uri(uri, pParameterStr);
                 System.Console.WriteLine("RxWebFileReader: Load : begin " + pURLStr + pParameterStr);
-                _MsgStr = await _WebClient.GetStringAsync(pParameterStr);
+                _MsgStr = await _WebClient.GetStringAsync(requestUri);
                 System.Console.WriteLine("RxWebFileReader: Load : done ");
             }
             catch (Exception pEx)
