@@ -441,6 +441,8 @@ namespace Dementia
 		
 		public int StateGetLoginInfoCache (RxState pState, float pTime)
 		{
+			bool lLastFailed = _GetLoginInfoFailed;
+
 			GetLoginInfo ();
 
 			// The machine stays in the wait state for each retry. Once retries are exhausted, the
@@ -450,7 +452,7 @@ namespace Dementia
 				pState.Next ();
 
 			} else {
-				if (_GetLoginInfoFailed) {
+				if (lLastFailed) {
 					
 					GotoSignUpPage();
 
