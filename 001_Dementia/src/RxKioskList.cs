@@ -71,9 +71,9 @@ namespace Dementia {
       AbsoluteLayout.SetLayoutFlags(pGroup,AbsoluteLayoutFlags.None);
       AbsoluteLayout.SetLayoutBounds(pGroup,new Rectangle(_TileX,_TileY,pGroup._Width,pGroup._Height));
       _Page.Children.Add(pGroup);
-      // Uses the laid-out Height rather than _Width/_Height; if layout has not run yet this may
-      // not match the requested height.
-      _TileY += (pGroup.Height+_PaddingY);
+      // Uses the requested _Height rather than the laid-out Height, which is unset until layout
+      // has run.
+      _TileY += (pGroup._Height+_PaddingY);
       if(_TileY > _Page.HeightRequest) {
         _Page.HeightRequest = _TileY;
       }
@@ -88,9 +88,9 @@ namespace Dementia {
       _TileX += (tile._Width + _PaddingX);
       if(_TileX+tile._Width+_PaddingX> _Width-_PaddingX) {
         _TileX = _PaddingX;
-        _TileY += (tile.Height+_PaddingY);
-        if(_TileY+tile.Height+_PaddingY > _Height) {
-          _Page.HeightRequest = _TileY + tile.Height + _PaddingY;
+        _TileY += (tile._Height+_PaddingY);
+        if(_TileY+tile._Height+_PaddingY > _Height) {
+          _Page.HeightRequest = _TileY + tile._Height + _PaddingY;
         }
       }
     }
