@@ -223,6 +223,8 @@ namespace Dementia
 					{
 						// new Uri throws UriFormatException if ProfileImage is not an absolute
 						// URI.
+						mWebImage.IsVisible = false;
+						mImage.IsVisible = true;
 						mImage.Source = RxImageSource.FromUri(new Uri(_User.ProfileImage));
 						mImage.CurImageName = _User.ProfileImage;
 					}
@@ -231,6 +233,8 @@ namespace Dementia
 				{
 					// No remote photo: fall back to the bundled "profiel" file and clear the name
 					// so a later URL always loads.
+					mWebImage.IsVisible = false;
+					mImage.IsVisible = true;
 					mImage.Source = RxImageSource.FromFile("profiel");
 					mImage.CurImageName = string.Empty;
 				}
@@ -244,13 +248,13 @@ namespace Dementia
 		void OnImageFail(object sender)
 		{
 			// Only failures from this panel's own photo switch to the web view.
-			if (sender != null && sender == mImage)
+			if (sender != null && sender == mImage && _User != null && !String.IsNullOrEmpty(_User.ProfileImage))
 			{
 				mImage.IsVisible = false;
 				mWebImage.IsVisible = true;
 				HtmlWebViewSource source = new HtmlWebViewSource();
-				// Uses _User.ProfileImage, so this relies on a user with an absolute image URL
-				// being set when the load fails. The "##CONTENT##" placeholder becomes the image
+				// Uses _User.ProfileImage, which must be an absolute image URL; the check above
+				// skips a missing user or image. The "##CONTENT##" placeholder becomes the image
 				// URL and one background colour in the template is swapped for another.
 				source.Html = ModelData._ProfileHTMLStr.Replace("##CONTENT##", new Uri(_User.ProfileImage).AbsoluteUri).Replace("#c1e4d7", "#e4f3ed");
 				if (Device.OS != TargetPlatform.iOS)
