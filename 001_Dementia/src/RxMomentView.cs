@@ -51,6 +51,7 @@ namespace Dementia
 			_Moment.Title = string.Empty;
 			_Moment.Description = string.Empty;
 			_Moment.TimeSent = DateTime.Now;
+			_AddMoment = pAddMomentAction;
 			_Title = _Moment.Title;
 			Create();
 		}
@@ -58,6 +59,7 @@ namespace Dementia
 		public RxMomentView(Moment pMoment, Action<RxMomentView> pAddMomentAction)
 		{
 			_Moment = pMoment;
+			_AddMoment = pAddMomentAction;
 			_Title = _Moment.Title;
 			// Create must run first because AddMoment adds to _Pages, which Create builds.
 			Create();
