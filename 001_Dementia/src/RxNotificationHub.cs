@@ -202,7 +202,8 @@ namespace Dementia
             }
 			DependencyService.Get<RxINotificationHub>().UnRegister();
 			// _Responders is only set by OnTagsRegistered.
-			_Responders.DeactivateResponder();
+			if (_Responders != null)
+				_Responders.DeactivateResponder();
         }
         //--------------------------
         public static bool RegisterTags(params string[] pTags)
