@@ -127,9 +127,10 @@ namespace Dementia
             if (_HTMLStr == string.Empty || pSpan.TotalMinutes > 15)
             {
                 _Loader = new HTMLPageController(pLabelStr, pURLStr);
+                HTMLPageController pLoader = _Loader;
                 _Loader._LoadFinished = (string pStr) =>
                 {
-                    if (_Loader._ResultIsGood)
+                    if (pLoader._ResultIsGood)
                     {
                         _HTMLRefreshTime[pLabelStr] = DateTime.Now;
                         _HTMLBase[pLabelStr] = pStr;
@@ -166,7 +167,9 @@ namespace Dementia
             else
             {
                 Console.WriteLine("################Using CACHE:" + pLabelStr);
-                _WebView.LoadContent(_HTMLStr, _BaseURLStr, false);
+                string pCachedStr = _HTMLStr;
+                this.OnHTMLPageLoaded(ref pCachedStr);
+                _WebView.LoadContent(pCachedStr, _BaseURLStr, false);
                 // Cached content reports completion at once, and the web view's own finished event
                 // may report it a second time.
                 if (_LoadFinished != null)
