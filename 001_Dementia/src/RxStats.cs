@@ -114,7 +114,7 @@ namespace Dementia
                     lRequestString.ContentType = "text/html";
                     lRequestString.Method = "GET";
                     // Get the response.
-                    lRequestString.GetResponse();
+                    using (lRequestString.GetResponse()) { }
                 }
             }
             catch (Exception)
