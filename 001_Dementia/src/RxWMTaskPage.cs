@@ -564,6 +564,7 @@ namespace Dementia
 				}
 			}
 			catch (Exception){
+				DialogService.HideLoading ();
 				DialogService.Alert (Strings.MomentSelectAPhoto, Strings.ErrorAndTryAgain); 
 			}
 			ScreensaverPage.Unblock();
@@ -686,6 +687,7 @@ namespace Dementia
 					lJavaScript = "SetVraag(" + JsString(lTmpStr) + ")";
 					_WebView.InjectJavaScript(lJavaScript);
 
+					if (lQuestion != null) {
 					lJavaScript = "SetImage(" + JsString(lQuestion.Image) + ")";
 					_WebView.InjectJavaScript(lJavaScript);
 					if(String.IsNullOrEmpty(lQuestion.Answer) == false) { lJavaScript = "SetAntwoordCorrect(" + lQuestion.Answer + ")"; _WebView.InjectJavaScript(lJavaScript);}
@@ -693,6 +695,7 @@ namespace Dementia
 					if(String.IsNullOrEmpty(lQuestion.Answer2) == false) {lJavaScript = "SetAntwoord2(" + lQuestion.Answer2 + ")"; _WebView.InjectJavaScript(lJavaScript);}
 					if(String.IsNullOrEmpty(lQuestion.Answer3) == false) {lJavaScript = "SetAntwoord3(" + lQuestion.Answer3 + ")"; _WebView.InjectJavaScript(lJavaScript);}
 					if(String.IsNullOrEmpty(lQuestion.Answer4) == false) {lJavaScript = "SetAntwoord4(" + lQuestion.Answer4 + ")"; _WebView.InjectJavaScript(lJavaScript);}
+					}
 				}
 				if (string.Compare (mTask.Task.Type, "custom", true) == 0) {
 					lJavaScript = "SetVraag('Custom vraag: ')";
