@@ -281,8 +281,8 @@ namespace Dementia
         {
             // total scroll ended
             this._Pages.BatchBegin();
-            // This is applied even when it is -1, which resets the WidthRequest.
-            this._Pages.WidthRequest = this._ExtendRequest;
+            if (this._ExtendRequest > 0)
+                this._Pages.WidthRequest = this._ExtendRequest;
             // Unloading happens before loading, so a reused slot is empty before it is placed at a
             // new index.
             if (this._Cache[this._PreviousIndex].RequestUnload)

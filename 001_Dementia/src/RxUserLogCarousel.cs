@@ -205,7 +205,8 @@ namespace Dementia
         {
             // total scroll ended
             this._Pages.BatchBegin();
-            this._Pages.WidthRequest = this._ExtendRequest;
+            if (this._ExtendRequest > 0)
+                this._Pages.WidthRequest = this._ExtendRequest;
             if (this._Cache[this._PreviousIndex].RequestUnload)
                 this._Cache[this._PreviousIndex].Unload();
             if (this._Cache[this._NextIndex].RequestUnload)

@@ -274,7 +274,8 @@ namespace Dementia
         protected override void OnScrollEnded(int pPageIndex)
         {
             // Unlike the day and log carousels, the width is set outside a batch.
-            this._Pages.WidthRequest = this._ExtendRequest;
+            if (this._ExtendRequest > 0)
+                this._Pages.WidthRequest = this._ExtendRequest;
             // total scroll ended
             if (this._Cache[this._PreviousIndex].RequestUnload)
                 this._Cache[this._PreviousIndex].Unload();
