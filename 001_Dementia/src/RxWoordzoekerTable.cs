@@ -536,6 +536,9 @@ namespace Dementia
 				Console.WriteLine ("START:" + pTX + "," + pTY);
 				WipeLines ();
 				ResetFlipped ();
+				_WordStr = string.Empty;
+				_StartTile = null;
+				_EndTile = null;
 				RxLetterTile rlt = GetTile (pTX, pTY);
 				if (rlt != null) {
 					_DrawingImage.CurrentLineColor = Color.Red;
