@@ -220,8 +220,8 @@ namespace Dementia
 				if (AccountService.Instance.User != null && string.Compare (mUserImageNameStr, AccountService.Instance.User.ProfileImage) != 0) 
 				{					
 					mUserImageNameStr = AccountService.Instance.User.ProfileImage;
-					mUserImage.Source = RxImageSource.FromUri (new System.Uri (mUserImageNameStr));
-					mUserImage.IsVisible = true;
+					mUserImage.Source = string.IsNullOrEmpty (mUserImageNameStr) ? null : RxImageSource.FromUri (new System.Uri (mUserImageNameStr));
+					mUserImage.IsVisible = !string.IsNullOrEmpty (mUserImageNameStr);
 				} 
 				else if (mUserImage.Source == null) 
 				{					
@@ -237,7 +237,7 @@ namespace Dementia
 				{					
 					// The cached name prevents reloading the same patient photo on every refresh.
 					mPatientImageNameStr = AccountService.Instance.Patient.ProfileImage;
-					mPatientImage.Source = RxImageSource.FromUri (new System.Uri (mPatientImageNameStr));
+					mPatientImage.Source = string.IsNullOrEmpty (mPatientImageNameStr) ? ModelData.PatienProfileImg : RxImageSource.FromUri (new System.Uri (mPatientImageNameStr));
 					mPatientImage.IsVisible = true;
 				} 
 				else if (mUserImage.Source == null) 

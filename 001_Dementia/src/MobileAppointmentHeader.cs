@@ -53,7 +53,7 @@ namespace Dementia
                             if (String.Compare(mUserImageNameStr, AccountService.Instance.Patient.ProfileImage) != 0)
                             {
                                 mUserImageNameStr = AccountService.Instance.Patient.ProfileImage;
-                                mUserImage.Source = RxImageSource.FromUri(new Uri(mUserImageNameStr));
+                                mUserImage.Source = String.IsNullOrEmpty(mUserImageNameStr) ? ModelData.PatienProfileImg : RxImageSource.FromUri(new Uri(mUserImageNameStr));
                                 mUserImage.IsVisible = true;
                             }
                         }

@@ -361,7 +361,7 @@ namespace Dementia
 
 					// A patient without help rights gets an alert instead of help. Other roles,
 					// and patients with rights, run HelpCommand if one is set.
-					if (AccountService.Instance.User.IsPatient && !AccountService.Instance.User.RechtenHelp)
+					if (AccountService.Instance.User != null && AccountService.Instance.User.IsPatient && !AccountService.Instance.User.RechtenHelp)
 					{
 						await UserDialogs.Instance.AlertAsync (Strings.GeenRechtenVoorDezeFunctie, Strings.ErrorTitle, Strings.OK);
 					}
@@ -629,8 +629,15 @@ namespace Dementia
 					{
 						mUserImageNameStr = AccountService.Instance.Patient.ProfileImage;
 						// The name must be an absolute URI, otherwise the Uri constructor throws.
-						mUserImage.Source = RxImageSource.FromUri(new Uri (mUserImageNameStr));
-						mUserImage.IsVisible = true;
+						if (!String.IsNullOrEmpty(mUserImageNameStr))
+						{
+							mUserImage.Source = RxImageSource.FromUri(new Uri (mUserImageNameStr));
+							mUserImage.IsVisible = true;
+						}
+						else
+						{
+							mUserImage.IsVisible = false;
+						}
 					}
 				}
 				else
@@ -638,8 +645,15 @@ namespace Dementia
 					if (String.Compare(mUserImageNameStr, AccountService.Instance.User.ProfileImage) != 0)
 					{
 						mUserImageNameStr = AccountService.Instance.User.ProfileImage;
-						mUserImage.Source = RxImageSource.FromUri(new Uri (mUserImageNameStr));
-						mUserImage.IsVisible = true;
+						if (!String.IsNullOrEmpty(mUserImageNameStr))
+						{
+							mUserImage.Source = RxImageSource.FromUri(new Uri (mUserImageNameStr));
+							mUserImage.IsVisible = true;
+						}
+						else
+						{
+							mUserImage.IsVisible = false;
+						}
 					}
 				}
 			}
@@ -716,14 +730,21 @@ namespace Dementia
 						if ((AccountService.Instance.Patient != null) && (String.Compare(mUserImageNameStr, AccountService.Instance.Patient.ProfileImage) != 0))
 						{
 							mUserImageNameStr = AccountService.Instance.Patient.ProfileImage;
-							mUserImage.Source = RxImageSource.FromUri(new Uri (mUserImageNameStr));
+							mUserImage.Source = String.IsNullOrEmpty(mUserImageNameStr) ? ModelData.PatienProfileImg : RxImageSource.FromUri(new Uri (mUserImageNameStr));
 							mUserImage.IsVisible = true;
 						}
 					}
 					else if (String.Compare(mUserImageNameStr, AccountService.Instance.User.ProfileImage) != 0)
 					{
 						mUserImageNameStr = AccountService.Instance.User.ProfileImage;
-						mUserImage.Source = RxImageSource.FromUri(new Uri (mUserImageNameStr));
+						if (String.IsNullOrEmpty(mUserImageNameStr))
+						{
+							mUserImage.Source = ModelData.PatienProfileImg;
+						}
+						else
+						{
+							mUserImage.Source = RxImageSource.FromUri(new Uri (mUserImageNameStr));
+						}
 						mUserImage.IsVisible = true;
 					}
 					else if (mUserImage.Source == null)

@@ -148,7 +148,7 @@ namespace Dementia
                     {
                         mUserImageNameStr = AccountService.Instance.Patient.ProfileImage;
 
-                        mUserImage.Source =  RxImageSource.FromUri( new Uri(mUserImageNameStr) );
+                        mUserImage.Source =  String.IsNullOrEmpty(mUserImageNameStr) ? ModelData.PatienProfileImg : RxImageSource.FromUri( new Uri(mUserImageNameStr) );
                         mUserImage.IsVisible = true;
                     }
                 }
