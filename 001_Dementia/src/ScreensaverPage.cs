@@ -383,7 +383,7 @@ namespace Dementia
 
             Content = ScreenGrid;
 
-            // Subscribed once in the constructor; OnDisappearing never unsubscribes it.
+            // Subscribed in the constructor; OnDisappearing unsubscribes it and OnAppearing subscribes it again.
             App.Instance.AppTimer += OnTimerTick;
 
             // Loads today's list and draws it before the page is first shown.
@@ -525,6 +525,7 @@ namespace Dementia
             // Paired with the subscription in OnAppearing so that repeated appear and disappear
             // cycles do not add handlers twice.
             AgendaService.Instance.AppointmentChanged -= OnAppointmentAdded;
+            App.Instance.AppTimer -= OnTimerTick;
         }
         protected override void OnAppearing()
         {
@@ -533,6 +534,8 @@ namespace Dementia
 
             base.OnAppearing();
             AgendaService.Instance.AppointmentChanged += OnAppointmentAdded;
+            App.Instance.AppTimer -= OnTimerTick;
+            App.Instance.AppTimer += OnTimerTick;
             // Applies night mode directly on appearing, without waiting for the next tick.
             if (AccountService.Instance.User != null && AccountService.Instance.User.IsNightModeActive())
             {
