@@ -154,8 +154,8 @@ namespace Dementia
         // This goes through Task, so for a group task it shows the current sub-task's research and
         // description and needs LoadTask to have run; otherwise it falls back to the group task,
         // which may still be null.
-        mResearchTitle.Text = mModel.UserTask.Task.Research.Title;
-        mDescription.Text = mModel.UserTask.Task.Description;
+        mResearchTitle.Text = mModel.UserTask.Task?.Research.Title;
+        mDescription.Text = mModel.UserTask.Task?.Description;
         // The space resets the bound time text while the new row is shown; the value is written to
         // both the model and the label.
         mModel.TimeLeft = " ";
