@@ -59,9 +59,9 @@ namespace Dementia
         #region provided
         [JsonIgnore]
         public bool Cancelled {
-            // Any non-empty State, including "missed" or "excluded", reads as cancelled. A null
-            // State also reads as cancelled, since null differs from string.Empty.
-            get { return State != string.Empty; }
+            // Any non-empty State, including "missed" or "excluded", reads as cancelled; an empty
+            // or null State does not.
+            get { return !string.IsNullOrEmpty(State); }
             // Setting false leaves State unchanged, so these flags can only be raised, never
             // cleared, through the setters.
             set { if(value){ State = "canceled";} }
