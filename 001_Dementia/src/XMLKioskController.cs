@@ -71,8 +71,8 @@ namespace Dementia
             _IsBusy = false;
 
 
-            // A failed download leaves has_error false, so callers must also check HasMagazines.
-            _ResultIsGood = has_error ? false : true;
+            // A failed download counts as a bad result, just like a parse error.
+            _ResultIsGood = (has_error || !success) ? false : true;
         }
 
         public List<XMLKioskMagazine>   GetMagazines()

@@ -65,9 +65,8 @@ namespace Dementia
             }
             _IsBusy = false;
 
-            // As in the other controllers, a failed download still ends with _ResultIsGood true
-            // and no container.
-            _ResultIsGood = has_error ? false : true;
+            // A failed download counts as a bad result, just like a parse error.
+            _ResultIsGood = (has_error || !success) ? false : true;
         }
 
         public XMLToc	GetToC()
