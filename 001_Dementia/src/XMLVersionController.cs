@@ -63,9 +63,8 @@ namespace Dementia
 
 			_IsBusy = false;
 
-            // A failed download does not set has_error, so _ResultIsGood is true even though
-            // nothing was parsed; GetVersion then returns -1.
-            _ResultIsGood = has_error ? false : true;
+            // A failed download leaves _ResultIsGood false, since nothing was parsed.
+            _ResultIsGood = (success && !has_error) ? true : false;
         }
 
         public string GetKioskURL()
