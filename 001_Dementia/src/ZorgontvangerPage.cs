@@ -371,8 +371,7 @@ namespace Dementia
 				VerticalOptions = LayoutOptions.EndAndExpand,
 				Command = new Command(async o =>
 				{
-					// The screensaver is blocked here but never unblocked on any path of this
-					// command.
+					// The screensaver is blocked here and unblocked again when the command ends.
 					ScreensaverPage.Block();
 
 					if (CheckInputValid())
@@ -400,6 +399,8 @@ namespace Dementia
 					{
 						await UserDialogs.Instance.AlertAsync(Strings.ErrorGegevensNietCompleet, Strings.Aanmelden, Strings.OK);
 					}
+
+					ScreensaverPage.Unblock();
 				}),
 			};
 
@@ -711,7 +712,7 @@ namespace Dementia
 		{
 			try
 			{
-				Regex rg = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+				Regex rg = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
 				Match m = rg.Match(pStr);
 				if (m.Success)
 				{
@@ -995,10 +996,11 @@ namespace Dementia
 			}
 			catch (Exception e)
 			{
-				// Any failure in the sequence is only reported as a warning; the caller still
-				// hides the loading dialog and leaves the page, whether the account was fully
-				// linked or not.
+				// Any failure in the sequence is reported as a warning and shown to the user; the
+				// caller still hides the loading dialog and leaves the page, whether the account
+				// was fully linked or not.
 				Insights.Report(e, Xamarin.Insights.Severity.Warning);
+				DialogService.ShowError(Strings.InvalidAccountData);
 			}
 
 			// The busy flag is cleared here, but nothing in this method ever sets it to true, so
