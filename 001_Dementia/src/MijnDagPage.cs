@@ -1115,6 +1115,7 @@ namespace Dementia
                 }
             }
             this.DisableHandlers();
+            App.Instance.OnResumeEvent -= OnResume;
 
             RxImageSource.Clear();
 
@@ -1972,8 +1973,8 @@ namespace Dementia
                     await Task.Delay(1000);
                 }
 
-                // Without internet after the wait, the synchronize dialog is not hidden in this
-                // method.
+                // Without internet after the wait, the synchronize dialog is hidden again at
+                // once.
                 DialogService.ShowLoading(Strings.Synchronize);
                 if (ModelSettings.HasInternet)
                 {
@@ -1982,8 +1983,8 @@ namespace Dementia
                     await AccountService.Instance.RefreshCurrentUser();
 
                     // Fatal error of account is corrupt, logging out
-                    if ((AccountService.Instance.User.IsMantelzorger && AccountService.Instance.Mantelzorger != null && string.IsNullOrEmpty(AccountService.Instance.User.Mantelzorger)) ||
-                        (AccountService.Instance.User.IsPatient && AccountService.Instance.Patient != null && string.IsNullOrEmpty(AccountService.Instance.User.Patient)))
+                    if ((AccountService.Instance.User.IsMantelzorger && AccountService.Instance.Patient != null && string.IsNullOrEmpty(AccountService.Instance.User.Patient)) ||
+                        (AccountService.Instance.User.IsPatient && AccountService.Instance.Mantelzorger != null && string.IsNullOrEmpty(AccountService.Instance.User.Mantelzorger)))
                     {
                         DialogService.HideLoading();
                         App.ForceSignOut();
@@ -1998,6 +1999,10 @@ namespace Dementia
 
                         DialogService.HideLoading();
                     }
+                }
+                else
+                {
+                    DialogService.HideLoading();
                 }
             });
         }

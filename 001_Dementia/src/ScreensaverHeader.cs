@@ -148,7 +148,7 @@ namespace Dementia
                     {
                         mUserImageNameStr = AccountService.Instance.Patient.ProfileImage;
 
-                        mUserImage.Source =  RxImageSource.FromUri( new Uri(mUserImageNameStr) );
+                        mUserImage.Source =  String.IsNullOrEmpty(mUserImageNameStr) ? ModelData.PatienProfileImg : RxImageSource.FromUri( new Uri(mUserImageNameStr) );
                         mUserImage.IsVisible = true;
                     }
                 }
@@ -158,7 +158,10 @@ namespace Dementia
                     {
                         mUserImageNameStr = AccountService.Instance.User.ProfileImage;
 
-                        mUserImage.Source = RxImageSource.FromUri( new Uri(mUserImageNameStr) );
+                        if (String.IsNullOrEmpty(mUserImageNameStr))
+                            mUserImage.Source = ModelData.PatienProfileImg;
+                        else
+                            mUserImage.Source = RxImageSource.FromUri( new Uri(mUserImageNameStr) );
                         mUserImage.IsVisible = true;
                     }
                 }
