@@ -139,6 +139,13 @@ public class AgendaJobTests : JobTest
         AgendaService.Instance.AgendaList.Clear();
         await AgendaService.Instance.RefreshList();
         Assert.Equal(new[] { 1, 0, 1, 1, 1, 1, 0 }, Enumerable.Range(0, 7).Select(i => Day(DateTime.Today.AddDays(i)).Result.Count));
+
+        // A weekly series opened on its first day and saved keeps its last day.
+        var lWeekly = new ModelAppointment(TAgendaType.Anders, "Koor", lDay.AddHours(20), lDay.AddHours(21)) { RepeatType = TRepeatType.Wekelijks_herhalen, ExpireDate = lDay.AddDays(21) };
+        Assert.True(await lWeekly.SaveToDatabase(false));
+        await OnPhonePage(lDay, OnMain(() => ModelData.GetAppointments(lDay).Single()).Result, null, Strings.Save);
+        await Until(() => Rows<Appointment>().Result.Any(a => a.TemplateId == lWeekly.ID));
+        Assert.Equal(lDay.AddDays(21), Rows<Appointment>().Result.Single(a => a.TemplateId == lWeekly.ID).ExpireDate.Date);
     }
 
     [Fact]
@@ -165,14 +172,34 @@ public class AgendaJobTests : JobTest
 
         // Opened again, as a tap in the week does; delete asks, and yes deletes it.
         Acr.UserDialogs.UserDialogs.Answers.Enqueue(true);
-        await OnMain(async () =>
+        await OnMain(async () => { Button(await OnTabletPage(lDay), Strings.DELETE).Command.Execute(null); return 0; });
+        await Until(() => Rows<Appointment>().Result.Count == 0);
+
+        // A weekly series opened so, made all day and then started at 10:00, keeps its last day and ends at 23:59 that day.
+        var lWeekly = new ModelAppointment(TAgendaType.Anders, "Koor", lDay.AddHours(20), lDay.AddHours(21)) { RepeatType = TRepeatType.Wekelijks_herhalen, ExpireDate = lDay.AddDays(60) };
+        Assert.True(await lWeekly.SaveToDatabase(false));
+        var lEdit = await OnMain(async () => { var p = await OnTabletPage(lDay); All(p).OfType<RxToggleImage>().Single(t => t.Text == Strings.AppointmentWholeday).Command.Execute(null); return p; });
+        await OnMain(() =>
         {
-            var lPage = New("AddAgendaPage", lDay);
-            lPage.GetType().GetProperty("Appointment").SetValue(lPage, ModelData.GetAppointments(lDay).Single());
-            await Show(lPage);
-            Button(lPage, Strings.DELETE).Command.Execute(null);
+            var lStart = Field<RxLabelTimePicker>(All(lEdit).First(e => e.GetType().Name == "AppointmentTime"), "mStartTime").Picker;
+            lStart.Focus();
+            lStart.Time = new TimeSpan(10, 0, 0);
+            lStart.Unfocus();
+            Button(lEdit, Strings.NEXT).Command.Execute(null);
+            Button(lEdit, Strings.Save).Command.Execute(null);
             return 0;
         });
-        await Until(() => Rows<Appointment>().Result.Count == 0);
+        await Until(() => Rows<Appointment>().Result.Any(a => a.TemplateId == lWeekly.ID));
+        var lSaved = Rows<Appointment>().Result.Single(a => a.TemplateId == lWeekly.ID);
+        Assert.Equal(lDay.AddDays(60), lSaved.ExpireDate.Date);
+        Assert.Equal(lDay.AddHours(23).AddMinutes(59), lSaved.TimeEnd);
+    }
+
+    // Opens the tablet's appointment page on pDay's appointment, as a tap in the week does (call on the main thread).
+    static Task<Page> OnTabletPage(DateTime pDay)
+    {
+        var lPage = New("AddAgendaPage", pDay);
+        lPage.GetType().GetProperty("Appointment").SetValue(lPage, ModelData.GetAppointments(pDay).Single());
+        return Show(lPage);
     }
 }

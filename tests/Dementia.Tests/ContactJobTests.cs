@@ -26,12 +26,13 @@ public class ContactJobTests : JobTest
     {
         var lEls = await Pushes(_Patient);
         var lPhone = New("MobileChatPage", _Patient);
-        foreach (var lText in new[] { "Hallo Els", "Tot straks" })
+        foreach (var lText in new[] { "Hallo Els", "Tot straks, kamer #12" })
         {
             await OnMain(() => { Field<Editor>(lPhone, "mEditor").Text = lText; Field<dynamic>(lPhone, "mSendBtn").Command.Execute(null); return 0; });
             await Until(() => Rows<Chat>().Result.Any(c => c.Message == lText));
         }
         await Until(() => lEls().Contains("cmd=chat"));
+        await Until(() => lEls().Contains("str=Tot straks, kamer #12;")); // the whole text, '#' too
         foreach (var lChat in await Rows<Chat>()) // sent last evening
         {
             lChat.Sent = DateTime.Today.AddHours(-3).AddMinutes(lChat.Message == "Hallo Els" ? 53 : 54);
@@ -42,7 +43,7 @@ public class ContactJobTests : JobTest
         var lPage = await OnMain(() => Show(New("ContactPage", new ContactInfoView(_Carer))));
         Func<string> lShown = () => OnMain(() => string.Concat(All(lPage).OfType<Label>().Select(l => l.FormattedText?.ToString()))).Result.Replace("\n", " ");
         await Until(() => lShown().Contains("Tot straks"));
-        Assert.Matches("Hallo Els .*21:53.*Tot straks .*21:54", lShown());
+        Assert.Matches("Hallo Els .*21:53.*Tot straks, kamer #12 .*21:54", lShown());
         await ChatService.Instance.SendChat(_Carer.UniqueId, _Carer.FullName, _Patient.UniqueId, _Patient.FullName, "Ben er zo"); // from his phone, while her chat is open
         RxNotificationHub.SetDeviceInfo();
         RxNotificationHub.ProcessMessage("", "fid=" + _Carer.UniqueId + ";cmd=chat;"); // as her device's receiver hands on the push
@@ -152,12 +153,13 @@ public class ContactJobTests : JobTest
     public async Task AConnectPushOpensTheAnswerPageWhoseAcceptReachesTheCaller()
     {
         var (lJan, lEls) = (await Pushes(_Carer), await Pushes(_Patient));
-        // Els's tablet: signed in, Jan among her contacts, the answering responders on.
-        (AccountService.Instance.User, AccountService.Instance.Patient) = (_Patient, null);
+        Assert.True(await FriendService.Instance.CreateFriendshipByCode(_Patient.CouplingCode)); // Jan her friend, not set as her caregiver
+        // Els's tablet: signed in, her friends made her contacts as at sign-in, the answering responders on.
+        (AccountService.Instance.User, AccountService.Instance.Patient, AccountService.Instance.Mantelzorger) = (_Patient, null, null);
         AccountService.Instance.Account = new Account { Id = "a2", UserId = _Patient.Id };
         AccountService.Instance._IsSignedIn = true;
         MobileVideoChatPage._IsOpened = false; // no call open on her tablet (an earlier test's page stays marked open)
-        ModelData.AddContact(_Carer);
+        await AccountService.Instance.AddFriendsToContacts(true, false);
         RxNotificationHub.SetDeviceInfo();
         RxNotificationHub.OnTagsRegistered(new[] { _Patient.UniqueId });
         RxNotificationHub._Responders.ActivateResponder();
