@@ -157,15 +157,17 @@ public class AccountJobTests : IAsyncLifetime
 		Assert.True(await AccountService.Instance.Login(new Account { Username = "els@example.nl", Password = "nieuw123" }));
 	}
 
-	[Fact]
-	public async Task ANewCareReceiverRegistersOnTheTabletAndIsSignedIn()
+	[Theory]
+	[InlineData("piet@example.nl")]
+	[InlineData("piet@student.hogeschool.nl")] // a subdomain
+	public async Task ANewCareReceiverRegistersOnTheTabletAndIsSignedIn(string pEmail)
 	{
 		Start("tablet");
 		await Tap(await WaitFor("AanmeldenPage"), Strings.Registreren);
 		Page lPage = await WaitFor("RegistrerenPage");
 		EntryOf(lPage, Strings.EntryFirstname).Text = "Piet";
 		EntryOf(lPage, Strings.EntryLastname).Text = "Jansen";
-		EntryOf(lPage, Strings.EntryEmail).Text = "piet@example.nl";
+		EntryOf(lPage, Strings.EntryEmail).Text = pEmail;
 		EntryOf(lPage, Strings.EntryPassword).Text = EntryOf(lPage, Strings.EntryPasswordVerify).Text = "geheim12";
 		await Tap(lPage, Strings.RegisterAsCarereceiver);
 		// Signed in, the page shows the new profile (after the sign-in and the save it waits for).
@@ -173,7 +175,7 @@ public class AccountJobTests : IAsyncLifetime
 		Assert.Equal("Piet", AccountService.Instance.User.Firstname);
 		var lClient = new Microsoft.WindowsAzure.MobileServices.MobileServiceClient(Preferences.AzureMobileServicesUrl);
 		var lUser = (await lClient.GetTable<User>().Where(u => u.Firstname == "Piet").ToListAsync()).Single();
-		Assert.Equal(lUser.Id, (await lClient.GetTable<Account>().Where(a => a.Username == "piet@example.nl").ToListAsync()).Single().UserId);
+		Assert.Equal(lUser.Id, (await lClient.GetTable<Account>().Where(a => a.Username == pEmail).ToListAsync()).Single().UserId);
 		Assert.Equal("PATIENT", lUser.Role);
 	}
 

@@ -57,8 +57,10 @@ public class CouplingJobTests : JobTest
         lEvent.SetValue(pPage, Delegate.Combine((Delegate)lEvent.GetValue(pPage), pHandler));
     }
 
-    [Fact]
-    public async Task TheCaregiverRegistersTheCareReceiversAccountCoupledToHim()
+    [Theory]
+    [InlineData("els@example.nl")]
+    [InlineData("els@voorbeeld.info")]
+    public async Task TheCaregiverRegistersTheCareReceiversAccountCoupledToHim(string pEmail)
     {
         SignIn(_Carer);
         var lPage = await Welcome(Strings.WelcomeNew, "RegistrerenZorgontvangerPage");
@@ -70,7 +72,7 @@ public class CouplingJobTests : JobTest
             OnCoupled(lPage, b => { lCoupled = b; lStates.Start(1000); lStates.Request("StateStop"); lStates.Stop(); });
             Field<RxLabelEntry>(lPage, "mEntryFirstName").ValueText = "Els";
             Field<RxLabelEntry>(lPage, "mEntryLastName").ValueText = "Jansen";
-            Field<RxLabelEntry>(lPage, "mEntryEmail").ValueText = "els@example.nl";
+            Field<RxLabelEntry>(lPage, "mEntryEmail").ValueText = pEmail;
             Field<RxLabelEntry>(lPage, "mEntryPassword").ValueText = Field<RxLabelEntry>(lPage, "mEntryPasswordVerify").ValueText = "geheim12";
             return 0;
         });
@@ -79,7 +81,7 @@ public class CouplingJobTests : JobTest
         var lEls = (await Rows<User>()).Single(u => u.Firstname == "Els");
         Assert.Equal((lEls.Id, _Carer.Id), ((await Rows<User>()).Single(u => u.Id == _Carer.Id).Patient, lEls.Mantelzorger));
         Assert.Single(await Rows<Friendship>(), f => f.User1Id == _Carer.UniqueId && f.User2Id == lEls.UniqueId);
-        Assert.True(await AccountService.Instance.AccountExists("els@example.nl"));
+        Assert.True(await AccountService.Instance.AccountExists(pEmail));
         await Until(() => lStates.GetCurrentState() != "StateInit"); // the start page starts over
     }
 
