@@ -31,11 +31,11 @@ namespace Dementia
         DateTime now = ModelData.ClearTimeDate(DateTime.Now);
         bool bToday = group._Today == now;
         bool bPast = group._Today < now;
-        String hoy = bToday ? Strings.ChatToday : string.Empty;
+        String lToday = bToday ? Strings.ChatToday : string.Empty;
         // Today shows the short month-day form after the "today" prefix; other days use the long
         // date pattern of the app culture.
         String day = bToday? group._Today.ToString ("M", ModelData.Culture) : group._Today.ToString ("D", ModelData.Culture);
-        _Title.Text = hoy + day;
+        _Title.Text = lToday + day;
         double scale = bToday? 1.3 : 1.0;
         // The today header is 1.3 times taller and uses a 1.3 times larger font, e.g. a header
         // height of 40 becomes 52.

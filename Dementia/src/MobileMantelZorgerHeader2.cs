@@ -369,8 +369,8 @@ namespace Dementia
                     mPatientView.IsVisible = true;
                     // Builds the page from the HTML template by putting the patient image URI in
                     // place of the ##CONTENT## marker and swapping one colour value.
-                    string haed = ModelData._ProfileHTMLStr.Replace("##CONTENT##", new Uri(mPatientImageNameStr).AbsoluteUri).Replace("#c1e4d7", "#0cb693");
-                    HtmlWebViewSource htmlSource = new HtmlWebViewSource { Html = haed };
+                    string lHtml = ModelData._ProfileHTMLStr.Replace("##CONTENT##", new Uri(mPatientImageNameStr).AbsoluteUri).Replace("#c1e4d7", "#0cb693");
+                    HtmlWebViewSource htmlSource = new HtmlWebViewSource { Html = lHtml };
                     // Only on platforms other than iOS is the base URL from IBaseUrl set, so local
                     // resources in the page can be resolved.
                     if (Device.OS != TargetPlatform.iOS)

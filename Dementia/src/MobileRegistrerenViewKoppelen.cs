@@ -226,7 +226,7 @@ namespace Dementia
                     },
                 };
 
-                var QCack = new RxOptionContentView()
+                var sectionKoppeltype = new RxOptionContentView()
                 {
                     BackgroundColor = RxColors.MOBILE_LOG_BKG_COLOR,
                     TitleText = Strings.CONNECT,
@@ -247,7 +247,7 @@ namespace Dementia
                     }
                 };
 
-                var QList = new RxOptionContentView()
+                var sectionFriends = new RxOptionContentView()
                 {
                     BackgroundColor = RxColors.MOBILE_LOG_BKG_COLOR,
                     TitleText = Strings.Koppelingen,
@@ -259,7 +259,7 @@ namespace Dementia
                 };
 
                 // The page fills the screen height minus two tab bar heights.
-                var QL = new StackLayout
+                var lContent = new StackLayout
                 {
                     HorizontalOptions = LayoutOptions.Fill,
                     VerticalOptions = LayoutOptions.Start,
@@ -268,9 +268,9 @@ namespace Dementia
                     Orientation = StackOrientation.Vertical,
                     Children =
                     {
-                        QCack,
+                        sectionKoppeltype,
                         _Koppelcode,
-                        QList
+                        sectionFriends
                     }
                 };
 
@@ -297,8 +297,8 @@ namespace Dementia
 
                 BatchCommit();
 
-                _Layout = QL;
-                Content = QL;
+                _Layout = lContent;
+                Content = lContent;
             }
             catch (Exception e)
             {

@@ -741,18 +741,18 @@ namespace Dementia
 				}
 				else
 				{
-					var willl						= lPickedFile.GetStream();
-					List<User> luusers		= new List<User>();
+					var lStream						= lPickedFile.GetStream();
+					List<User> lUsers		= new List<User>();
 					DialogService.ShowLoading(Strings.SavingPhotos);
 
-					luusers.Add(AccountService.Instance.Patient);
-					Console.WriteLine("Sending stream:" + willl.Length + ", pos:"+willl.Position);
+					lUsers.Add(AccountService.Instance.Patient);
+					Console.WriteLine("Sending stream:" + lStream.Length + ", pos:"+lStream.Position);
 					// Rewinds the stream so the upload starts at the first byte.
-					willl.Position = 0;
+					lStream.Position = 0;
 
 					// The upload uses _CurrentTitle, not the title typed in the field. Only a
 					// non-null result is listed and marks the moments page as changed.
-					var pMoment					= await MomentService.Instance.SendMoment(willl, luusers, GetNewDate (), _CurrentTitle, string.Empty, bareFileName);
+					var pMoment					= await MomentService.Instance.SendMoment(lStream, lUsers, GetNewDate (), _CurrentTitle, string.Empty, bareFileName);
 					if (pMoment != null)
 					{
 						_MomentNewList.Add (pMoment);

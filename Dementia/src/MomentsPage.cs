@@ -230,7 +230,7 @@ namespace Dementia
 					// The short shrink and restore gives visible tap feedback before navigating.
 					await this.ScaleTo(0.95, 50, Easing.CubicOut);
 					await this.ScaleTo(1, 50, Easing.CubicIn);
-					Device.BeginInvokeOnMainThread(bai);
+					Device.BeginInvokeOnMainThread(EditNewOnMainThread);
 				})
 			});
 
@@ -527,7 +527,7 @@ namespace Dementia
 		}
 		#endregion
 
-		void bai()
+		void EditNewOnMainThread()
 		{
 			EditNew();
 

@@ -196,7 +196,7 @@ namespace Dementia
 					}
 				};
 
-				var PreferencesView = new RxOptionContentView {
+				var sectionFriends = new RxOptionContentView {
 					BackgroundColor = RxColors.MOBILE_LOG_BKG_COLOR,
 					TitleText = Strings.Koppelingen,
 					TitleColor = RxColors.MOBILE_TAB_COLOR_LIGHT,
@@ -247,7 +247,7 @@ namespace Dementia
 						BackgroundColor = RxColors.DESKTOP_WINDOW1_COLOR,
 						Padding = new Thickness(0),
 						Children = {
-							PreferencesView
+							sectionFriends
 						}
 					}
 				}, 1, 0);
