@@ -111,8 +111,7 @@ namespace Dementia
         /// </summary>
         public override bool CheckInputValid()
         {
-            bool lTest = true;
-            return lTest;
+            return true;
         }
     }
 }

@@ -63,7 +63,7 @@ namespace Dementia
 			// later appearances only refresh the views when another screen has set the static
 			// _IsDirty flag.
 			if (mTabSelected == TTab.COUNT)
-				TabCommand.Execute ((int)0);
+				TabCommand.Execute (0);
 			else if (_IsDirty)
 				Update ();
 			_IsReturning = false;
@@ -205,7 +205,7 @@ namespace Dementia
 					// finished.
 					AccountService.Instance.UpdateCurrentUser ();
 				}
-				TabCommand.Execute ((int)0);
+				TabCommand.Execute (0);
 			}
 		}
 		//-------------------------------------------------------------------

@@ -185,10 +185,10 @@ namespace Dementia
 
             var lRevertButton = new RxImageButton
             {
-                Padding         = (Thickness)Preferences._PaddingSmall,
+                Padding         = Preferences._PaddingSmall,
                 BackgroundColor = RxColors.MOBILE_TAB_COLOR,
-                BorderWidth     = (double)0,
-                BorderRadius    = (int)0,
+                BorderWidth     = 0,
+                BorderRadius    = 0,
                 Text = Strings.CANCEL,
                 TextColor       = RxColors.HEADER_TEXT_COLOR,
                 FontFamily = "DIN-Regular",
@@ -212,10 +212,10 @@ namespace Dementia
 
             var lSaveButton = new RxImageButton
             {
-                Padding         = (Thickness)Preferences._PaddingSmall,
+                Padding         = Preferences._PaddingSmall,
                 BackgroundColor = RxColors.MOBILE_TAB_COLOR,
-                BorderWidth     = (double)0,
-                BorderRadius    = (int)0,
+                BorderWidth     = 0,
+                BorderRadius    = 0,
                 Text = Strings.Save,
                 TextColor       = RxColors.HEADER_TEXT_COLOR,
                 FontFamily = "DIN-Regular",

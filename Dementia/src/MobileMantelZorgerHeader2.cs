@@ -54,8 +54,7 @@ namespace Dementia
             Children.Remove(_TextLayout);
             Children.Remove(mUserView);
 
-            double scale = 1;
-            double fs = scale;
+            double fs = 1;
             double iconSize = ModelSettings.ScaleUniform(40);
             double lHeight = 0.65 * Preferences._MobileHeaderHeight;
             // lTrans centres the clock vertically: with a 100 high header, lHeight is 65 and

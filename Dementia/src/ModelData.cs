@@ -764,9 +764,7 @@ namespace Dementia
 
         public static int GetNewChatsCount()
         {
-            int number = 0;
-
-            return number;
+            return 0;
         }
 
         public static void RemoveChat(ModelChat pItem)

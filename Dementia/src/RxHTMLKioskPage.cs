@@ -149,10 +149,8 @@ namespace Dementia
 		public void Create()
 		{
 			// The tile list fills the screen below the header.
-			double modelheaderheight = Preferences.ScreenHeight - _HeaderHeight;
-
 			double width  = Preferences.ScreenWidth;
-			double height = modelheaderheight;
+			double height = Preferences.ScreenHeight - _HeaderHeight;
 
 			_KioskList = new RxKioskHTMLList( width, height, delegate(Tile pTile)
 			{

@@ -27,7 +27,7 @@ namespace Dementia
 		/// </summary>
 		public static string NewCouplingCode(string pString)
 		{
-			return NewCouplingCode(pString, pString, 2);
+			return NewCouplingCode(pString, pString, SEGMENT_COUNT);
 		}
 
 
@@ -37,7 +37,7 @@ namespace Dementia
 		/// and joins them with '-'. For example, "AB12CD34" with two segments may give "12CD-B12C".
 		/// A null argument throws on Replace. A count of zero gives an empty string.
 		/// </summary>
-		public static string NewCouplingCode(string pString1, string pString2, int pSegmentCount = 2)
+		public static string NewCouplingCode(string pString1, string pString2, int pSegmentCount = SEGMENT_COUNT)
 		{
 			string lResult = string.Empty;
 

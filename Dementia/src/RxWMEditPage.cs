@@ -180,7 +180,7 @@ namespace Dementia
 
 				lDelete = new RxImageButton
 				{
-					Padding = (Thickness)Preferences._PaddingSmall,
+					Padding = Preferences._PaddingSmall,
 					BackgroundColor = Color.Transparent,
 					BorderWidth = 2,
 					BorderRadius = (int)RxFonts.LabelSizeL / 2,
@@ -214,7 +214,7 @@ namespace Dementia
 
 				lCancel = new RxImageButton
 				{
-					Padding = (Thickness)Preferences._PaddingSmall,
+					Padding = Preferences._PaddingSmall,
 					BackgroundColor = Color.Transparent,
 					BorderWidth = 2,
 					BorderRadius = (int)RxFonts.LabelSizeL / 2,
@@ -245,7 +245,7 @@ namespace Dementia
 
 				lSignOffBtn = new RxImageButton
 				{
-					Padding = (Thickness)Preferences._PaddingSmall,
+					Padding = Preferences._PaddingSmall,
 					BackgroundColor = Color.Transparent,
 					BorderWidth = 2,
 					BorderRadius = (int)RxFonts.LabelSizeL / 2,

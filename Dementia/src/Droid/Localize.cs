@@ -81,20 +81,18 @@ namespace Dementia.Droid
         {
             var context = Forms.Context;
 
-            var version = context.PackageManager.GetPackageInfo((string)context.PackageName, 0).VersionName;
-            return version.ToString();
+            return context.PackageManager.GetPackageInfo(context.PackageName, 0).VersionName;
         }
         public string GetBuildNumber()
         {
             var context = Forms.Context;
 
-            var build = context.PackageManager.GetPackageInfo((string)context.PackageName, 0).VersionCode.ToString();
-            return build;
+            return context.PackageManager.GetPackageInfo(context.PackageName, 0).VersionCode.ToString();
         }
         public string GetBuildDate()
         {
             var context = Forms.Context;
-            var ms = context.PackageManager.GetPackageInfo((string)context.PackageName, 0).LastUpdateTime;
+            var ms = context.PackageManager.GetPackageInfo(context.PackageName, 0).LastUpdateTime;
             // LastUpdateTime is milliseconds since 1970. It is cut to whole seconds, then turned
             // into ticks. For example, 1,500,250 ms gives 1500 s, which is 15,000,000,000 ticks.
             var build_time = new DateTime(1970, 1, 1).Ticks;

@@ -73,7 +73,7 @@ namespace Dementia.Droid
                         // InSampleSize takes whole steps, so the output may come out smaller than
                         // the limit. For example, ratio 0.4 gives 1/0.4 = 2.5, which rounds up to
                         // a sample size of 3.
-                        options.InSampleSize = (int)Math.Ceiling((double)1 / ratio);
+                        options.InSampleSize = (int)Math.Ceiling(1 / ratio);
                         options.InJustDecodeBounds = false;
 
                         src = BitmapFactory.DecodeFile(sourceFile, options);
