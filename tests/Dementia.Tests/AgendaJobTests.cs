@@ -2,7 +2,7 @@ using Dementia;
 using Xamarin.Forms;
 using Xunit;
 
-// The agenda jobs (D17-D20) in the started app against the server stand-in.
+// The agenda jobs in the started app against the server stand-in.
 [Collection("ServiceUrl")]
 public class AgendaJobTests : JobTest
 {

@@ -3,7 +3,7 @@ using Microsoft.WindowsAzure.MobileServices;
 using Xamarin.Forms;
 using Xunit;
 
-// The background jobs B1, B4, B7-B9 in the started app against the server stand-in.
+// The background jobs in the started app against the server stand-in.
 [Collection("ServiceUrl")]
 public class BackgroundJobTests : JobTest
 {

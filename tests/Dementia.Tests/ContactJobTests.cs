@@ -5,7 +5,7 @@ using Microsoft.WindowsAzure.MobileServices;
 using Xamarin.Forms;
 using Xunit;
 
-// Jobs E21-E27 driven through the pages as a user does, against the server stand-in.
+// The contact jobs (chat, logbook, album, calls) driven through the pages as a user does, against the server stand-in.
 [Collection("ServiceUrl")]
 public class ContactJobTests : JobTest
 {

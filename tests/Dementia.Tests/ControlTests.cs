@@ -79,7 +79,7 @@ public class ControlTests
     }
 }
 
-// Job D17 on the tablet: the day carousel shows the chosen day, and the next-day button (a new
+// The day view on the tablet: the day carousel shows the chosen day, and the next-day button (a new
 // SelectedIndex, then the scroll end) brings up the next day.
 [Collection("ServiceUrl")]
 public class DayCarouselTests

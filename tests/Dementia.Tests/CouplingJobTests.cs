@@ -3,7 +3,7 @@ using Microsoft.WindowsAzure.MobileServices;
 using Xamarin.Forms;
 using Xunit;
 
-// Jobs B8-B13, the caregiver's set-up and couplings, driven through the pages as a user does, against the server stand-in.
+// The caregiver's set-up and couplings, driven through the pages as a user does, against the server stand-in.
 [Collection("ServiceUrl")]
 public class CouplingJobTests : JobTest
 {

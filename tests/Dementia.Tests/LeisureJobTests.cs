@@ -6,7 +6,7 @@ using Xunit;
 using MotionEvent = Android.Views.MotionEvent;
 using MotionEventActions = Android.Views.MotionEventActions;
 
-// Jobs F28-F33 and H36 driven through the pages as a user does, against the server stand-in.
+// The leisure jobs driven through the pages as a user does, against the server stand-in.
 [Collection("ServiceUrl")]
 public class LeisureJobTests : JobTest
 {
@@ -23,7 +23,7 @@ public class LeisureJobTests : JobTest
     static Task PressHelp(Element pHeader, Type pHeaderBase) =>
         OnMain(() => { ((RxImageButton)pHeaderBase.GetField("mHelpButton", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(pHeader)).Command.Execute(null); return 0; });
 
-    // Taps the game's tile in the games menu (F28) and starts a solo game from its main menu.
+    // Taps the game's tile in the games menu and starts a solo game from its main menu.
     async Task<Page> StartGame(string pGame)
     {
         var lMenu = new ContentPage { Content = new MijnSpelView() };

@@ -3,7 +3,7 @@ using Dementia;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-// The models the jobs rest on: night mode of the patient's tablet (B-jobs: screensaver, alarms),
+// The models the jobs rest on: night mode of the patient's tablet (screensaver, alarms),
 // the user that registration (A) sends, the agenda's repeat rules (D) and the kiosk catalogue.
 public class ModelTests
 {
@@ -73,7 +73,7 @@ public class ModelTests
     }
 }
 
-// The agenda (job D19) through the server: taking one day out of a series keeps its other days.
+// The agenda through the server: taking one day out of a series keeps its other days.
 [Collection("ServiceUrl")]
 public class AgendaModelTests : IAsyncLifetime
 {
@@ -94,7 +94,7 @@ public class AgendaModelTests : IAsyncLifetime
         await _Server.StopAsync();
     }
 
-    // Registration (job A): the account and the tagged user are stored, then the new user signs in.
+    // Registration: the account and the tagged user are stored, then the new user signs in.
     [Fact]
     public async Task RegisteringSignsTheNewUserIn()
     {

@@ -4,7 +4,7 @@ using Microsoft.WindowsAzure.MobileServices;
 using Xamarin.Forms;
 using Xunit;
 
-// The research jobs G34-G35 (and the WM timer, B11) driven through the pages against the server stand-in.
+// The research jobs (and the WM timer) driven through the pages against the server stand-in.
 [Collection("ServiceUrl")]
 public class ResearchJobTests : JobTest
 {

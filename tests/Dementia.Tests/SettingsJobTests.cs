@@ -2,7 +2,7 @@ using Dementia;
 using Xamarin.Forms;
 using Xunit;
 
-// The settings jobs (C14-C16) in the started app against the server stand-in.
+// The settings jobs in the started app against the server stand-in.
 [Collection("ServiceUrl")]
 public class SettingsJobTests : JobTest
 {

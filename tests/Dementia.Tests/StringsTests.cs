@@ -11,7 +11,7 @@ public class StringsTests
         Assert.Equal("Geen internetverbinding", Strings.NoInternetConnection);
         Assert.Equal("Hiervoor is een internetverbinding nodig.", Strings.InternetRequired);
         Assert.Equal("OK", Strings.OK);
-        // The alarm speaks the time left through RxConversion (job 20).
+        // The alarm speaks the time left through RxConversion.
         var lNow = new DateTime(2026, 1, 1, 10, 0, 0);
         Assert.Equal("Uw afspraak begint over 2 uur 5 minuten ", string.Format(Strings.AlarmSpeakAboutToStart, RxConversion.TimeDiffToString(lNow.AddMinutes(125), lNow)));
     }

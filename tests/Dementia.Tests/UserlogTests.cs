@@ -3,7 +3,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-// The logbook (job E21) stores Userlog rows on the server under the column names of the table.
+// The logbook stores Userlog rows on the server under the column names of the table.
 public class UserlogTests
 {
     [Fact]

@@ -10,7 +10,7 @@ using Dementia.Messenger;
 using Xamarin.Forms;
 using Xunit;
 
-// Video calls (job 26/27): the video chat page (tablet and phone face) drives the Messenger classes, the binding and JNIEnv into
+// Video calls: the video chat page (tablet and phone face) drives the Messenger classes, the binding and JNIEnv into
 // the SDK stand-in; the room is the server's call room, where the other side joins and hangs up.
 [Collection("ServiceUrl")]
 public class VideoCallTests
