@@ -107,11 +107,20 @@ public class BackgroundJobTests : JobTest
         var lCarers = await Pushes(new User { UniqueId = "mz" + _Patient.UniqueId });
         SignIn(_Patient);
         var lBattery = (XLabs.Platform.Device.AndroidDevice.AndroidBattery)XLabs.Ioc.Resolver.Resolve<XLabs.Platform.Device.IDevice>().Battery;
-        (lBattery.Level, lBattery.Charging) = (30, false);
+        async Task Check(int pLevel, bool pCharging)
+        {
+            (lBattery.Level, lBattery.Charging) = (pLevel, pCharging);
+            await OnMain(() => { RxConnectivityChangePage.CheckBattery(); return 0; }); // as the minute timer does
+        }
         try
         {
-            await OnMain(() => { RxConnectivityChangePage.CheckBattery(); return 0; }); // as the minute timer does
+            await Check(30, false);
             await Until(() => lCarers().Contains("cmd=bwarning"));
+            await Check(30, false); // still as low at the next check: no new warning
+            await Check(100, true); // charged
+            await Check(35, false); // low again: a new warning
+            await Until(() => lCarers().Contains("level=35"));
+            Assert.Equal(2, lCarers().Split("cmd=bwarning").Length - 1);
         }
         finally
         {
@@ -128,8 +137,22 @@ public class BackgroundJobTests : JobTest
         lRow.Firstname = "Johan"; // changed on another device
         await new MobileServiceClient(Preferences.AzureMobileServicesUrl).GetTable<User>().UpdateAsync(lRow);
         // The tablet's user leaves the app and comes back, as the host's "pause" and "resume" do.
-        await OnMain(() => { AndroidHost.Program.Step(Dementia.Droid.MainActivity.instance, "OnPause"); AndroidHost.Program.Step(Dementia.Droid.MainActivity.instance, "OnResume"); return 0; });
+        Task PauseAndResume() => OnMain(() => { AndroidHost.Program.Step(Dementia.Droid.MainActivity.instance, "OnPause"); AndroidHost.Program.Step(Dementia.Droid.MainActivity.instance, "OnResume"); return 0; });
+        await PauseAndResume();
         await Until(() => AccountService.Instance.User.Firstname == "Johan");
         await Until(() => lEls().Contains("cmd=ping"));
+        // Offline, the synchronize dialog after the wait for the network goes away again.
+        using (var lPrinted = new Printed())
+            try
+            {
+                Plugin.Connectivity.CrossConnectivity.SetConnected(false);
+                await PauseAndResume();
+                await Task.Delay(10000); // the wait for the network
+                await Until(() => lPrinted.Shows("[dialog] loading: " + Strings.Synchronize + Environment.NewLine + "[dialog] loading: hidden"));
+            }
+            finally
+            {
+                Plugin.Connectivity.CrossConnectivity.SetConnected(true);
+            }
     }
 }

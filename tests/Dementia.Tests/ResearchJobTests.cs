@@ -106,8 +106,8 @@ public class ResearchJobTests : JobTest
         Assert.Empty(await Rows<WMAccount>());
     }
 
-    [Fact]
-    public async Task ATaskPickedFromTheListIsAnsweredAndTheAnswerStored()
+    // Jan, in the research, picks its task from the list on the phone's research tab; its page once loaded and filled in.
+    async Task<RxWMTaskPage> Picked()
     {
         await Joined(true);
         var lMain = await Home();
@@ -118,8 +118,15 @@ public class ResearchJobTests : JobTest
         await OnMain(() => Field<ListView>(lView, "mTaskView").SelectedItem = Field<System.Collections.IList>(lView, "mTaskList")[0]);
         await Until(() => OnMain(() => lMain.Navigation.NavigationStack.Last() is RxWMTaskPage).Result);
         var lPage = (RxWMTaskPage)lMain.Navigation.NavigationStack.Last();
+        await Until(() => OnMain(() => !Field<YoutubeWebView>(lPage, "_LoadingView").IsVisible).Result);
+        return lPage;
+    }
+
+    [Fact]
+    public async Task ATaskPickedFromTheListIsAnsweredAndTheAnswerStored()
+    {
+        var lPage = await Picked();
         var lWeb = Field<YoutubeWebView>(Field<RxRUWebView>(lPage, "_WebView"), "_WebView");
-        await Until(() => OnMain(() => !Field<YoutubeWebView>(lPage, "_LoadingView").IsVisible).Result); // the task's page loaded and filled in
         Assert.Contains("Native('OnAnswered', $('invoer').value)", ((HtmlWebViewSource)lWeb.Source).Html);
         await Native(lWeb, "OnAnswered", "Goed"); // the answer typed and "Klaar" tapped
         await Until(() => OnMain(() => Button(lPage, Strings.WMSubmit).IsVisible).Result);
@@ -127,6 +134,25 @@ public class ResearchJobTests : JobTest
         await Until(() => Rows<WMAnswer>().Result.Count == 1);
         Assert.Equal(("Goed", "q1"), ((await Rows<WMAnswer>()).Single().Answer, (await Rows<WMAnswer>()).Single().WMQuestionId));
         await Until(() => Rows<WMUserTask>().Result.Single().Completed);
+    }
+
+    [Fact]
+    public async Task AnImageTaskWithoutQuestionsOpens()
+    {
+        (_Task.Type, _Task.WMQuestionId) = ("image", null);
+        await new MobileServiceClient(Preferences.AzureMobileServicesUrl).GetTable<WMTask>().UpdateAsync(_Task);
+        var (lErrors, lOld) = (new StringWriter(), Console.Error);
+        Console.SetError(lErrors); // where the main loop prints what its work throws
+        try
+        {
+            await Picked();
+            await OnMain(RxWMTaskPage.Close);
+        }
+        finally
+        {
+            Console.SetError(lOld);
+        }
+        Assert.DoesNotContain("RxWMTaskPage", lErrors.ToString());
     }
 
     [Fact]
