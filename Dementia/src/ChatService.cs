@@ -55,15 +55,10 @@ namespace Dementia
 
         private static bool __HasCalledUnreadChat = false;
 
-        public async Task<int> CountChatMessages(string pOriginStr, string pFromId, string pToId)
+        public Task<int> CountChatMessages(string pOriginStr, string pFromId, string pToId)
         {
-
-            MobileServiceClient lClient = new MobileServiceClient(Constants.ApplicationURL, AzureCustomAuth.Handlers.ZumoAuthHeaderHandler.Current);
-            IMobileServiceTableQuery<Chat> lQuery = lClient.GetTable<Chat>().Where(x => x.Deleted == false);
-
-            var lChats = await lQuery.Where(lChat => ((lChat.FromId == pFromId && lChat.ToId == pToId) && (ChatConstants.StatusMessage == lChat.Status)) || ((lChat.FromId == pToId && lChat.ToId == pFromId) && (ChatConstants.StatusMessage == lChat.Status))).ToEnumerableAsync();
-
-            return lChats.Count();
+            // The messages both ways between the two users.
+            return CountChatsUnread(pOriginStr, pFromId, pToId, true);
         }
 
         public async Task<int> CountChatUnreadMessages(string pOriginStr, string pToId)
