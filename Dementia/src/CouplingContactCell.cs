@@ -155,7 +155,7 @@ namespace Dementia
 				mUserImage.IsVisible = false;
 				mUserView.IsVisible = true;
 				mUserView.Source = new HtmlWebViewSource {
-					Html = ModelData._ProfileHTMLStr.Replace ("##CONTENT##", Uri.TryCreate(_User.ProfileImage, UriKind.Absolute, out Uri lUri) ? lUri.AbsoluteUri : _User.ProfileImage ?? string.Empty),
+					Html = ModelData._ProfileHTMLStr.Replace ("##CONTENT##", ModelData.GetProfileUrl(_User.ProfileImage)),
 				};	
 			}
 		}

@@ -476,7 +476,7 @@ namespace Dementia
 
 				var _WebViewSource = new HtmlWebViewSource
 				{
-					Html = ModelData._ProfileHTMLStr.Replace("##CONTENT##", Uri.TryCreate(mUserImageNameStr, UriKind.Absolute, out Uri lUri) ? lUri.AbsoluteUri : mUserImageNameStr).Replace("#c1e4d7", "#0cb693")
+					Html = ModelData._ProfileHTMLStr.Replace("##CONTENT##", ModelData.GetProfileUrl(mUserImageNameStr)).Replace("#c1e4d7", "#0cb693")
 				};
 
 				// Non-iOS platforms need a base URL from the platform service to resolve local

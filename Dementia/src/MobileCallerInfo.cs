@@ -116,7 +116,7 @@ namespace Dementia {
 				// The profile image URI is made absolute and substituted for the ##CONTENT##
 				// marker in the shared HTML template. A relative or malformed ProfileImage is put
 				// in as it is.
-				_UserView.Source = new HtmlWebViewSource { Html = ModelData._ProfileHTMLStr.Replace("##CONTENT##", Uri.TryCreate(_User.ProfileImage, UriKind.Absolute, out Uri lUri) ? lUri.AbsoluteUri : _User.ProfileImage ?? string.Empty) };
+				_UserView.Source = new HtmlWebViewSource { Html = ModelData._ProfileHTMLStr.Replace("##CONTENT##", ModelData.GetProfileUrl(_User.ProfileImage)) };
 			}
 		}
 	}

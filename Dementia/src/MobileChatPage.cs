@@ -861,7 +861,7 @@ namespace Dementia
                 mUserView.Source =
                     new HtmlWebViewSource()
                     {
-                        Html = ModelData._ProfileHTMLStr.Replace("##CONTENT##", GetProfileUrl(mUser.ProfileImage))
+                        Html = ModelData._ProfileHTMLStr.Replace("##CONTENT##", ModelData.GetProfileUrl(mUser.ProfileImage))
                     };
             }
 
@@ -872,19 +872,9 @@ namespace Dementia
                 mFriendView.Source =
                     new HtmlWebViewSource()
                     {
-                        Html = ModelData._ProfileHTMLStr.Replace("##CONTENT##", GetProfileUrl(mContact.ProfileImage))
+                        Html = ModelData._ProfileHTMLStr.Replace("##CONTENT##", ModelData.GetProfileUrl(mContact.ProfileImage))
                     };
             }
-        }
-        private static string GetProfileUrl(string pUrlStr)
-        {
-            Uri lUri;
-            if (Uri.TryCreate(pUrlStr, UriKind.Absolute, out lUri))
-            {
-                return lUri.AbsoluteUri;
-            }
-
-            return pUrlStr ?? string.Empty;
         }
 		/// <summary>
 		/// The first state. It shows the loading dialog, which StateFocus or StateStopTimer hide.

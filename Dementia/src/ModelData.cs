@@ -61,6 +61,21 @@ namespace Dementia
             }
         } 
 
+        /// <summary>
+        /// The address put in place of ##CONTENT## in _ProfileHTMLStr: an absolute URI as such,
+        /// anything else as it is.
+        /// </summary>
+        public static string GetProfileUrl(string pUrlStr)
+        {
+            Uri lUri;
+            if (Uri.TryCreate(pUrlStr, UriKind.Absolute, out lUri))
+            {
+                return lUri.AbsoluteUri;
+            }
+
+            return pUrlStr ?? string.Empty;
+        }
+
         public static string PatientNaam
         {
             get 
