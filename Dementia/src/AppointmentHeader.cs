@@ -65,10 +65,7 @@ namespace Dementia
                         {
                             mUserImageNameStr = AccountService.Instance.User.ProfileImage;
 
-                            if (String.IsNullOrEmpty(mUserImageNameStr))
-                                mUserImage.Source = Dementia.ModelData.PatienProfileImg;
-                            else
-                                mUserImage.Source = RxImageSource.FromUri( new Uri(mUserImageNameStr) );
+                            mUserImage.Source = ModelData.ProfileImageSource(mUserImageNameStr);
                             mUserImage.IsVisible = true;
                         }
                         else if (mUserImage.Source == null)

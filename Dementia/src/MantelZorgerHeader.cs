@@ -66,14 +66,14 @@ namespace Dementia
 						if (AccountService.Instance.Patient != null && string.Compare (mUserImageNameStr, AccountService.Instance.Patient.ProfileImage) != 0) 
 						{							
 							mUserImageNameStr = AccountService.Instance.Patient.ProfileImage;
-							mUserImage.Source = string.IsNullOrEmpty (mUserImageNameStr) ? ModelData.PatienProfileImg : RxImageSource.FromUri (new System.Uri (mUserImageNameStr));
+							mUserImage.Source = ModelData.ProfileImageSource(mUserImageNameStr);
 							mUserImage.IsVisible = true;
 						}
 					} else {						
 						if (string.Compare (mUserImageNameStr, AccountService.Instance.User.ProfileImage) != 0) 
 						{							
 							mUserImageNameStr = AccountService.Instance.User.ProfileImage;
-							mUserImage.Source = string.IsNullOrEmpty (mUserImageNameStr) ? ModelData.PatienProfileImg : RxImageSource.FromUri (new System.Uri (mUserImageNameStr));
+							mUserImage.Source = ModelData.ProfileImageSource(mUserImageNameStr);
 							mUserImage.IsVisible = true;
 						} 
 						else if (mUserImage.Source == null) 

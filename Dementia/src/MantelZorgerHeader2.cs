@@ -209,7 +209,7 @@ namespace Dementia
 					// The name is cached before the Uri is built, so if that constructor throws,
 					// the same name is not retried on the next refresh.
 					mPatientImageNameStr = AccountService.Instance.Patient.ProfileImage;
-					mPatientImage.Source = string.IsNullOrEmpty (mPatientImageNameStr) ? ModelData.PatienProfileImg : RxImageSource.FromUri (new System.Uri (mPatientImageNameStr));
+					mPatientImage.Source = ModelData.ProfileImageSource(mPatientImageNameStr);
 					mPatientImage.IsVisible = true;
 				} 
 				else if (mUserImage.Source == null) 

@@ -237,7 +237,7 @@ namespace Dementia
 				{					
 					// The cached name prevents reloading the same patient photo on every refresh.
 					mPatientImageNameStr = AccountService.Instance.Patient.ProfileImage;
-					mPatientImage.Source = string.IsNullOrEmpty (mPatientImageNameStr) ? ModelData.PatienProfileImg : RxImageSource.FromUri (new System.Uri (mPatientImageNameStr));
+					mPatientImage.Source = ModelData.ProfileImageSource(mPatientImageNameStr);
 					mPatientImage.IsVisible = true;
 				} 
 				else if (mUserImage.Source == null) 

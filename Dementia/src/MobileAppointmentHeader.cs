@@ -53,7 +53,7 @@ namespace Dementia
                             if (String.Compare(mUserImageNameStr, AccountService.Instance.Patient.ProfileImage) != 0)
                             {
                                 mUserImageNameStr = AccountService.Instance.Patient.ProfileImage;
-                                mUserImage.Source = String.IsNullOrEmpty(mUserImageNameStr) ? ModelData.PatienProfileImg : RxImageSource.FromUri(new Uri(mUserImageNameStr));
+                                mUserImage.Source = ModelData.ProfileImageSource(mUserImageNameStr);
                                 mUserImage.IsVisible = true;
                             }
                         }
@@ -63,10 +63,7 @@ namespace Dementia
                         if (String.Compare(mUserImageNameStr, AccountService.Instance.User.ProfileImage) != 0)
                         {
                             mUserImageNameStr = AccountService.Instance.User.ProfileImage;
-                            if (String.IsNullOrEmpty(mUserImageNameStr))
-                                mUserImage.Source = ModelData.PatienProfileImg;
-                            else
-                                mUserImage.Source = RxImageSource.FromUri(new Uri(mUserImageNameStr));
+                            mUserImage.Source = ModelData.ProfileImageSource(mUserImageNameStr);
                             mUserImage.IsVisible = true;
                         }
                         else if (mUserImage.Source == null)

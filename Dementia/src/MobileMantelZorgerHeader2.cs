@@ -297,7 +297,7 @@ namespace Dementia
                 if (String.Compare(mUserImageNameStr, AccountService.Instance.User.ProfileImage) != 0)
                 {
                     mUserImageNameStr = AccountService.Instance.User.ProfileImage;
-                    mUserImage.Source = String.IsNullOrEmpty(mUserImageNameStr) ? ModelData.PatienProfileImg : RxImageSource.FromUri(new Uri(mUserImageNameStr));
+                    mUserImage.Source = ModelData.ProfileImageSource(mUserImageNameStr);
                     mUserImage.IsVisible = true;
                 }
                 else if (mUserImage.Source == null)
@@ -319,7 +319,7 @@ namespace Dementia
                 else if (String.Compare(mPatientImageNameStr, AccountService.Instance.Patient.ProfileImage) != 0)
                 {
                     mPatientImageNameStr = AccountService.Instance.Patient.ProfileImage;
-                    mPatientImage.Source = String.IsNullOrEmpty(mPatientImageNameStr) ? ModelData.PatienProfileImg : RxImageSource.FromUri(new Uri(mPatientImageNameStr));
+                    mPatientImage.Source = ModelData.ProfileImageSource(mPatientImageNameStr);
                     mPatientImage.IsVisible = true;
                 }
                 else if (mPatientImage.Source == null)

@@ -62,6 +62,14 @@ namespace Dementia
         } 
 
         /// <summary>
+        /// A profile image by its address; without one, PatienProfileImg.
+        /// </summary>
+        public static Xamarin.Forms.ImageSource ProfileImageSource(string pImageName)
+        {
+            return string.IsNullOrEmpty(pImageName) ? PatienProfileImg : RxImageSource.FromUri(new Uri(pImageName));
+        }
+
+        /// <summary>
         /// The address put in place of ##CONTENT## in _ProfileHTMLStr: an absolute URI as such,
         /// anything else as it is.
         /// </summary>

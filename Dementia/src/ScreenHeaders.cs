@@ -730,21 +730,14 @@ namespace Dementia
 						if ((AccountService.Instance.Patient != null) && (String.Compare(mUserImageNameStr, AccountService.Instance.Patient.ProfileImage) != 0))
 						{
 							mUserImageNameStr = AccountService.Instance.Patient.ProfileImage;
-							mUserImage.Source = String.IsNullOrEmpty(mUserImageNameStr) ? ModelData.PatienProfileImg : RxImageSource.FromUri(new Uri (mUserImageNameStr));
+							mUserImage.Source = ModelData.ProfileImageSource(mUserImageNameStr);
 							mUserImage.IsVisible = true;
 						}
 					}
 					else if (String.Compare(mUserImageNameStr, AccountService.Instance.User.ProfileImage) != 0)
 					{
 						mUserImageNameStr = AccountService.Instance.User.ProfileImage;
-						if (String.IsNullOrEmpty(mUserImageNameStr))
-						{
-							mUserImage.Source = ModelData.PatienProfileImg;
-						}
-						else
-						{
-							mUserImage.Source = RxImageSource.FromUri(new Uri (mUserImageNameStr));
-						}
+						mUserImage.Source = ModelData.ProfileImageSource(mUserImageNameStr);
 						mUserImage.IsVisible = true;
 					}
 					else if (mUserImage.Source == null)

@@ -148,7 +148,7 @@ namespace Dementia
                     {
                         mUserImageNameStr = AccountService.Instance.Patient.ProfileImage;
 
-                        mUserImage.Source =  String.IsNullOrEmpty(mUserImageNameStr) ? ModelData.PatienProfileImg : RxImageSource.FromUri( new Uri(mUserImageNameStr) );
+                        mUserImage.Source =  ModelData.ProfileImageSource(mUserImageNameStr);
                         mUserImage.IsVisible = true;
                     }
                 }
@@ -158,10 +158,7 @@ namespace Dementia
                     {
                         mUserImageNameStr = AccountService.Instance.User.ProfileImage;
 
-                        if (String.IsNullOrEmpty(mUserImageNameStr))
-                            mUserImage.Source = ModelData.PatienProfileImg;
-                        else
-                            mUserImage.Source = RxImageSource.FromUri( new Uri(mUserImageNameStr) );
+                        mUserImage.Source = ModelData.ProfileImageSource(mUserImageNameStr);
                         mUserImage.IsVisible = true;
                     }
                 }
