@@ -22,7 +22,6 @@ namespace Dementia
         AppointmentDate         mAppointmentDate;
         AppointmentTime         mAppointmentTime;
         AppointmentAlarm        mAppointmentAlarm;
-        public String InputErrorString = string.Empty;
 
         public AddAgendaViewDate()
         {
