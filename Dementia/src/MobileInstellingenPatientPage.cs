@@ -264,9 +264,9 @@ namespace Dementia
 								case TTab.RECHTEN: 
 									// Same chained flags as the back command: any save result here
 									// marks both the user and the patient for upload, and this
-									// tab's Save is skipped once the profile already reported a
-									// change.
-									aAccountSave = aUserSave = aUserSave || _Views.ContainsKey(tab) && _Views[tab].Save(); 
+									// tab's Save runs first, so it is kept also when the profile
+									// changed too.
+									aAccountSave = aUserSave = (_Views.ContainsKey(tab) && _Views[tab].Save()) || aUserSave; 
 									break;
 							}
 						}
