@@ -794,9 +794,10 @@ namespace Dementia
       }
       catch (Exception tExc)
       {
-        // Any exception from creating the account or signing in is reported to Insights and not
-        // shown to the user. The overlay is not hidden here either.
+        // Any exception from creating the account or signing in is reported to Insights and shown
+        // to the user as a general error. The overlay is hidden by the caller.
         Xamarin.Insights.Report(tExc);
+        UserDialogs.Instance.AlertAsync(Strings.ErrorAndTryAgain, Strings.ErrorTitle, Strings.OK);
       }
 
       // Runs after the try/catch, so it clears _IsBusy on both the normal and the exception path.

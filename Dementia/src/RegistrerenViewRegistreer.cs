@@ -720,6 +720,7 @@ namespace Dementia
             catch (Exception e)
             {
                 Insights.Report(e);
+                UserDialogs.Instance.AlertAsync(Strings.ErrorAndTryAgain, Strings.ErrorTitle, Strings.OK);
             }
 
             _IsBusy = false;

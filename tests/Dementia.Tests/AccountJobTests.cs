@@ -179,6 +179,26 @@ public class AccountJobTests : IAsyncLifetime
 		Assert.Equal("PATIENT", lUser.Role);
 	}
 
+	[Theory]
+	[InlineData("tablet", "AanmeldenPage", "RegistrerenPage")]
+	[InlineData("phone", "MobileAanmeldenPage", "MobileRegistrerenPage")]
+	public async Task ARegistrationWithoutTheServerTellsTheUser(string pDevice, string pLogin, string pPage)
+	{
+		Start(pDevice);
+		await Tap(await WaitFor(pLogin), Strings.Registreren);
+		Page lPage = await WaitFor(pPage);
+		EntryOf(lPage, Strings.EntryFirstname).Text = "Piet";
+		EntryOf(lPage, Strings.EntryLastname).Text = "Jansen";
+		EntryOf(lPage, Strings.EntryEmail).Text = "piet@example.nl";
+		EntryOf(lPage, Strings.EntryPassword).Text = EntryOf(lPage, Strings.EntryPasswordVerify).Text = "geheim12";
+		Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", "http://127.0.0.1:9/"); // the network is gone
+		using (var lPrinted = new Printed())
+		{
+			await Tap(lPage, pDevice == "tablet" ? Strings.RegisterAsCarereceiver : Strings.RegisterAsCaretaker);
+			await VideoCallTests.Until(() => lPrinted.Shows(Strings.ErrorAndTryAgain));
+		}
+	}
+
 	[Fact]
 	public async Task SigningOutInTheSettingsReturnsToTheLoginPageForGood()
 	{
