@@ -1142,9 +1142,10 @@ namespace Dementia
                     }
                     catch (Exception e)
                     {
-                        // Any failure during creation or coupling is only reported to Insights. No
-                        // alert is shown to the user and the loading dialog is not hidden here.
+                        // Any failure during creation or coupling is reported to Insights and shown
+                        // to the user as a general error. The caller hides the loading dialog.
                         Insights.Report(e);
+                        UserDialogs.Instance.Alert(Strings.ErrorAndTryAgain, Strings.ErrorTitle, Strings.OK);
                     }
 
                     // Reached both after success and after a caught exception.

@@ -86,6 +86,28 @@ public class CouplingJobTests : JobTest
     }
 
     [Fact]
+    public async Task TheCaregiverIsToldWhenTheCareReceiversAccountCannotBeMade()
+    {
+        SignIn(_Carer);
+        var lPage = await Welcome(Strings.WelcomeNew, "RegistrerenZorgontvangerPage");
+        await OnMain(() =>
+        {
+            Field<RxLabelEntry>(lPage, "mEntryFirstName").ValueText = "Els";
+            Field<RxLabelEntry>(lPage, "mEntryLastName").ValueText = "Jansen";
+            Field<RxLabelEntry>(lPage, "mEntryEmail").ValueText = "els@example.nl";
+            Field<RxLabelEntry>(lPage, "mEntryPassword").ValueText = Field<RxLabelEntry>(lPage, "mEntryPasswordVerify").ValueText = "geheim12";
+            return 0;
+        });
+        Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", "http://127.0.0.1:9/"); // the network is gone
+        using (var lPrinted = new Printed())
+        {
+            await Tap(lPage, Strings.ZorgRegisterConfirm);
+            await Until(() => lPrinted.Shows(Strings.ErrorAndTryAgain) && !Field<bool>(lPage, "_RegistrerenBtnPressed"));
+        }
+        Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", _Http.BaseAddress.ToString());
+    }
+
+    [Fact]
     public async Task TheCaregiverCouplesToTheCareReceiverByHerCode()
     {
         var lEls = await ServiceTests.NewUser("PATIENT", "PATI-0001", "els@example.nl");
