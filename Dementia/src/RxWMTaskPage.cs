@@ -191,16 +191,22 @@ namespace Dementia
 					SubmitBtn.IsVisible = false;
 
 					DialogService.ShowLoading (string.Empty);
-					await WMQuestionService.Instance.SendAnswer (mTask);
-					mTask.SetCompleted (true, DateTime.Now);
-					await WMService.Instance.UpdateUserTask (mTask);
+					if (await WMQuestionService.Instance.SendAnswer (mTask) != null) {
+						mTask.SetCompleted (true, DateTime.Now);
+						await WMService.Instance.UpdateUserTask (mTask);
 
-					if(TaskView.Instance != null)
-						TaskView.Instance.Refresh(false);
+						if(TaskView.Instance != null)
+							TaskView.Instance.Refresh(false);
 
-					DialogService.HideLoading ();
-					await this.InternalReturn ();
-					DialogService.Alert (Strings.WMTitle, Strings.WMSentCompleted);
+						DialogService.HideLoading ();
+						await this.InternalReturn ();
+						DialogService.Alert (Strings.WMTitle, Strings.WMSentCompleted);
+					} else {
+						// Not stored: the task stays open, so the answer can be sent again.
+						DialogService.HideLoading ();
+						SubmitBtn.IsVisible = true;
+						DialogService.ShowError (Strings.ErrorAndTryAgain);
+					}
 				} else {
 					DialogService.ShowError (Strings.NoInternetConnection);
 				}
@@ -216,17 +222,21 @@ namespace Dementia
 				_IsNexting = true;
 				ScreensaverPage.Block();
 				if (ModelSettings.HasInternet == true && mTask != null) {
-					await WMQuestionService.Instance.SendAnswer (mTask);
-					mTask.SetCompleted (true, DateTime.Now);
-					await WMService.Instance.UpdateUserTask (mTask);
+					if (await WMQuestionService.Instance.SendAnswer (mTask) != null) {
+						mTask.SetCompleted (true, DateTime.Now);
+						await WMService.Instance.UpdateUserTask (mTask);
 
-					if (mTask.Task != null)
-						this.Set (mTask.Task.Url, Preferences.LoadingScreenHTML);
-					if(NextBtn != null){
-						NextBtn.IsVisible = false;
-					}
-					if(SubmitBtn != null){
-						SubmitBtn.IsVisible = false;
+						if (mTask.Task != null)
+							this.Set (mTask.Task.Url, Preferences.LoadingScreenHTML);
+						if(NextBtn != null){
+							NextBtn.IsVisible = false;
+						}
+						if(SubmitBtn != null){
+							SubmitBtn.IsVisible = false;
+						}
+					} else {
+						// Not stored: the task stays open, so the answer can be sent again.
+						DialogService.ShowError (Strings.ErrorAndTryAgain);
 					}
 				} else {
 					DialogService.ShowError (Strings.NoInternetConnection);

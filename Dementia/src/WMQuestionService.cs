@@ -167,9 +167,10 @@ namespace Dementia
             }
             catch (Exception exc)
             {
-                // Failures are only logged. The answer is still returned, so callers cannot tell
-                // whether it was stored.
+                // Failures are only logged, and null is returned, so callers can tell that the
+                // answer was not stored.
                 Debug.WriteLine("DM_SendAnswer Error adding item: " + exc.Message);
+                lAnswer = null;
             }
             return lAnswer;
         } // DM_Answer

@@ -130,6 +130,13 @@ public class ResearchJobTests : JobTest
         Assert.Contains("Native('OnAnswered', $('invoer').value)", ((HtmlWebViewSource)lWeb.Source).Html);
         await Native(lWeb, "OnAnswered", "Goed"); // the answer typed and "Klaar" tapped
         await Until(() => OnMain(() => Button(lPage, Strings.WMSubmit).IsVisible).Result);
+        Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", "http://127.0.0.1:9/"); // first the network is gone: she is told, the task stays
+        using (var lPrinted = new Printed())
+        {
+            await Tap(lPage, Strings.WMSubmit);
+            await Until(() => lPrinted.Shows(Strings.ErrorAndTryAgain) && OnMain(() => Button(lPage, Strings.WMSubmit).IsVisible).Result);
+        }
+        Environment.SetEnvironmentVariable("DEMENTIA_SERVICE_URL", _Http.BaseAddress.ToString());
         await Tap(lPage, Strings.WMSubmit);
         await Until(() => Rows<WMAnswer>().Result.Count == 1);
         Assert.Equal(("Goed", "q1"), ((await Rows<WMAnswer>()).Single().Answer, (await Rows<WMAnswer>()).Single().WMQuestionId));
