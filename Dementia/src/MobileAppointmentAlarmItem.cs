@@ -235,8 +235,8 @@ namespace Dementia
 		{
 			get
 			{
-				// Throws when no picker exists, unlike the setter, which checks for null.
-				return mAlarmPicker.Picker.SelectedIndex;
+				// Without a picker the entry holds plain minutes, index 0, as Time reads it.
+				return mAlarmPicker != null && mAlarmPicker.Picker != null ? mAlarmPicker.Picker.SelectedIndex : 0;
 			}
 			set
 			{
