@@ -125,7 +125,7 @@ namespace Dementia
 
         /// <summary>
         /// The conversation between the two ids, oldest first: ContactPage shows it in this order
-        /// and takes the chats past its own count as the new ones.
+        /// and takes the chats not yet in its own list as the new ones.
         /// </summary>
         public async Task<List<Chat>> GetChats(string pFromId, string pToId)
         {

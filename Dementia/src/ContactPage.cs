@@ -286,15 +286,17 @@ namespace Dementia
                 else if (newChatList.Count > _ChatList.Count)
                 {
                 System.Console.WriteLine("####### Find delta");
-                // New chat
-				for ( var i = _ChatList.Count-1; i < newChatList.Count; i++)
+                // New chat: any chat of the server list not yet in the local one, which may hold
+                // the user's own chats in another order; more than _ChatCount wait for the next poll.
+                List<Chat> lNewChats = new List<Chat>();
+				for ( var i = 0; i < newChatList.Count && lNewChats.Count < _ChatCount; i++)
 				{
-						AddToChatList( newChatList[i] );
+						if ( AddToChatList( newChatList[i] ) ) lNewChats.Add( newChatList[i] );
 				}
                     Device.BeginInvokeOnMainThread(() =>
                     {
 						int i = 0;
-                        foreach (Chat theChat in _ChatList)
+                        foreach (Chat theChat in lNewChats)
                         {
 							if ( i >= _ChatCount ) break;
 

@@ -38,6 +38,8 @@ public class ContactJobTests : JobTest
             lChat.Sent = DateTime.Today.AddHours(-3).AddMinutes(lChat.Message == "Hallo Els" ? 53 : 54);
             await new MobileServiceClient(Preferences.AzureMobileServicesUrl).GetTable<Chat>().UpdateAsync(lChat);
         }
+        for (int i = 0; i < 18; i++) // and more since: over twenty in all
+            await ChatService.Instance.SendChat(_Carer.UniqueId, _Carer.FullName, _Patient.UniqueId, _Patient.FullName, "Groet " + i);
         // Els opens Jan's chat on her tablet.
         (AccountService.Instance.User, AccountService.Instance.Patient, AccountService.Instance.Account) = (_Patient, null, new Account { Id = "a2", UserId = _Patient.Id });
         var lPage = await OnMain(() => Show(New("ContactPage", new ContactInfoView(_Carer))));
@@ -45,6 +47,12 @@ public class ContactJobTests : JobTest
         await Until(() => lShown().Contains("Tot straks"));
         Assert.Matches("Hallo Els .*21:53.*Tot straks, kamer #12 .*21:54", lShown());
         await ChatService.Instance.SendChat(_Carer.UniqueId, _Carer.FullName, _Patient.UniqueId, _Patient.FullName, "Ben er zo"); // from his phone, while her chat is open
+        (_Patient.RechtenContact, _Patient.RechtenContactChat) = (true, true);
+        foreach (var lText in new[] { "Fijn", "Tot zo" }) // she answers twice before his push comes in
+        {
+            await OnMain(() => { Field<Editor>(lPage, "mEditor").Text = lText; Field<dynamic>(lPage, "mSendBtn").Command.Execute(null); return 0; });
+            await Until(() => lShown().Contains(lText));
+        }
         RxNotificationHub.SetDeviceInfo();
         RxNotificationHub.ProcessMessage("", "fid=" + _Carer.UniqueId + ";cmd=chat;"); // as her device's receiver hands on the push
         await Until(() => lShown().Contains("Ben er zo"));
