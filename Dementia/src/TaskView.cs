@@ -1443,7 +1443,7 @@ namespace Dementia
             {
                 if (lItem.TimeLeft != null)
                 {
-                    lTimerElapsed = lTimerElapsed || lItem.UpdateTimeLeft();
+                    lTimerElapsed = lItem.UpdateTimeLeft() || lTimerElapsed;
                 }
             }
         }

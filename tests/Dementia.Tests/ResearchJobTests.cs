@@ -123,6 +123,23 @@ public class ResearchJobTests : JobTest
     }
 
     [Fact]
+    public async Task ATaskMissedOnATickLeavesTheCountdownOfTheNextRunning()
+    {
+        _Task.Duration = 0; // over when it is given
+        var lClient = new MobileServiceClient(Preferences.AzureMobileServicesUrl);
+        await lClient.GetTable<WMTask>().UpdateAsync(_Task);
+        await lClient.GetTable<WMTask>().InsertAsync(new WMTask { WMResearchId = _Research.Id, Title = "Foto", Type = "open", WMQuestionId = "q1", Url = _Task.Url, Duration = 24 * 3600 - 60 });
+        await Joined(true);
+        var lMain = await Home();
+        await OnMain(() => { lMain.CurrentPage = lMain.Children.Last(); ((IPageController)lMain.CurrentPage).SendAppearing(); return 0; });
+        var lView = All(lMain.Children.Last()).First(e => e.GetType().Name == "TaskView");
+        await InWindow(lView, "IsWindowTaskList");
+        string[] lLeft = null; // the tasks' times left, read between two ticks
+        await Until(() => (lLeft = OnMain(() => Field<System.Collections.IList>(lView, "mTaskList").Cast<TaskViewModel>().Select(t => t.TimeLeft).ToArray()).Result)[0] == Strings.WMFailed);
+        Assert.StartsWith("23u", lLeft[1]);
+    }
+
+    [Fact]
     public async Task ATaskPickedFromTheListIsAnsweredAndTheAnswerStored()
     {
         var lPage = await Picked();
