@@ -216,8 +216,8 @@ namespace Dementia
 
         public void Create(ModelAppointment pAppointment)
         {
-            // Each page gets a running index from the static counter, used to tell pages apart in
-            // the log.
+            // Each page gets a running index from the static counter (a new one when OnAppearing
+            // builds it again), used to tell pages apart in the log.
             _PageIndex = _InternalIndex ++;
             bool isMobile = Device.Idiom == TargetIdiom.Phone;
 
@@ -353,6 +353,9 @@ namespace Dementia
             DialogService.HideLoading();
 
             Console.WriteLine("***********OnAppearing*********:"+_PageIndex);
+            // A page shown again after one pushed over it was popped gets its content back.
+            if (this.Content == null)
+                Create(_Appointment);
             Open();
         }
 
@@ -363,11 +366,12 @@ namespace Dementia
 
             Close();
 
-            // Dropping the content releases the view tree of a page that is not reused.
+            // Dropping the content releases the view tree; OnAppearing builds it again if the page
+            // shows once more.
             this.Content = null;
-            // This clears the shared static list. CheckAlarm sees nothing until RefreshList
-            // decides to reload or the agenda changes.
-            _AgendaList.Clear();
+            // Only this page's appointment leaves the shared static list, so CheckAlarm still sees
+            // the others.
+            _AgendaList.Remove(_Appointment);
             Console.WriteLine("***********OnDisappearing*********:" + _PageIndex);
             GC.Collect();
             Console.WriteLine("***********OnDisappearing*********:" + _PageIndex);

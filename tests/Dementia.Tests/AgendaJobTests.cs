@@ -94,6 +94,32 @@ public class AgendaJobTests : JobTest
         await Until(() => lClient.GetTable<Appointmentlog>().ToListAsync().Result.Any(l => l.AppointmentId == lAppointment.TemplateId && l.DateConfirm.Date == DateTime.Today));
     }
 
+    [Fact]
+    public async Task AnAlarmShownOverAnotherLeavesItWholeAndTheNextAlarmStillComes()
+    {
+        foreach (var (lTitle, lMinutes) in new[] { ("Pillen", 2), ("Koffie", 3), ("Thee", 4) })
+            Assert.True(await new ModelAppointment(TAgendaType.Anders, lTitle, DateTime.Now.AddMinutes(lMinutes), DateTime.Now.AddMinutes(30)) { AlarmEnabled = true, AlarmTime = 0 }.SaveToDatabase(false));
+        (RxAlarmPage._AlarmActive, RxAlarmPage._LastRefresh) = (true, DateTime.Now.AddDays(-1));
+        Func<RxAlarmPage> lTop = () => OnMain(() => Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault() as RxAlarmPage).Result;
+        Func<RxAlarmPage, Task> lConfirm = p => OnMain(() => { ((IButtonController)All(All(p).OfType<AlarmAgendaView>().Single()).OfType<Button>().First()).SendClicked(); return 0; });
+        await OnMain(() => { RxAlarmPage.RefreshList(); return 0; });
+        await Until(() => lTop() != null);
+        var lPillen = lTop();
+        await OnMain(() => { RxAlarmPage.CheckAlarm(); return 0; }); // the next minute's check brings Koffie's alarm over it
+        await Until(() => lTop() != lPillen);
+        await lConfirm(lTop());
+        await Until(() => lTop() == lPillen);
+        Assert.True(await OnMain(() => Shows(lPillen, "Pillen")));
+        await OnMain(() => { RxAlarmPage.CheckAlarm(); return 0; });
+        await Until(() => lTop() != lPillen);
+        var lThee = lTop();
+        Assert.True(await OnMain(() => Shows(lThee, "Thee")));
+        await lConfirm(lThee);
+        await Until(() => lTop() == lPillen);
+        await lConfirm(lPillen);
+        await Until(() => lTop() == null);
+    }
+
     // The user taps the start day's picker, and picks pDay in its dialog.
     static RxLabelDatePicker PickStart(Page pPage, string pView, DateTime pDay)
     {
