@@ -10,6 +10,7 @@ namespace Dementia
    public class RxFlipOverlay:ContentView
    {
       View _BaseContent = null, _OverlayContent = null;
+      AbsoluteLayout _Layout;
 
       public bool _IsFlipped = false;
       private bool _IsFading = false;
@@ -74,6 +75,11 @@ namespace Dementia
          }
          else
          {
+            // The layout shows both views, the overlay over the base, while they cross-fade.
+            _Layout.Children.Add(_BaseContent);
+            _Layout.LowerChild(_BaseContent);
+            _Layout.Children.Add(_OverlayContent);
+            Content = _Layout;
 		      _BaseContent.FadeTo(0, 250);
             await _OverlayContent.FadeTo(1, 250);
          }
@@ -98,9 +104,9 @@ namespace Dementia
          AbsoluteLayout.SetLayoutFlags(_OverlayContent, AbsoluteLayoutFlags.None);
          AbsoluteLayout.SetLayoutBounds(_BaseContent, pRect);
          AbsoluteLayout.SetLayoutBounds(_OverlayContent, pRect);
-         // Both views are added to this layout, but Content is set to the base view only; the
-         // layout itself is never shown.
-         AbsoluteLayout t_Layout = new AbsoluteLayout
+         // Both views are added to this layout, which Fade(false) shows; Content starts as the
+         // base view alone.
+         _Layout = new AbsoluteLayout
          {
             WidthRequest = pRect.Width,
             HeightRequest = pRect.Height,

@@ -161,6 +161,16 @@ public class LeisureJobTests : JobTest
         Assert.Contains("<html", await _Http.GetStringAsync(lUrl));
     }
 
+    // A flip overlay (a page and its help, a game and its menu) faded to its overlay shows both views while they cross-fade.
+    [Fact]
+    public async Task AFlipOverlayFadedToItsOverlayShowsItOverTheBase()
+    {
+        View lBase = new BoxView(), lOverlay = new BoxView();
+        var lFlip = await OnMain(() => { var f = new RxFlipOverlay(lBase, lOverlay, new Rectangle(0, 0, 100, 100)); f.Fade(false); return f; });
+        Assert.Equal(new[] { lBase, lOverlay }, await OnMain(() => ((AbsoluteLayout)lFlip.Content).Children.ToList()));
+        await Until(() => OnMain(() => lBase.Opacity == 0 && lOverlay.Opacity == 1).Result);
+    }
+
     [Fact]
     public async Task ThePhoneHelpButtonOpensTheHelpPageInAWebView()
     {
