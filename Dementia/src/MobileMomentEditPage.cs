@@ -137,6 +137,9 @@ namespace Dementia
 							if (pConfirm)
 							{
 								RxStats.LogAction(_IsNew ? "Moment.Create.Cancel" : "Moment.Edit.Cancel", string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
+								// The photos uploaded in this session are discarded on the server too.
+								foreach (var m in _MomentNewList)
+									await MomentService.Instance.Delete(m);
 								InternalReturn();
 							}
 							_IsReturning = false;
@@ -163,9 +166,10 @@ namespace Dementia
 							if (pConfirm)
 							{
 								RxStats.LogAction("Moment.Delete", string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
-								// Each stored moment is deleted on the server in turn before the
-								// local lists are cleared and the page is popped.
-								foreach (var m in _MomentGroupList)
+								// Each moment of the group, with the photos added or removed in this
+								// session, is deleted on the server in turn before the local lists are
+								// cleared and the page is popped.
+								foreach (var m in _MomentGroupList.Concat(_MomentNewList).Concat(_MomentDeleteList))
 									await MomentService.Instance.Delete(m);
 								_MomentGroupList = new List<Moment>();
 								_MomentDeleteList = new List<Moment>();
@@ -639,11 +643,15 @@ namespace Dementia
 					}
 
 					DialogService.HideLoading();
+					if (moment == null)
+						DialogService.ShowError(Strings.ErrorAndTryAgain);
 				}
 			}
 			catch (Exception exc)
 			{
 				RxLogger.Log("EXC", exc.Message + ", " + exc.StackTrace);
+				DialogService.HideLoading();
+				DialogService.ShowError(Strings.ErrorAndTryAgain);
 			}
 			ScreensaverPage.Unblock();
 		}

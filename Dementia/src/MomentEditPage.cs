@@ -173,10 +173,13 @@ namespace Dementia
 
 					if (_MomentNewList.Count > 0 || _MomentDeleteList.Count > 0 ||lDownload > 0)
 					{
-						DialogService.Confirm((_IsNew ? Strings.MomentCreate : Strings.MomentEdit), Strings.EditMomentsCancelled, (pConfirm) =>
+						DialogService.Confirm((_IsNew ? Strings.MomentCreate : Strings.MomentEdit), Strings.EditMomentsCancelled, async (pConfirm) =>
 													{
 														_IsReturning = false;
 														if(!pConfirm) return;
+														// The photos uploaded in this session are discarded on the server too.
+														foreach(Moment lm in _MomentNewList)
+															await MomentService.Instance.Delete(lm);
 														InternalReturn();
 													});
 					}
@@ -760,6 +763,8 @@ namespace Dementia
                         MomentsPage._IsDirty = true;
 					}
 					DialogService.HideLoading();
+					if (pMoment == null)
+						DialogService.ShowError(Strings.ErrorAndTryAgain);
 				}
 			}
 			ScreensaverPage.Unblock ();

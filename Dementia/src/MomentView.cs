@@ -133,7 +133,8 @@ namespace Dementia
 
 					foreach (Moment lItem in _CurrentItem._Item)
 					{
-						string lUrlStr = lItem.MomentUrl;
+						// The separators of the page's list (items '&', fields ';') are percent-encoded in the URL.
+						string lUrlStr = lItem.MomentUrl?.Replace(";", "%3B").Replace("&", "%26");
 
 						if (string.IsNullOrEmpty(lDateStr))
 						{
@@ -143,13 +144,14 @@ namespace Dementia
 
 						string lTitleStr = string.IsNullOrEmpty(lItem.Title) ? " - " : lItem.Title.Replace("\n", "<br>").Replace(";", ".").Replace("&", "+");
 						string lDescriptionStr = string.IsNullOrEmpty(lItem.Description) ? string.Empty : lItem.Description.Replace("\n", "<br>").Replace("&", "+").Replace(";", ".");
+						string lSenderStr = lItem.SenderName?.Replace(";", ".").Replace("&", "+");
 
 
 						string lPostCount = _CurrentItem._Index + "/" + _CurrentItem._Count;
 
 						lLoadStr += lDelimiterStr
 							+ "id=" + lCount + ";t="+ lTitleStr + ";u=" + lUrlStr + ";q=" + lDescriptionStr +
-							";o=" + lItem.SenderName + ";d=" + lDateStr + ";i=" + lPostCount + ";r=-1;" ;
+							";o=" + lSenderStr + ";d=" + lDateStr + ";i=" + lPostCount + ";r=-1;" ;
 
 						lDelimiterStr = "&";
 

@@ -87,6 +87,8 @@ public class ContactJobTests : JobTest
     [InlineData("MobileMomentsPage")]
     public async Task TheAlbumShowsTheMomentsSharedWithThePatient(string pPage)
     {
+        using var lPrinted = new Printed();
+        _Carer.Firstname = "Jan & Els"; // the sender's name has the page's separators
         await MomentService.Instance.SendMoment(new MemoryStream(new byte[] { 1, 2, 3 }), new List<User> { _Patient }, DateTime.Now, "Zee", "", "zee.jpg");
         var lPage = await OnMain(() => Show(New(pPage)));
         var lAlbum = lPage.GetType().GetProperty("_SourceData", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
@@ -98,6 +100,7 @@ public class ContactJobTests : JobTest
             var lView = await OnMain(() => lPhone.GetCurrentMomentView());
             Assert.Contains("function InitMoments", ((HtmlWebViewSource)lView.Source).Html);
             Assert.Equal("Zee", ((MomentViewModel)lView.BindingContext)._Title);
+            Assert.True(lPrinted.Shows(";o=Jan + Els"));
         }
     }
 
@@ -136,6 +139,44 @@ public class ContactJobTests : JobTest
         Acr.UserDialogs.UserDialogs.Answers.Enqueue(true); // yes, delete it
         await OnMain(async () => { var p = await Show(New("MomentEditPage", "Zee", MomentService.Instance.GetThisMoment("Zee"))); await Tap(p, Strings.DELETE); return 0; });
         await Until(() => Rows<Moment>().Result.Count == 0);
+    }
+
+    [Theory]
+    [InlineData("MobileMomentEditPage", true)]
+    [InlineData("MobileMomentEditPage", false)]
+    [InlineData("MomentEditPage", true)]
+    public async Task PhotosAddedToAMomentLeaveTheServerWhenDiscardedOrDeletedWithIt(string pPage, bool pCancel)
+    {
+        await MomentService.Instance.SendMoment(new MemoryStream(new byte[] { 1, 2, 3 }), new List<User> { _Patient }, DateTime.Now, "Zee", "", "zee.jpg");
+        await MomentService.Instance.GetMomentsDb(true);
+        string lPhoto = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".jpg");
+        File.WriteAllBytes(lPhoto, new byte[] { 255, 216, 1, 2 });
+        XLabs.Platform.Services.Media.MediaPicker.Pictures.Enqueue(lPhoto);
+        Acr.UserDialogs.UserDialogs.Answers.Enqueue(Strings.SelectPhotoFromLibrary);
+        var lPage = await OnMain(() => Show(New(pPage, "Zee", MomentService.Instance.GetThisMoment("Zee"))));
+        await OnMain(() => Call(lPage, "MomentImageClicked"));
+        await Until(() => OnMain(() => Field<List<Moment>>(lPage, "_MomentNewList").Count == 1).Result);
+        Acr.UserDialogs.UserDialogs.Answers.Enqueue(true); // yes, discard the changes / delete the moment
+        await Tap(lPage, pCancel ? Strings.CANCEL : Strings.DELETE);
+        await Until(() => Rows<Moment>().Result.Count == (pCancel ? 1 : 0));
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public async Task APhotoThatCannotBeReadOrUploadedIsReportedOnThePhone(bool pUnreadable)
+    {
+        string lPhoto = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".jpg");
+        if (!pUnreadable)
+        {
+            File.WriteAllBytes(lPhoto, new byte[] { 255, 216, 1, 2 });
+            await _Server.StopAsync(); // the upload fails
+        }
+        XLabs.Platform.Services.Media.MediaPicker.Pictures.Enqueue(lPhoto);
+        Acr.UserDialogs.UserDialogs.Answers.Enqueue(Strings.SelectPhotoFromLibrary);
+        using var lPrinted = new Printed();
+        await OnMain(async () => Call(await Show(New("MobileMomentEditPage", "Zee", null)), "MomentImageClicked"));
+        await Until(() => lPrinted.Shows("[dialog] loading: hidden" + Environment.NewLine + "[dialog] error: " + Strings.ErrorAndTryAgain));
     }
 
     [Fact]
