@@ -105,6 +105,10 @@ namespace Dementia
 						RxStats.LogAction(_IsNew ? "Moment.Create" : "Moment.Edit", string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
 						// The photos added here join the moment, which takes the typed title.
 						_MomentGroupList.AddRange(_MomentNewList);
+						// The photos removed in this session are deleted on the server before the
+						// moment is reloaded by its title.
+						foreach (var m in _MomentDeleteList)
+							await MomentService.Instance.Delete(m);
 						UpdateCurrentTitle(_Header != null ? _Header._HeaderText : mEntryName.ValueText);
 						SendMomentUpdateMsg();
 						InternalReturn();

@@ -104,7 +104,7 @@ namespace Dementia
 					_AgendaView.ItemSelected	+= OnSelection;
 				}
 
-				Command lSaveCommand 		= new Command((o)=> 
+				Command lSaveCommand 		= new Command(async (o)=> 
 				{
 					App.myScreensaver.ResetTimer ();
 
@@ -146,6 +146,10 @@ namespace Dementia
 
 					// The photos added here join the moment, which takes the typed title.
 					_MomentGroupList.AddRange(_MomentNewList);
+					// The photos removed in this session are deleted on the server before the
+					// moment is reloaded by its title.
+					foreach(Moment lm in _MomentDeleteList)
+						await MomentService.Instance.Delete(lm);
 					UpdateCurrentTitle(lTitle);
 					SendMomentUpdateMsg();
 					InternalReturn();

@@ -142,13 +142,18 @@ public class ContactJobTests : JobTest
     }
 
     [Theory]
-    [InlineData("MobileMomentEditPage", true)]
-    [InlineData("MobileMomentEditPage", false)]
-    [InlineData("MomentEditPage", true)]
-    public async Task PhotosAddedToAMomentLeaveTheServerWhenDiscardedOrDeletedWithIt(string pPage, bool pCancel)
+    [InlineData("MobileMomentEditPage", nameof(Strings.CANCEL))]
+    [InlineData("MobileMomentEditPage", nameof(Strings.DELETE))]
+    [InlineData("MobileMomentEditPage", nameof(Strings.Save))]
+    [InlineData("MomentEditPage", nameof(Strings.CANCEL))]
+    [InlineData("MomentEditPage", nameof(Strings.Save))]
+    public async Task PhotosAddedOrRemovedInAMomentStayOnTheServerOnlyAsSavedDiscardedOrDeleted(string pPage, string pButton)
     {
-        await MomentService.Instance.SendMoment(new MemoryStream(new byte[] { 1, 2, 3 }), new List<User> { _Patient }, DateTime.Now, "Zee", "", "zee.jpg");
+        foreach (var lFile in new[] { "zee.jpg", "duin.jpg" })
+            await MomentService.Instance.SendMoment(new MemoryStream(new byte[] { 1, 2, 3 }), new List<User> { _Patient }, DateTime.Now, "Zee", "", lFile);
         await MomentService.Instance.GetMomentsDb(true);
+        var lStored = (await Rows<Moment>()).Select(m => m.Id).ToList();
+        var lRemoved = (await Rows<Moment>()).Single(m => m.Filename == "zee.jpg").Id;
         string lPhoto = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".jpg");
         File.WriteAllBytes(lPhoto, new byte[] { 255, 216, 1, 2 });
         XLabs.Platform.Services.Media.MediaPicker.Pictures.Enqueue(lPhoto);
@@ -156,9 +161,18 @@ public class ContactJobTests : JobTest
         var lPage = await OnMain(() => Show(New(pPage, "Zee", MomentService.Instance.GetThisMoment("Zee"))));
         await OnMain(() => Call(lPage, "MomentImageClicked"));
         await Until(() => OnMain(() => Field<List<Moment>>(lPage, "_MomentNewList").Count == 1).Result);
-        Acr.UserDialogs.UserDialogs.Answers.Enqueue(true); // yes, discard the changes / delete the moment
-        await Tap(lPage, pCancel ? Strings.CANCEL : Strings.DELETE);
-        await Until(() => Rows<Moment>().Result.Count == (pCancel ? 1 : 0));
+        var lAdded = (await Rows<Moment>()).Single(m => !lStored.Contains(m.Id)).Id;
+        MomentEditCell lRow = null; // the row of the photo "zee.jpg"
+        await Until(() => (lRow = OnMain(() => All(lPage).Select(e => e.Parent).OfType<MomentEditCell>().FirstOrDefault(c => (c.BindingContext as MomentEditViewModel)?._Item?.Id == lRemoved)).Result) != null);
+        Acr.UserDialogs.UserDialogs.Answers.Enqueue(true); // yes, remove this photo (its row's button)
+        await OnMain(() => { Field<dynamic>(lRow, "_QuitBtn").Command.Execute(null); return 0; });
+        await Until(() => OnMain(() => Field<List<Moment>>(lPage, "_MomentDeleteList").Count == 1).Result);
+        if (pButton != nameof(Strings.Save))
+            Acr.UserDialogs.UserDialogs.Answers.Enqueue(true); // yes, discard the changes / delete the moment
+        await Tap(lPage, (string)typeof(Strings).GetProperty(pButton).GetValue(null));
+        var lLeft = pButton == nameof(Strings.CANCEL) ? lStored : pButton == nameof(Strings.DELETE) ? new List<string>() : lStored.Where(i => i != lRemoved).Append(lAdded).ToList();
+        await Until(() => Rows<Moment>().Result.Select(m => m.Id).OrderBy(i => i).SequenceEqual(lLeft.OrderBy(i => i))); // the server
+        await Until(() => MomentService.Instance.GetThisMoment("Zee").Select(m => m.Id).OrderBy(i => i).SequenceEqual(lLeft.OrderBy(i => i))); // the album
     }
 
     [Theory]
