@@ -101,23 +101,33 @@ public class AgendaJobTests : JobTest
             Assert.True(await new ModelAppointment(TAgendaType.Anders, lTitle, DateTime.Now.AddMinutes(lMinutes), DateTime.Now.AddMinutes(30)) { AlarmEnabled = true, AlarmTime = 0 }.SaveToDatabase(false));
         (RxAlarmPage._AlarmActive, RxAlarmPage._LastRefresh) = (true, DateTime.Now.AddDays(-1));
         Func<RxAlarmPage> lTop = () => OnMain(() => Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault() as RxAlarmPage).Result;
-        Func<RxAlarmPage, Task> lConfirm = p => OnMain(() => { ((IButtonController)All(All(p).OfType<AlarmAgendaView>().Single()).OfType<Button>().First()).SendClicked(); return 0; });
+        // The app's own minute check may bring the next alarm at any step too, so the top page is
+        // confirmed, and its appointment noted, until the one under it shows.
+        var lConfirmed = new List<string>();
+        async Task ConfirmTop()
+        {
+            var lPage = lTop();
+            lConfirmed.Add(Field<ModelAppointment>(lPage, "_Appointment").Title);
+            await OnMain(() => { ((IButtonController)All(All(lPage).OfType<AlarmAgendaView>().Single()).OfType<Button>().First()).SendClicked(); return 0; });
+            await Until(() => lTop() != lPage);
+        }
         await OnMain(() => { RxAlarmPage.RefreshList(); return 0; });
         await Until(() => lTop() != null);
         var lPillen = lTop();
         await OnMain(() => { RxAlarmPage.CheckAlarm(); return 0; }); // the next minute's check brings Koffie's alarm over it
         await Until(() => lTop() != lPillen);
-        await lConfirm(lTop());
-        await Until(() => lTop() == lPillen);
+        while (lTop() != lPillen)
+            await ConfirmTop();
         Assert.True(await OnMain(() => Shows(lPillen, "Pillen")));
-        await OnMain(() => { RxAlarmPage.CheckAlarm(); return 0; });
-        await Until(() => lTop() != lPillen);
-        var lThee = lTop();
-        Assert.True(await OnMain(() => Shows(lThee, "Thee")));
-        await lConfirm(lThee);
-        await Until(() => lTop() == lPillen);
-        await lConfirm(lPillen);
-        await Until(() => lTop() == null);
+        if (!lConfirmed.Contains("Thee"))
+        {
+            await OnMain(() => { RxAlarmPage.CheckAlarm(); return 0; });
+            await Until(() => lTop() != lPillen);
+            await ConfirmTop();
+        }
+        await ConfirmTop();
+        Assert.Equal(new[] { "Koffie", "Pillen", "Thee" }, lConfirmed.OrderBy(t => t));
+        Assert.Null(lTop());
     }
 
     // The user taps the start day's picker, and picks pDay in its dialog.
