@@ -295,15 +295,10 @@ namespace Dementia
 				}
                     Device.BeginInvokeOnMainThread(() =>
                     {
-						int i = 0;
                         foreach (Chat theChat in lNewChats)
                         {
-							if ( i >= _ChatCount ) break;
-
                             ModelChat modelChat = new ModelChat(theChat, false);
                             BatchAddChat(modelChat, false);
-
-							i++;
                         }
 
                         InternalScrollChat();
